@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no behaviour; differs from TutorialForcedHand only by type.
+/// </summary>
+public class TutorialForcedHandTap : TutorialForcedHand {}

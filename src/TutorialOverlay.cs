@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class TutorialOverlay : MISARENOverlay 
+{
+    public TutorialOverlayButton t_button;
+    public UIGrid grid;
+
+    public override void Preload ()
+    {
+        base.Preload ();
+        // The template must be active while cloning so the copies start active; it is hidden again
+        // afterwards.
+        t_button.gameObject.SetActive(true);
+
+        foreach(int i in Singleton<TutorialManager>.instance.tutorials.Keys)
+        {
+            TutorialOverlayButton g = Instantiate(t_button) as TutorialOverlayButton;
+            g.transform.SetParent(grid.transform, false);
+            // One button per tutorial key, in dictionary order.
+            g.label.text = Singleton<TutorialManager>.instance.GetTutorial(i).title;
+            g.tutorialNumber = i;
+        }
+
+        t_button.gameObject.SetActive(false);
+    }
+
+    public void OpenTutorial(TutorialOverlayButton button)
+    {
+        if(button.tutorialNumber >= 0)
+        {
+            Singleton<TutorialManager>.instance.ShowTutorial(button.tutorialNumber);
+        }
+    }
+}

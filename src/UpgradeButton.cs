@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds references only; behaviour lives elsewhere.
+/// </summary>
+public class UpgradeButton : MonoBehaviour 
+{
+    public MenuNotificationManager.MenuType type;
+
+    public MenuNotificationBadge badge;
+
+    public UILabel labelTitle;
+    public UISprite icon;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Overridden empty on purpose; the slider sets the icon itself.
+/// </summary>
+public class UpgradeNewPopUpSelector : MISARENSelector<PlayerItem> 
+{
+    protected override void updateItem ()
+    {
+    }
+}

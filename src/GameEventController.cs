@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using PYUtil;
 
 /// <summary>
 /// Owns the three timed spawners (tips, events, promotions) and every tip thrown on screen;

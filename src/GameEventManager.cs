@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PYUtil;
 
 using System;
 using System.Collections.Generic;

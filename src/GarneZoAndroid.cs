@@ -94,4 +94,7 @@ public class GarneZoAndroid : GarneZoBase
 	public override void ResetAchievements(){
 		Debug.Log ("ResetAchievements are only available for iOS ");
 	}
+
+	public override void GetLeaderboardRanking(string leaderboardID){
+	}
 }

@@ -11,9 +11,10 @@ public class LessonManager : Manager<LessonManager> {
     /// <summary>
     /// Listeners are notified only when the value actually flips.
     /// </summary>
-    private bool levelUpAvailable
+    public bool levelUpAvailable
     {
-        set {
+        get { return _levelUpAvailable; }
+        private set {
             if (_levelUpAvailable != value) 
             {
                 _levelUpAvailable = value;
@@ -112,7 +113,7 @@ public class LessonManager : Manager<LessonManager> {
         CurrencyManager.instance.OnCurrencyChanged += (CurrencyManager.CurrencyType t, double v) => {
             if (t == CurrencyManager.CurrencyType.CASH) 
             {
-                levelUpAvailable = v >= lessonCost && !isLessonMaxed;
+                levelUpAvailable = CurrencyManager.instance.cash >= lessonCost && !isLessonMaxed;
             }
         };
 		

@@ -90,7 +90,7 @@ public class PYAnimationFramework : SingletonPersistant<PYAnimationFramework>
 		yield return null;
 	}
 
-	public PYAnimation Bounce(GameObject obj, float duration, Vector3 scalePivot, Vector3 scaleFinal, int bounces)
+	public PYAnimation Bounce(GameObject obj, float duration, Vector3 scalePivot, Vector3 scaleFinal, int bounces = 1)
 	{
 		Vector3 scaleNormal = Vector3.one;
 		Vector3 scaleMax = scalePivot;

@@ -19,7 +19,7 @@ public class PYUIObject : MonoBehaviour
 		}
 	}
 	
-	public void Preload ()
+	public virtual void Preload ()
 	{
 		if (didPreload)
 		{
@@ -30,13 +30,13 @@ public class PYUIObject : MonoBehaviour
 		OnPreload();		
 	}
 	
-	public void Show ()
+	public virtual void Show ()
 	{
 		isShown = true;
 		OnShow();
 	}
 	
-	public void Hide ()
+	public virtual void Hide ()
 	{
 		isShown = false;
 		OnHide();

@@ -17,9 +17,9 @@ public class ResetPopUp : MISARENPopUp
     {
         base.Preload ();
         // Parse in stuff
-        merchRateBoost = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.RESET_MERCH_RATE_BOOST);
-        merchSaleBoost = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.RESET_MERCH_SALE_BOOST);
-        tapBoost = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.RESET_TAP_BOOST);
+        merchRateBoost = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.RESET_COLLECTIBLE_BONUS_MRATE);
+        merchSaleBoost = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.RESET_COLLECTIBLE_BONUS_MPRICE);
+        tapBoost = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.RESET_COLLECTIBLE_BONUS_TAP);
         levelRequired = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.RESET_LEVEL);
     }
     

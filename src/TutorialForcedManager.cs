@@ -125,13 +125,13 @@ public class TutorialForcedManager : ItemManager<TutorialForcedManager, Tutorial
 
 	PYUIObjectExtended GetUI(UIData data)
 	{
-		PYUIObjectExtended item = Singleton<PYUIController>.instance.Get(data.name);
+		PYUIObjectExtended item = Singleton<PYUIController>.instance.Get(data.name) as PYUIObjectExtended;
 		return item;
 	}
 
 	GameObject GetObject(UIData data)
 	{
-		PYUIObjectExtended item = Singleton<PYUIController>.instance.Get(data.name);
+		PYUIObjectExtended item = Singleton<PYUIController>.instance.Get(data.name) as PYUIObjectExtended;
 
 		if(data.index>0)
 		{

@@ -147,8 +147,28 @@ namespace UnityEngine
 	{
 		public float length = 1f;
 		public int samples, channels = 1, frequency = 44100;
+		float[] data;
 		public bool LoadAudioData() { return true; }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip { name = name }; }
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+		}
+		// the sample data (samples x channels floats, interleaved); a clip never set holds silence
+		public bool GetData(float[] target, int offsetSamples)
+		{
+			for (int i = 0; i < target.Length; i++)
+			{
+				int j = offsetSamples * channels + i;
+				target[i] = data != null && j < data.Length ? data[j] : 0f;
+			}
+			return true;
+		}
+		public bool SetData(float[] source, int offsetSamples)
+		{
+			if (data == null || data.Length < samples * channels) data = new float[samples * channels];
+			for (int i = 0; i < source.Length && offsetSamples * channels + i < data.Length; i++) data[offsetSamples * channels + i] = source[i];
+			return true;
+		}
 	}
 
 	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }

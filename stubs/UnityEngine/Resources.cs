@@ -19,6 +19,11 @@ namespace UnityEngine
 		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
 	}
 
+	/// <summary>Marks a component that lives on an art asset (NGUI's atlas and font): loading one
+	/// that has no file gives a blank placeholder object carrying it, named after the path.</summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class PlaceholderAssetAttribute : Attribute { }
+
 	public class ResourceRequest : AsyncOperation
 	{
 		public Object asset { get; internal set; }
@@ -61,6 +66,9 @@ namespace UnityEngine
 				foreach (string ext in textExtensions)
 					if (File.Exists(FilePath(path, ext)))
 						return new TextAsset(File.ReadAllText(FilePath(path, ext))) { name = Path.GetFileName(path) };
+			// an art asset that is a component (NGUI's atlas, font) and has no file: a blank one
+			if (typeof(Component).IsAssignableFrom(type) && type.IsDefined(typeof(PlaceholderAssetAttribute), true))
+				return Engine.AddAssetComponent(Engine.CreateAsset(Path.GetFileName(path)), type);
 			if (type == typeof(Object) || type == typeof(TextAsset) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
 				return null;
 			// missing art, sound or animation: a blank placeholder with the asked name

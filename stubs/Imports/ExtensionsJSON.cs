@@ -1,0 +1,8 @@
+// Stand-in for the Extensions.JSON helpers: PlayerItemManager.2.cs and ProfileManager.cs import the
+// namespace and use nothing from it.
+namespace Extensions.JSON
+{
+	static class ExtensionsJsonNamespace
+	{
+	}
+}

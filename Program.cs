@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text;
 using UnityEngine;
 
 public static class Program
@@ -10,14 +11,24 @@ public static class Program
 	/// <summary>The scenes of the build by name, each with the root component the scene holds.</summary>
 	public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>
 	{
+		{ "GameScene", () => new GameObject("GameController").AddComponent<GameController>() },
 		{ "HubScene", () => new GameObject("HubController").AddComponent<HubController>() },
+		{ "AdScene", () => new GameObject("UIAdController").AddComponent<UIAdController>() },
+		{ "FlurryScene", () => new GameObject("Test").AddComponent<Test>() },
+		{ "GameKitScene", () => new GameObject("GKUIController").AddComponent<GKUIController>() },
+		{ "SocialScene", () => new GameObject("UISocialController").AddComponent<UISocialController>() },
+		{ "StoreScene", () => new GameObject("UICreator").AddComponent<UICreator>() },
+		{ "NativeScene", () => { } },
 	};
+
+	/// <summary>Where a tap lands on the screen.</summary>
+	public static Vector3 stagePoint = new Vector3(360, 640, 0);
 
 	static bool quit;
 
 	public static int Main(string[] args)
 	{
-		Start(args.Length > 0 ? args[0] : "HubScene");
+		Start(args.Length > 0 ? args[0] : "GameScene");
 		string line;
 		while (!quit && (line = Console.ReadLine()) != null)
 			Execute(line);
@@ -36,14 +47,26 @@ public static class Program
 		Engine.Frame();
 	}
 
-	/// <summary>Runs one typed command.</summary>
-	public static void Execute(string line)
+	/// <summary>Runs one typed command; returns what it printed.</summary>
+	public static string Execute(string line)
 	{
 		string[] parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-		if (parts.Length == 0) return;
+		if (parts.Length == 0) return "";
 		string arg = parts.Length > 1 ? parts[1].Trim() : "";
+		string output = "";
 		switch (parts[0])
 		{
+			case "tap":
+				for (int i = 0, n = (int)Number(arg, 1f); i < n; i++) Touch(null, Engine.FrameTime);
+				break;
+			case "hold":
+				Touch(null, Number(arg, 1f));
+				break;
+			case "click":
+				GameObject target = Find(arg);
+				if (target == null) output = "no active object named " + arg;
+				else Touch(target, Engine.FrameTime);
+				break;
 			case "wait":
 				Engine.Run(Number(arg, 1f));
 				break;
@@ -60,14 +83,87 @@ public static class Program
 				Engine.SendToAll("OnApplicationPause", false);
 				Engine.Frame();
 				break;
+			case "screen":
+				output = Screen();
+				break;
 			case "quit":
 				Engine.SendToAll("OnApplicationQuit", null);
 				quit = true;
 				break;
 			default:
-				Console.WriteLine("unknown command: " + parts[0]);
+				output = "unknown command: " + parts[0];
 				break;
 		}
+		if (output.Length > 0) Console.WriteLine(output);
+		return output;
+	}
+
+	/// <summary>
+	/// A press and release on the target (null: the stage) as NGUI delivers them: OnPress true,
+	/// frames while held, OnPress false, then the click. The touch blocker swallows both.
+	/// </summary>
+	static void Touch(GameObject target, float seconds)
+	{
+		Input.SetMousePosition(target != null ? target.transform.position : stagePoint);
+		Input.SetMouseButton(true);
+		bool blocked = Blocked();
+		if (!blocked) UICamera.Press(target, true);
+		Engine.Run(seconds);
+		Input.SetMouseButton(false);
+		if (!blocked && !Blocked())
+		{
+			GameObject receiver = target ?? UICamera.fallThrough;
+			UICamera.Press(target, false);
+			if (UICamera.onClick != null) UICamera.onClick(receiver);
+			if (receiver != null) receiver.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+		else Console.WriteLine("touch blocked");
+		Engine.Frame();
+	}
+
+	static bool Blocked()
+	{
+		GameController game = Singleton<GameController>.instance;
+		return game != null && game.touchBlocker != null && game.touchBlocker.theCollider.enabled;
+	}
+
+	/// <summary>The active object of that name; one that can be clicked (its collider on) first.</summary>
+	static GameObject Find(string name)
+	{
+		GameObject found = null;
+		foreach (GameObject go in Engine.RootObjects())
+			foreach (Transform t in go.GetComponentsInChildren<Transform>())
+				if (t.name == name)
+				{
+					Collider c = t.GetComponent<Collider>();
+					if (c != null && c.enabled) return t.gameObject;
+					if (found == null) found = t.gameObject;
+				}
+		return found;
+	}
+
+	/// <summary>The display: what each layer shows, with the text of its active labels, and the currencies.</summary>
+	static string Screen()
+	{
+		StringBuilder s = new StringBuilder();
+		PYGameLayerController layers = Singleton<PYGameLayerController>.instance;
+		if (layers != null)
+			foreach (KeyValuePair<PYGameLayerController.PYGameLayerType, PYGameLayer> layer in layers.gameLayers)
+				foreach (Transform child in layer.Value.transform)
+				{
+					if (!child.gameObject.activeInHierarchy) continue;
+					s.Append("[" + layer.Key + "] " + child.name);
+					foreach (UILabel label in child.GetComponentsInChildren<UILabel>())
+						if (!string.IsNullOrEmpty(label.text)) s.Append(" | " + label.name + ": " + label.text.Replace("\n", " "));
+					s.AppendLine();
+				}
+		if (Singleton<CurrencyManager>.instance != null)
+		{
+			s.Append("currencies:");
+			foreach (CurrencyManager.CurrencyType type in Enum.GetValues(typeof(CurrencyManager.CurrencyType)))
+				s.Append(" " + type + "=" + Singleton<CurrencyManager>.instance.GetCurrency(type).ToString("0.##", CultureInfo.InvariantCulture));
+		}
+		return s.ToString().TrimEnd();
 	}
 
 	static float Number(string s, float fallback)

@@ -22,6 +22,18 @@ public static class Constants {
 	public const string CSV_KEY_QUANTITY					= "QUANTITY";
 	public const string CSV_KEY_RESTOCK_COST				= "RESTOCK_COST";
 	public const string CSV_KEY_SALE_PRICE					= "SALE_PRICE";
+	// bonus, requirement and currency columns (BonusManager, RequirementManager, CurrencyManager); bonus n adds "_n"
+	public const string CSV_KEY_BONUS_TYPE					= "BONUS_TYPE";
+	public const string CSV_KEY_BONUS_VALUE					= "BONUS_VALUE";
+	public const string CSV_KEY_BONUS_DURATION				= "BONUS_DURATION";
+	public const string CSV_KEY_BONUS_DESCRIPTION			= "BONUS_DESCRIPTION";
+	public const string CSV_KEY_BONUS_DO_NOT_WIPE			= "BONUS_DO_NOT_WIPE";
+	public const string CSV_KEY_REQ_TYPE					= "REQ_TYPE";
+	public const string CSV_KEY_REQ_VALUE					= "REQ_VALUE";
+	public const string CSV_KEY_REQ_DESCRIPTION				= "REQ_DESCRIPTION";
+	public const string CSV_KEY_REQ_DO_NOT_WIPE				= "REQ_DO_NOT_WIPE";
+	public const string CSV_KEY_CURRENCY_TYPE				= "CURRENCY_TYPE";
+	public const string CSV_KEY_CURRENCY_VALUE				= "CURRENCY_VALUE";
 
 	// values of the TYPE column of Unlocks.csv
 	public const string CSV_KEY_PLAYER_ITEM_BACKGROUND		= "BACKGROUND";
@@ -34,10 +46,21 @@ public static class Constants {
 	public const string CSV_KEY_PLAYER_ITEM_GUITARIST		= "GUITARIST";
 
 	// save keys (ESHelper keys, item wrapper keys, PlayerPrefs and JSON keys)
+	public const string JSON_KEY_BONUS_ARRAY				= "BONUS_ARRAY";
+	public const string JSON_KEY_BONUS_ACTIVE				= "BONUS_ACTIVE";
+	public const string JSON_KEY_BONUS_MULTIPLIER			= "BONUS_MULTIPLIER";
+	public const string JSON_KEY_BONUS_DURATION_REMAINING	= "BONUS_DURATION_REMAINING";
+	public const string JSON_KEY_COLLECTABLE_ARRAY			= "COLLECTABLE_ARRAY";
+	public const string JSON_KEY_COLLECTED					= "COLLECTED";
+	public const string JSON_KEY_CURRENCY_ARRAY				= "CURRENCY_ARRAY";
 	public const string JSON_KEY_GAME_EVENT_ARRAY			= "GAME_EVENT_ARRAY";
 	public const string JSON_KEY_GAMEVALUES_ARRAY			= "GAMEVALUES_ARRAY";
 	public const string JSON_KEY_IAP_ARRAY					= "IAP_ARRAY";
 	public const string JSON_KEY_PURCHASED					= "PURCHASED";
+	public const string JSON_KEY_REQUIREMENT_ARRAY			= "REQUIREMENT_ARRAY";
+	public const string JSON_KEY_REQ_PROGRESS				= "REQ_PROGRESS";
+	public const string JSON_KEY_REQ_COMPLETE				= "REQ_COMPLETE";
+	public const string JSON_KEY_REQ_INFO					= "REQ_INFO";
 	public const string JSON_KEY_IS_NEW						= "IS_NEW";
 	public const string JSON_KEY_UNLOCKED					= "UNLOCKED";
 	public const string JSON_KEY_LESSON_LEVEL				= "LESSON_LEVEL";
@@ -63,6 +86,7 @@ public static class Constants {
 	public const string JSON_KEY_PLAYER_GENDER				= "PLAYER_GENDER";
 	public const string JSON_KEY_PLAYER_ITEMS				= "PLAYER_ITEMS";
 	public const string JSON_KEY_PLAYER_ITEM_ARRAY			= "PLAYER_ITEM_ARRAY";
+	public const string JSON_KEY_STARPOWER_ARRAY			= "STARPOWER_ARRAY";
 	public const string JSON_KEY_STATISTIC_ARRAY			= "STATISTIC_ARRAY";
 	public const string JSON_KEY_TUTORIAL_ARRAY				= "TUTORIAL_ARRAY";
 	public const string JSON_KEY_TUTORIAL_FORCED_ARRAY		= "TUTORIAL_FORCED_ARRAY";

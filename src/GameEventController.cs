@@ -121,7 +121,7 @@ public class GameEventController : Singleton<GameEventController>
       // Setting interval also resets the counter, so switching boost on or off restarts the wait
       // for the next tip.
       spawners[0].interval = Singleton<GameValueManager>.instance.GetValue(
-        isBoost ? GameValueManager.GameValueType.TIP_INTERVAL_BOOST : GameValueManager.GameValueType.TIP_INTERVAL_IDLE);
+        isBoost ? GameValueManager.GameValueType.TIP_INTERVAL : GameValueManager.GameValueType.TIP_INTERVAL_IDLE);
     }
   }
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Top bar panel showing cash, gems and per-second income, with the menu buttons and the
 /// notification badge.
 /// </summary>
-public class GamePanel : MonoBehaviour
+public class GamePanel : PYUIObjectExtended
 {
     public UILabel      labelCash;
     public UILabel      labelPremium;
@@ -40,14 +40,14 @@ public class GamePanel : MonoBehaviour
     /// </summary>
     void Start()
     {
-        MenuNotificationManager.instance.OnMenuNotificationReceived += OnMenuNotificationReceived;
+        MenuNotificationManager.instance.OnMenuNotificationCountChanged += OnMenuNotificationReceived;
         CurrencyManager.instance.OnCashGained += OnCashChanged;
         CurrencyManager.instance.OnCashSpent += OnCashChanged;
         
         CurrencyManager.instance.OnPremiumGained += OnPremiumChanged;
         CurrencyManager.instance.OnPremiumSpent += OnPremiumChanged;
         
-        UIController.instance.OnLayerStatusChanged += OnLayerStatusChanged;
+        PYUIController.instance.OnLayerUpdate += OnLayerStatusChanged;
 
         // The cash pulse animation restores labelCPS to this color, so it is read from labelCPS,
         // not labelCash.
@@ -64,21 +64,21 @@ public class GamePanel : MonoBehaviour
 
     void OnDestroy()
     {
-        MenuNotificationManager.instance.OnMenuNotificationReceived -= OnMenuNotificationReceived;
+        MenuNotificationManager.instance.OnMenuNotificationCountChanged -= OnMenuNotificationReceived;
         CurrencyManager.instance.OnCashGained -= OnCashChanged;
         CurrencyManager.instance.OnCashSpent -= OnCashChanged;
 
         CurrencyManager.instance.OnPremiumGained -= OnPremiumChanged;
         CurrencyManager.instance.OnPremiumSpent -= OnPremiumChanged;
 
-        UIController.instance.OnLayerStatusChanged -= OnLayerStatusChanged;
+        PYUIController.instance.OnLayerUpdate -= OnLayerStatusChanged;
     }
 
     // LayerStatus
-    void OnLayerStatusChanged (bool enabled, string layerName) 
+    void OnLayerStatusChanged (PYUILayer layer, bool enabled) 
     {
         // The menu button shows a close sprite only while the overlay layer is enabled.
-        if (layerName == Constants.UI_LAYER_OVERLAY) 
+        if (layer.name == Constants.UI_LAYER_OVERLAY) 
         {
             this.buttonMenu.normalSprite = (enabled == true) ? "btn_menu_close" : "btn_menu"; 
         }
@@ -133,34 +133,34 @@ public class GamePanel : MonoBehaviour
 
     public void ShowGemMenu()
     {
-        MenuNotificationManager.MenuType menuType = MenuNotificationManager.MenuType.Shop;
+        MenuNotificationManager.MenuNotificationType menuType = MenuNotificationManager.MenuNotificationType.Shop;
         ShowOrToggle (menuType);
     }
 
     public void ShowCoinMenu() {
         MISARENFlurryManager.Instance.LogButtonPressEvent("Button_Money_Bar");
-        MenuNotificationManager.MenuType menuType = MenuNotificationManager.MenuType.Merchandise;
+        MenuNotificationManager.MenuNotificationType menuType = MenuNotificationManager.MenuNotificationType.Merchandise;
         ShowOrToggle (menuType);
     }
 
     public void ShowMainMenu() {
-        MISARENAudioController.instance.GetSoundEffect("lock_sound_3").Play();
+        PYAudioController.instance.GetSoundEffect("lock_sound_3").Play();
 
-        MenuNotificationManager.MenuType menuType = MenuNotificationManager.MenuType.MainMenu;
+        MenuNotificationManager.MenuNotificationType menuType = MenuNotificationManager.MenuNotificationType.MainMenu;
 
-        GameObject currentNightGO = UIController.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
-        UILayer uiLayer = UIController.instance.GetLayer(Constants.UI_LAYER_OVERLAY);
+        GameObject currentNightGO = PYUIController.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
+        PYUILayer uiLayer = PYUIController.instance.GetLayer(Constants.UI_LAYER_OVERLAY);
 
         // A hidden or empty overlay gets the main menu built fresh; an open one is toggled
         // instead, whichever menu it holds.
         if (!uiLayer.isEnabled || currentNightGO == null) 
         {
-            UIController.instance.Clear(Constants.UI_LAYER_OVERLAY);
+            PYUIController.instance.Clear(Constants.UI_LAYER_OVERLAY);
             MenuNotificationManager.instance.ShowMenu(menuType, false);
         } 
         else 
         {
-            UIController.instance.ToggleEnabled(Constants.UI_LAYER_OVERLAY);
+            PYUIController.instance.ToggleEnabled(Constants.UI_LAYER_OVERLAY);
         }
     }
 
@@ -168,18 +168,18 @@ public class GamePanel : MonoBehaviour
     /// Toggles the overlay if it already shows this menu, matched by GameObject name against the
     /// menu path; otherwise it clears the overlay and opens the menu.
     /// </summary>
-    void ShowOrToggle (MenuNotificationManager.MenuType type)
+    void ShowOrToggle (MenuNotificationManager.MenuNotificationType type)
     {
-        GameObject currentNightGO = UIController.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
+        GameObject currentNightGO = PYUIController.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
         string goName     = MenuNotificationManager.instance.GetMenuPath(type);
 
         if (currentNightGO != null && currentNightGO.name == goName)
         {
-            UIController.instance.ToggleEnabled (Constants.UI_LAYER_OVERLAY);
+            PYUIController.instance.ToggleEnabled (Constants.UI_LAYER_OVERLAY);
         }
         else
         {
-            UIController.instance.Clear (Constants.UI_LAYER_OVERLAY);
+            PYUIController.instance.Clear (Constants.UI_LAYER_OVERLAY);
             MenuNotificationManager.instance.ShowMenu (type, false);
         }
     }

@@ -11,65 +11,7 @@ public static class Macro {
 
 	// read Resources/Files/<file>.csv (or <persistentDataPath>/<file>.csv) through CSVController
 	public static Dictionary<string, string>[] ReadCSVFile( string file ) {
-		CSVController controller = GetController<CSVController>();
-		try {
-			return controller.ReadCSVFile(file);
-		}
-		catch( IndexOutOfRangeException ) {
-			// CSVController throws on a row shorter than the header (e.g. a trailing empty line):
-			// read the file again with the same rules, leaving such rows out
-			return ReadCSVFileSkippingShortRows(file);
-		}
-	}
-
-	static Dictionary<string, string>[] ReadCSVFileSkippingShortRows( string file ) {
-		string path = Application.persistentDataPath + "/" + file + ".csv";
-		string fileContent = System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path) : Resources.Load<TextAsset>("Files/" + file).text;
-
-		string[] lines = fileContent.Split('\n');
-		string[] keys = lines[0].Trim().Split(',');
-		List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
-
-		for( int i = 1; i < lines.Length; i++ ) {
-			// unquoted commas separate values, quotes are dropped
-			List<string> vals = new List<string>();
-			System.Text.StringBuilder current = new System.Text.StringBuilder();
-			bool isInQuotes = false;
-			foreach( char c in lines[i].Trim() ) {
-				if( c == '"' ) {
-					isInQuotes = !isInQuotes;
-				}
-				else if( c == ',' && !isInQuotes ) {
-					vals.Add(current.ToString());
-					current.Length = 0;
-				}
-				else if( c == '|' ) {	// CSVController splits on this too
-					vals.Add(current.ToString());
-					current.Length = 0;
-				}
-				else {
-					current.Append(c);
-				}
-			}
-			vals.Add(current.ToString());
-
-			if( vals.Count < keys.Length ) {
-				if( lines[i].Trim() != string.Empty ) {
-					Debug.LogWarning("Macro: " + file + ".csv line " + (i + 1) + " has fewer values than the header; skipped");
-				}
-				continue;
-			}
-
-			Dictionary<string, string> dict = new Dictionary<string, string>();
-			for( int j = 0; j < keys.Length; j++ ) {
-				string currentKey = keys[j].Trim();
-				if( currentKey != string.Empty ) {
-					dict[currentKey] = vals[j];
-				}
-			}
-			rows.Add(dict);
-		}
-		return rows.ToArray();
+		return Singleton<CSVController>.instance.ReadCSVFile(file);
 	}
 
 	// 0 when the column is missing, empty or not a number
@@ -97,15 +39,7 @@ public static class Macro {
 
 	// instance of Resources/Prefabs/<path> under parent (pooled by PYPrefabController); null when there is no such prefab
 	public static GameObject InstantiatePrefab( string path, GameObject parent = null ) {
-		return GetController<PYPrefabController>().InstantiatePrefab(path, parent);
-	}
-
-	// the scene's controller, or a new one when the scene has none yet
-	static T GetController<T>() where T : Singleton<T> {
-		if( Singleton<T>.instance == null ) {
-			new GameObject(typeof(T).Name).AddComponent<T>();
-		}
-		return Singleton<T>.instance;
+		return Singleton<PYPrefabController>.instance.InstantiatePrefab(path, parent);
 	}
 
 	// the component on the object, else on its children

@@ -6,7 +6,7 @@ using UnityEngine;
 public class MenuNotificationBadge : MonoBehaviour 
 {
     public UILabel label;
-    public MenuNotificationManager.MenuType type;
+    public MenuNotificationManager.MenuNotificationType type;
 
     [SerializeField] int _count;
     public int count 
@@ -27,7 +27,7 @@ public class MenuNotificationBadge : MonoBehaviour
     {
         notification    = MenuNotificationManager.instance.GetMenuNotification(type);
 
-        MenuNotificationManager.instance.OnMenuNotificationReceived += OnMenuNotificationReceived;
+        MenuNotificationManager.instance.OnMenuNotificationCountChanged += OnMenuNotificationReceived;
 
         // Sets the count at start without waiting for an event.
         OnMenuNotificationReceived(null);
@@ -41,14 +41,14 @@ public class MenuNotificationBadge : MonoBehaviour
     
     void OnDestroy()
     {
-        MenuNotificationManager.instance.OnMenuNotificationReceived -= OnMenuNotificationReceived;
+        MenuNotificationManager.instance.OnMenuNotificationCountChanged -= OnMenuNotificationReceived;
     }
 
     protected virtual void OnMenuNotificationReceived(MenuNotification mn)
     {
         // The None type, or a type with no notification, leaves the count set by the owner, as
         // GamePanel does.
-        if (type != MenuNotificationManager.MenuType.None && notification != null)
+        if (type != MenuNotificationManager.MenuNotificationType.None && notification != null)
         {
             this.count = notification.count;
         }

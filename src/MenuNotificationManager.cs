@@ -53,6 +53,13 @@ public class MenuNotificationManager : ItemManager<MenuNotificationManager, Menu
 		Retire,
 	}
 
+	public enum PopUpType {
+		ShopPurchase,
+		Tip,
+		UpgradeNew,
+		Upgrade,
+	}
+
 	public delegate void delegateOnMenuNotificationCountChanged ( MenuNotification mn );
 	public delegateOnMenuNotificationCountChanged OnMenuNotificationCountChanged;
 
@@ -229,6 +236,65 @@ public class MenuNotificationManager : ItemManager<MenuNotificationManager, Menu
 			}
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// Sum of the counts of the menus that are nobody's sub-menu; a parent's count already holds
+	/// its sub-menus' counts.
+	/// </summary>
+	public int TotalNotificationCount() {
+		int total = 0;
+		foreach ( MenuNotification mn in menuNotifications.Values ) {
+			if ( GetParentMenu( mn.type.ToString() ) == null ) { total += mn.count; }
+		}
+		return total;
+	}
+
+	/// <summary>
+	/// The key the screen of a menu is shown under (its type name, also the name of its object);
+	/// null for a menu that has no screen of its own.
+	/// </summary>
+	public string GetMenuPath( MenuNotificationType type ) {
+		switch ( type ) {
+			case MenuNotificationType.Shop:					return typeof( ShopOverlay ).ToString();
+			case MenuNotificationType.Merchandise:			return typeof( UI_merchandise ).ToString();
+			case MenuNotificationType.MerchandiseDetail:	return typeof( MerchandiseDetailOverlay ).ToString();
+			case MenuNotificationType.MainMenu:				return typeof( MainMenuOverlay ).ToString();
+			case MenuNotificationType.Upgrades:				return typeof( UI_upgrade ).ToString();
+			default:										return null;
+		}
+	}
+
+	/// <summary>
+	/// Shows the screen of a menu, after clearing the overlay layer when asked; null for a menu
+	/// without a screen.
+	/// </summary>
+	public GameObject ShowMenu( MenuNotificationType type, bool clearLayer ) {
+		string path = GetMenuPath( type );
+		if ( path == null ) { return null; }
+
+		if ( clearLayer ) {
+			Singleton<PYUIController>.instance.Clear( Constants.UI_LAYER_OVERLAY );
+		}
+		return Singleton<PYUIController>.instance.Show( path ).gameObject;
+	}
+
+	public GameObject ShowPopUp( PopUpType type ) {
+		string path = null;
+		switch ( type ) {
+			case PopUpType.ShopPurchase:	path = typeof( ShopPurchasePopUp ).ToString(); break;
+			case PopUpType.Tip:				path = typeof( GETipUI ).ToString(); break;
+			case PopUpType.UpgradeNew:		path = typeof( UpgradeNewPopUp ).ToString(); break;
+			case PopUpType.Upgrade:			path = typeof( UpgradePopUp ).ToString(); break;
+		}
+		return Singleton<PYUIController>.instance.Show( path ).gameObject;
+	}
+
+	/// <summary>
+	/// Takes one off the count, never going below zero.
+	/// </summary>
+	public void SubNotification( MenuNotificationType type ) {
+		SetNotificationCount( type, Mathf.Max( 0, GetMenuNotification( type ).count - 1 ) );
 	}
 
 	public MenuNotification GetMenuNotification( MenuNotificationType type ) {

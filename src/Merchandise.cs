@@ -9,12 +9,14 @@ public class Merchandise : Item {
 	public delegate void delegateOnRestock( Merchandise merch );
 	public delegate void delegateOnUpgrade( Merchandise merch, int times );
 	public delegate void delegateOnSold( Merchandise merch, double sales );
+	public delegate void delegateOnAdvertise( Merchandise merch );
 
 	public delegateOnOutOfStock OnOutOfStock;
 	public delegateOnPurchase OnPurchase;
 	public delegateOnRestock OnRestock;
 	public delegateOnUpgrade OnUpgrade;
 	public delegateOnSold OnSold;
+	public delegateOnAdvertise OnAdvertise;
 
 	public string title;
 	public string description;
@@ -28,6 +30,7 @@ public class Merchandise : Item {
 
 	public int stock;
 	public int upgradeLevel;
+	public int advertisingLevel;
 	public double cashGenerated;
 	public double cashSpent;				// total cash user has spent on this purchase
 	private double saleCounter;
@@ -59,6 +62,12 @@ public class Merchandise : Item {
 	public double purchaseCost
 	{ get { return Math.Ceiling( basePurchaseCost * ( 1f + Singleton<BonusManager>.instance.GetPassiveValue( BonusManager.BonusType.BONUS_MERCH_DISCOUNT_PASSIVE ) ) ); } }
 	
+	public double restockCost		// only the first stocking is paid; restocking is free
+	{	get { return ( !isPurchased ? purchaseCost : 0 ); } }
+
+	public double advertiseCost		// priced like an upgrade at the advertising level
+	{	get { return GetUpgradeCostForLevel( advertisingLevel ); } }
+
 	public bool isOutOfStock
 	{	get { return stock <= 0; } }
 
@@ -402,6 +411,18 @@ public class Merchandise : Item {
 		} else {
 			return UpgradeNormal( 1 );
 		}
+	}
+
+	// advertise: raise the advertising level of merch already bought
+	public bool Advertise() {
+		if ( isPurchased && Singleton<CurrencyManager>.instance.SpendCurrency( CurrencyManager.CurrencyType.CASH, advertiseCost, null ) ) {
+			advertisingLevel++;
+
+			if ( OnAdvertise != null ) { OnAdvertise( this ); }
+
+			return true;
+		}
+		return false;
 	}
 
 	// restock or purchase

@@ -97,8 +97,8 @@ public class MerchandiseDetailOverlay : MISARENOverlay
             this.labelUpgradeCost.text  = string.Format("{0}", Macro.PriceString(this.merch.upgradeCost));
             this.labelAdCost.text       = string.Format("{0}", Macro.PriceString(this.merch.advertiseCost));
 
-            this.labelUpgradeStock.text   = string.Format("+{0} {1}", this.merch.upgradeQuantityIncrement, LocalizationManager.instance.GetLocalization("MAX_STOCK"));
-            this.labelUpgradeCPS.text     = string.Format("+{0}/{1}", Macro.PriceString(this.merch.GetNextCPSUpgrade()), LocalizationManager.instance.GetLocalization("SEC"));
+            this.labelUpgradeStock.text   = string.Format("+{0} {1}", this.merch.upgradeStockIncrease, LocalizationManager.instance.GetLocalization("MAX_STOCK"));
+            this.labelUpgradeCPS.text     = string.Format("+{0}/{1}", Macro.PriceString(this.merch.cpsNextLevelIncrease), LocalizationManager.instance.GetLocalization("SEC"));
 
             this.labelTitle.text        = string.Format("{0}", this.merch.itemName);
             this.labelDescription.text        = string.Format("{0}", this.merch.description);
@@ -113,7 +113,7 @@ public class MerchandiseDetailOverlay : MISARENOverlay
 
             if (this.merch.currentPaywall != null)
             {
-                this.labelPaywallCost.text = string.Format("{0}", Macro.PriceString(this.merch.currentPaywall.gemCost));
+                this.labelPaywallCost.text = string.Format("{0}", Macro.PriceString(this.merch.GetCurrentPaywallCost()));
             }
 
             updateShowOnUnlock();
@@ -164,11 +164,11 @@ public class MerchandiseDetailOverlay : MISARENOverlay
         if (merch != null)
         {
             labelTime.text          = string.Format("{0}", Macro.TimeString(this.merch.timeLeft));
-            labelStock.text         = string.Format("{0}/{1}", this.merch.stock, this.merch.maxStock);
-            labelCPS.text           = string.Format("{0}/{1}", Macro.PriceString(this.merch.cpsWithStock), LocalizationManager.instance.GetLocalization("SEC"));
+            labelStock.text         = string.Format("{0}/{1}", this.merch.stock, this.merch.stockMax);
+            labelCPS.text           = string.Format("{0}/{1}", Macro.PriceString(this.merch.cpsTrue), LocalizationManager.instance.GetLocalization("SEC"));
 
             // Eases the bar toward the stock ratio at about ten per cent of the gap per frame.
-            progressBar.value       = Mathf.Lerp(this.progressBar.value, this.merch.stock/merch.maxStock, 10.0f * Time.deltaTime);
+            progressBar.value       = Mathf.Lerp(this.progressBar.value, this.merch.stock/merch.stockMax, 10.0f * Time.deltaTime);
 
             // Calls ButtonSetEnabled only when the button's state disagrees with the stock, so
             // restock is enabled only at zero stock.
@@ -178,7 +178,7 @@ public class MerchandiseDetailOverlay : MISARENOverlay
             }
         }
 
-        float cpsValue = MerchandiseManager.instance.TotalCPS();
+        float cpsValue = (float)MerchandiseManager.instance.totalCPS;
         cps.text = string.Format("{0}/{1}", Macro.PriceString(cpsValue), LocalizationManager.instance.GetLocalization("SEC"));
 
         if (prevCPS <= 0 && cpsValue > 0)

@@ -187,6 +187,10 @@ public class MerchandiseManager : ItemManager<MerchandiseManager, Merchandise> {
 				if(OnMerchRestocked != null) OnMerchRestocked(theItem);
 			};
 
+			merch.OnAdvertise += delegate(Merchandise theItem) {
+				if(OnMerchAdvertised != null) OnMerchAdvertised(theItem);
+			};
+
 			merch.OnOutOfStock += delegate(Merchandise theItem) {
 				if(OnMerchOutOfStock != null) OnMerchOutOfStock(theItem);
 			};
@@ -406,6 +410,7 @@ public class MerchandiseManager : ItemManager<MerchandiseManager, Merchandise> {
 		items[Constants.JSON_KEY_MERCH_CASH_SPENT] = item.cashSpent.ToString();
 		items[Constants.JSON_KEY_MERCH_UPGRADE_LEVEL] = item.upgradeLevel.ToString();
 		items[Constants.JSON_KEY_MERCH_STOCK] = item.stock.ToString();
+		items["ADVERTISING_LEVEL"] = item.advertisingLevel.ToString();
 		itemWrapper.items = items;
 	}
 	protected override void RestoreItem(Merchandise item, ItemSavingWrapper itemWrapper) {
@@ -419,6 +424,8 @@ public class MerchandiseManager : ItemManager<MerchandiseManager, Merchandise> {
 		item.cashSpent = tempCashSpent;
 		item.upgradeLevel = tempUpgradeLevel;
 		item.stock = tempStock;
+		string tempAdvertisingLevel;
+		if(items.TryGetValue("ADVERTISING_LEVEL", out tempAdvertisingLevel)) int.TryParse(tempAdvertisingLevel, out item.advertisingLevel);
 		item.UpdateCurrentPaywall();
 	}
 

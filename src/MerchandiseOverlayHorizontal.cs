@@ -95,7 +95,7 @@ public class MerchandiseOverlayHorizontal : MISARENOverlay
 
     void Update()
     {
-        float cpsValue = MerchandiseManager.instance.TotalCPS();
+        float cpsValue = (float)MerchandiseManager.instance.totalCPS;
         cps.text = string.Format("{0}/{1}", Macro.PriceString(cpsValue), LocalizationManager.instance.GetLocalization("SEC"));
 
         if (previousCPS <= 0 && cpsValue > 0)

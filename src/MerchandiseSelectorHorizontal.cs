@@ -132,7 +132,7 @@ public class MerchandiseSelectorHorizontal : MonoBehaviour
         {
             // Snap the bar on enable so it does not animate up from a stale value; a maxStock of
             // zero would divide by zero here and in Update.
-            progressBar.value = (float)merch.stock / (float)merch.maxStock;
+            progressBar.value = (float)merch.stock / (float)merch.stockMax;
         }
         updateMerch();
     }
@@ -143,12 +143,12 @@ public class MerchandiseSelectorHorizontal : MonoBehaviour
         {
             labelTimeLeft.text = string.Format("{0}", Macro.TimeString(merch.timeLeft));
 
-            labelStock.text = string.Format("{0}/{1}", merch.stock, merch.maxStock);
-            labelCPS.text = string.Format("{0}/{1}", Macro.PriceString(merch.cpsWithStock), Singleton<LocalizationManager>.instance.GetLocalization("SEC"));
+            labelStock.text = string.Format("{0}/{1}", merch.stock, merch.stockMax);
+            labelCPS.text = string.Format("{0}/{1}", Macro.PriceString(merch.cpsTrue), Singleton<LocalizationManager>.instance.GetLocalization("SEC"));
         
             // Eases toward the target fraction each frame; with a factor of 10, at 60 fps each
             // step covers about a sixth of the gap.
-            progressBar.value = Mathf.Lerp(progressBar.value, (float)merch.stock / (float)merch.maxStock, 10 * Time.deltaTime);
+            progressBar.value = Mathf.Lerp(progressBar.value, (float)merch.stock / (float)merch.stockMax, 10 * Time.deltaTime);
 
             // Only touch the button when its state disagrees with stock, so restock is enabled
             // exactly when stock is zero or below, without re-applying every frame.
@@ -197,7 +197,7 @@ public class MerchandiseSelectorHorizontal : MonoBehaviour
 
     public void ShowDetails()
     {
-        MerchandiseDetailOverlay o = Singleton<MenuNotificationManager>.instance.ShowMenu(MenuNotificationManager.MenuType.MerchandiseDetail, false).GetComponent<MerchandiseDetailOverlay>();
+        MerchandiseDetailOverlay o = Singleton<MenuNotificationManager>.instance.ShowMenu(MenuNotificationManager.MenuNotificationType.MerchandiseDetail, false).GetComponent<MerchandiseDetailOverlay>();
         o.merch = merch;
     }
 

@@ -23,6 +23,7 @@ public class PlayerItemManager : ItemManager<PlayerItemManager, PlayerItem>
 
     public delegate void delegateOnPlayerItemUnlocked(PlayerItem item);
 	public delegateOnPlayerItemUnlocked OnPlayerItemUnlocked;
+	public delegateOnPlayerItemUnlocked OnPlayerItemAvailable;
     public delegate void delegateOnUnlockPointChanged(int points);
     public delegateOnUnlockPointChanged OnUnlockPointChanged;
     public delegate void delegateOnClearNew(PlayerItem item);
@@ -427,6 +428,8 @@ public class PlayerItemManager : ItemManager<PlayerItemManager, PlayerItem>
 		else if(availableItems.Contains(item) == false && item.isUnlocked == false )
 		{
 			availableItems.Add(item);
+			if(OnPlayerItemAvailable != null)
+				OnPlayerItemAvailable(item);
             item.Unlock();
 		}
 	}

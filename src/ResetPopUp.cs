@@ -44,7 +44,7 @@ public class ResetPopUp : MISARENPopUp
     public void OnReset()
     {
         // Confirming wipes profile data with no further prompt.
-        Singleton<ProfileManager>.instance.ResetData();
+        Singleton<ResetManager>.instance.ResetSequence();
     }
 
     public void OnCancel()

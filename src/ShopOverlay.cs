@@ -78,8 +78,8 @@ public class ShopOverlay : MISARENScrollingOverlay
         labelPremium.gameObject.SetActive(iap.premium > 0);
         iconPremium.gameObject.SetActive(iap.premium > 0);
 
-        Singleton<LocalizationManager>.instance.UpdateLocalization(labelTitle, iap.title);
-        Singleton<LocalizationManager>.instance.UpdateLocalization(labelDescription, iap.description);
+        Singleton<LocalizationManager>.instance.AddLocalization(labelTitle, iap.title);
+        Singleton<LocalizationManager>.instance.AddLocalization(labelDescription, iap.description);
     }
 
     public void Purchase()
@@ -150,7 +150,7 @@ public class ShopOverlay : MISARENScrollingOverlay
 
         item.Purchase();
 
-        if(product.type == StoreItemType.Consumable)
+        if(product.type == FUStoreProduct.ProductType.CONSUMABLE)
         {
             Singleton<GameController>.instance.storeManager.RestorePurchase();
         }
@@ -172,7 +172,7 @@ public class ShopOverlay : MISARENScrollingOverlay
         RemoveDelegates();
     }
 
-    private void OnUnexpectedErrorOccurred(string error)
+    private void OnUnexpectedErrorOccurred(int error)
     {
         Singleton<GameController>.instance.SetTouch(true);
 
@@ -183,6 +183,6 @@ public class ShopOverlay : MISARENScrollingOverlay
 
     public override void Back ()
     {
-        Singleton<UIController>.instance.Goto(Singleton<MenuNotificationManager>.instance.GetMenuPath(MenuNotificationManager.MenuType.MainMenu), Constants.UI_LAYER_OVERLAY);
+        Singleton<PYUIController>.instance.Goto(Singleton<MenuNotificationManager>.instance.GetMenuPath(MenuNotificationManager.MenuNotificationType.MainMenu), Constants.UI_LAYER_OVERLAY);
     }
 }

@@ -7,6 +7,6 @@ public class ShopPopUp : ShopOverlay
     /// </summary>
     public override void Back ()
     {
-        Singleton<UIController>.instance.Hide(gameObject);
+        Singleton<PYUIController>.instance.Hide(gameObject);
     }
 }

@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class ShopSelector : MISARENSelector<IAPItem>
 {
-    protected override void updateItem ()
+    protected override void OnUpdateItem ()
     {
-        base.updateItem ();
+        base.OnUpdateItem ();
 
         if(item != null)
         {

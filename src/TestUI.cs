@@ -169,13 +169,13 @@ public class TestUI : PYUIObjectExtended {
 	}
 
 	public void btn_Skip_Tutorial_Base(){
-        Singleton<TutorialForcedManager>.instance.SkipTutorialGroup(TutorialForcedManager.TutorialForcedType.BASE);
+        Singleton<TutorialForcedManager>.instance.SkipTutorialGroup(0);
     }
 
     public void btn_Skip_Tutorial_Minigame(){
-        Singleton<TutorialForcedManager>.instance.SkipTutorialGroup(TutorialForcedManager.TutorialForcedType.MINIGAME);
+        Singleton<TutorialForcedManager>.instance.SkipTutorialGroup(1);
     }
     public void btn_Skip_Tutorial_All(){
-        Singleton<TutorialForcedManager>.instance.SkipTutorialGroup(TutorialForcedManager.TutorialForcedType.ALL);
+        Singleton<TutorialForcedManager>.instance.SkipTutorialGroup(1);
     }
 }

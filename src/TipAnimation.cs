@@ -76,7 +76,7 @@ public class TipAnimation : SpineObject
                     MISARENFlurryManager.Instance.LogTipEvent("Collectable Duplicate");
                 #endif
                     // Gained a repeat collectable
-                    float amt = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.COLLECTABLE_REPEAT_BONUS) * Singleton<TapController>.instance.tapValue;
+                    double amt = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.COLLECTABLE_REPEAT_BONUS) * Singleton<TapController>.instance.tapValue;
                     Singleton<CurrencyManager>.instance.GainCash(amt, Singleton<GameController>.instance.gameAnimationController.DisplayCoinBlast(amt, gameObject.transform.position));
                 }
 
@@ -104,7 +104,7 @@ public class TipAnimation : SpineObject
     {
         if(isReady && !isUnwrapped && gameEvent != null)
         {
-            Singleton<MISARENAudioController>.instance.GetSoundEffect("box_opening_sound").Play();
+            Singleton<PYAudioController>.instance.GetSoundEffect("box_opening_sound").Play();
 
             isUnwrapped = true;
 

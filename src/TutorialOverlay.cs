@@ -12,7 +12,7 @@ public class TutorialOverlay : MISARENOverlay
         // afterwards.
         t_button.gameObject.SetActive(true);
 
-        foreach(int i in Singleton<TutorialManager>.instance.tutorials.Keys)
+        foreach(int i in Singleton<TutorialManager>.instance.tutorialList.ConvertAll(t => t.tutorialNumber))
         {
             TutorialOverlayButton g = Instantiate(t_button) as TutorialOverlayButton;
             g.transform.SetParent(grid.transform, false);

@@ -14,6 +14,7 @@ public class UIAdController : MonoBehaviour {
 		adManager = FUAdManager.Instance;
 		// Assigning with = replaces any handler already set, rather than adding another one.
 		adManager.OnFUVideoAdEnded = OnVideoAdEnded;
+		FUAdMobManager.Instance.InitializeManager();
 	}
 
 	private int	gem;
@@ -26,9 +27,9 @@ public class UIAdController : MonoBehaviour {
 
 	public void ShowVideoAd ()
 	{
-		if (adManager.IsReadyForDisplayVideoAd()) {
+		if (adManager.isRewardedVideoAvailable()) {
 			indicator.text = "Is Video Ready: YES";
-			adManager.ShowVideoAd ();
+			adManager.ShowRewardedVideo ();
 		} else {
 			indicator.text = "Is Video Ready: NO";
 		}
@@ -36,12 +37,12 @@ public class UIAdController : MonoBehaviour {
 
 	public void ShowBannerAd ()
 	{
-		adManager.ShowBannerAd ();
+		FUAdMobManager.Instance.ShowBannerAd ();
 	}
 
 	public void HideBannerAd ()
 	{
-		adManager.HideBannerAd ();
+		FUAdMobManager.Instance.HideBannerAd ();
 	}
 
 }

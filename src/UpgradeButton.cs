@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class UpgradeButton : MonoBehaviour 
 {
-    public MenuNotificationManager.MenuType type;
+    public MenuNotificationManager.MenuNotificationType type;
 
     public MenuNotificationBadge badge;
 

@@ -25,7 +25,7 @@ public class UpgradeNewPopUp : MISARENPopUp
             Singleton<PlayerManager>.instance.EquipPlayerItem(item);
         }
 
-        Singleton<UIController>.instance.Hide(gameObject);
+        Singleton<PYUIController>.instance.Hide(gameObject);
     }
 
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class UpgradeNewPopUpSelector : MISARENSelector<PlayerItem> 
 {
-    protected override void updateItem ()
+    protected override void OnUpdateItem ()
     {
     }
 }

@@ -75,7 +75,7 @@ public class UpgradeNewPopUpSlider : MonoBehaviour
         currentSelector.Show();
 
         // The title shows the item's value field, not its name.
-        LabelTitle.text = currentSelector.item.value;
+        LabelTitle.text = currentSelector.item.title;
         LabelDescription.text = currentSelector.item.description;
    
         if(currentSelector.item.bonus != null)

@@ -3,7 +3,7 @@ using UnityEngine;
 public class UpgradeSelectionOverlay : MISARENOverlay 
 {
     public UpgradeSlider slider;
-    public MenuNotificationManager.MenuType menuType;
+    public MenuNotificationManager.MenuNotificationType menuType;
 
     public override void Preload ()
     {
@@ -24,14 +24,14 @@ public class UpgradeSelectionOverlay : MISARENOverlay
         }
 
         // Subscribed before base.Preload and removed in OnDestroy.
-        Singleton<PlayerItemManager>.instance.OnPlayerItemClearNew += OnClearNew;
+        Singleton<PlayerItemManager>.instance.OnClearNew += OnClearNew;
 
         base.Preload ();
     }
 
     private void OnDestroy()
     {
-        Singleton<PlayerItemManager>.instance.OnPlayerItemClearNew -= OnClearNew;
+        Singleton<PlayerItemManager>.instance.OnClearNew -= OnClearNew;
     }
 
     private void OnClearNew(PlayerItem item)
@@ -61,7 +61,7 @@ public class UpgradeSelectionOverlay : MISARENOverlay
 
     public override void Back ()
     {
-        Singleton<UIController>.instance.Goto(Singleton<MenuNotificationManager>.instance.GetMenuPath(MenuNotificationManager.MenuType.Upgrades), Constants.UI_LAYER_OVERLAY);
+        Singleton<PYUIController>.instance.Goto(Singleton<MenuNotificationManager>.instance.GetMenuPath(MenuNotificationManager.MenuNotificationType.Upgrades), Constants.UI_LAYER_OVERLAY);
     }
 
     public override void Hide ()
@@ -75,13 +75,13 @@ public class UpgradeSelectionOverlay : MISARENOverlay
 
         Singleton<MenuNotificationManager>.instance.ClearNotifications(menuType);
 
-        UILayer l = Singleton<UIController>.instance.GetLayer(Constants.UI_LAYER_OVERLAY);
-        GameObject current = Singleton<UIController>.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
-        MISARENOverlay o = current.GetComponent<MISARENOverlay>();
+        PYUILayer l = Singleton<PYUIController>.instance.GetLayer(Constants.UI_LAYER_OVERLAY);
+        GameObject current = Singleton<PYUIController>.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
+        MISARENOverlay o = current != null ? current.GetComponent<MISARENOverlay>() : null;
 
         // If this same overlay type is still current, it stays in place instead of running the
         // hide transition.
-        if(l.isEnabled && o.GetComponent<UpgradeSelectionOverlay>() != null)
+        if(l.isEnabled && o != null && o.GetComponent<UpgradeSelectionOverlay>() != null)
         {
             transform.localPosition = Vector3.zero;
         }
@@ -93,11 +93,11 @@ public class UpgradeSelectionOverlay : MISARENOverlay
 
     public override void Show ()
     {
-        UILayer l = Singleton<UIController>.instance.GetLayer(Constants.UI_LAYER_OVERLAY);
-        GameObject current = Singleton<UIController>.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
-        MISARENOverlay o = current.GetComponent<MISARENOverlay>();
+        PYUILayer l = Singleton<PYUIController>.instance.GetLayer(Constants.UI_LAYER_OVERLAY);
+        GameObject current = Singleton<PYUIController>.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
+        MISARENOverlay o = current != null ? current.GetComponent<MISARENOverlay>() : null;
 
-        if(l.isEnabled && o.GetComponent<UpgradeSelectionOverlay>() != null)
+        if(l.isEnabled && o != null && o.GetComponent<UpgradeSelectionOverlay>() != null)
         {
             transform.localPosition = Vector3.zero;
         }

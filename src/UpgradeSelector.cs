@@ -9,14 +9,14 @@ public class UpgradeSelector : MISARENSelector<PlayerItem>
     public UISprite questionMark;
     public NewIcon newIcon;
 
-    protected override void updateItem ()
+    protected override void OnUpdateItem ()
     {
-        base.updateItem ();
+        base.OnUpdateItem ();
 
         if(item != null)
         {
             questionMark.gameObject.SetActive(!item.isUnlocked);
-            newIcon.gameObject.SetActive(item.ShouldShowNew());
+            newIcon.gameObject.SetActive(item.isNew);
         }
     }
 
@@ -26,12 +26,12 @@ public class UpgradeSelector : MISARENSelector<PlayerItem>
 
         // Subscribed in Awake so a cleared new flag updates the marker even before the item is
         // first drawn.
-        Singleton<PlayerItemManager>.instance.OnPlayerItemClearNew += OnClearNew;
+        Singleton<PlayerItemManager>.instance.OnClearNew += OnClearNew;
     }
 
     private void OnDestroy()
     {
-        Singleton<PlayerItemManager>.instance.OnPlayerItemClearNew -= OnClearNew;
+        Singleton<PlayerItemManager>.instance.OnClearNew -= OnClearNew;
     }
 
     private void OnClearNew(PlayerItem item)
@@ -39,7 +39,7 @@ public class UpgradeSelector : MISARENSelector<PlayerItem>
         // Compares by name, so a different instance of the same item also updates this cell.
         if(this.item != null && item.itemName == this.item.itemName)
         {
-            newIcon.gameObject.SetActive(item.ShouldShowNew());
+            newIcon.gameObject.SetActive(item.isNew);
         }
     }
 }

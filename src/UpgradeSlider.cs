@@ -35,7 +35,7 @@ public class UpgradeSlider : MonoBehaviour {
 		var items = Singleton<PlayerItemManager>.instance.GetItemsForType(type);
 		// With no items this returns before any setup and leaves isReady false, so Start calls
 		// Load again.
-		if(items.Length == 0) {
+		if(items.Count == 0) {
 			return;
 		}
 
@@ -43,7 +43,7 @@ public class UpgradeSlider : MonoBehaviour {
 		scrollView.OnRecenter += OnRecenter;
 
 		//icon
-		for(int i=0; i<items.Length; i++) {
+		for(int i=0; i<items.Count; i++) {
 
 			var selector = (Macro.InstantiatePrefab("UI/Upgrades/UpgradeSelector").GetComponent<UpgradeSelector>());
 			// Sprite names are the lowercased type plus a 1-based index, so the first item uses
@@ -116,7 +116,7 @@ public class UpgradeSlider : MonoBehaviour {
 		}
 		currentSelector.Show();
 
-		LabelTitle.text = currentSelector.item.value;
+		LabelTitle.text = currentSelector.item.title;
 		LabelDescription.text = currentSelector.item.description;
 		LabelBonus.text = currentSelector.item.bonus != null ? currentSelector.item.bonus.description : string.Empty;
 		// Locked items show the requirement text with "{v}" replaced by the required item's value.
@@ -128,9 +128,9 @@ public class UpgradeSlider : MonoBehaviour {
 		updateButtonSelect();
 
 		//Calls
-		Singleton<LocalizationManager>.instance.UpdateLocalization(LabelTitle, currentSelector.item.value);
-		Singleton<LocalizationManager>.instance.UpdateLocalization(LabelDescription, currentSelector.item.description);
-		Singleton<LocalizationManager>.instance.UpdateLocalization(LabelBonus, currentSelector.item.bonus != null ? currentSelector.item.bonus.description : string.Empty);
+		Singleton<LocalizationManager>.instance.AddLocalization(LabelTitle, currentSelector.item.title);
+		Singleton<LocalizationManager>.instance.AddLocalization(LabelDescription, currentSelector.item.description);
+		Singleton<LocalizationManager>.instance.AddLocalization(LabelBonus, currentSelector.item.bonus != null ? currentSelector.item.bonus.description : string.Empty);
 	}
 
 	private void updateButtonSelect() {

@@ -54,7 +54,8 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
-			if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
+			// as Unity: only a root object is kept
+			if (go != null && go.transform.parent == null) go.dontDestroyOnLoad = true;
 		}
 
 		// search over the active objects of the scene

@@ -143,7 +143,28 @@ namespace UnityEngine
 				for (int j = 1; j < parts.Length; j++) AddTo(child, parts[j]);
 			}
 			FillReferences(root, new List<Type>(), 0);
+			FillDefaults(root);
 			return root;
+		}
+
+		// as the editor keeps them: a serialized list or array of the game's components is never null
+		// (an empty one), and a sprite renderer holds a sprite (missing art is a blank placeholder)
+		static void FillDefaults(GameObject go)
+		{
+			foreach (Transform child in go.transform.children) FillDefaults(child.gameObject);
+			foreach (Component c in go.components)
+			{
+				SpriteRenderer sr = c as SpriteRenderer;
+				if (sr != null && sr.sprite == null) sr.sprite = new Sprite { name = go.name };
+				if (c is Transform) continue;
+				foreach (FieldInfo f in Serialization.Fields(c.GetType()))
+				{
+					if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.GetValue(c) != null) continue;
+					Type ft = f.FieldType;
+					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				}
+			}
 		}
 
 		static void AddTo(GameObject go, string component)

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game scene the README's way on a fresh save folder, and drives it with the host's
+/// typed commands.
+/// </summary>
+public abstract class GameTest
+{
+	protected readonly string saveFolder = Path.Combine(Path.GetTempPath(), "band-game-tests", Guid.NewGuid().ToString("N"));
+
+	/// <summary>A fresh player on this test's own save folder.</summary>
+	protected void Launch(string scene = "GameScene")
+	{
+		Application.persistentDataPath = saveFolder;
+		UICamera.onClick = null;
+		Localization.Reload();
+		Program.Start(scene);
+	}
+
+	/// <summary>Launches past the intro comic and the forced tutorial, as a returning player.</summary>
+	protected void Play()
+	{
+		Launch();
+		Run("click Skip", "wait 1");
+		Singleton<GameController>.instance.testUI.btn_Skip_Tutorial_All();
+		Run("wait 1");
+	}
+
+	/// <summary>Quits and starts again on the same save.</summary>
+	protected void Relaunch()
+	{
+		Run("quit");
+		Launch();
+	}
+
+	protected string Run(params string[] commands)
+	{
+		string output = "";
+		foreach (string c in commands) output += Program.Execute(c) + "\n";
+		return output;
+	}
+
+	protected static T Get<T>() where T : PYUIObject
+	{
+		return Singleton<PYUIController>.instance.Get<T>();
+	}
+
+	protected static double Cash { get { return Singleton<CurrencyManager>.instance.GetCurrency(CurrencyManager.CurrencyType.CASH); } }
+	protected static double Gems { get { return Singleton<CurrencyManager>.instance.GetCurrency(CurrencyManager.CurrencyType.PREMIUM); } }
+	protected static float Value(GameValueManager.GameValueType type) { return Singleton<GameValueManager>.instance.GetValue(type); }
+
+	protected static bool Shown<T>() where T : PYUIObject
+	{
+		T ui = Get<T>();
+		return ui != null && ui.gameObject.activeInHierarchy;
+	}
+}

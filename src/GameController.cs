@@ -87,11 +87,10 @@ public class GameController : Singleton<GameController>
 
 		// the event buttons start first: the profile shows some of them when it loads
 		gameUI = AddView<GameUI>("Game/GameUI", null);
-		// each event button is named after its type and reports its press to the bar
+		// each event button reports its press to the bar
 		foreach (GameUIButton button in gameUI.GetComponentsInChildren<GameUIButton>(true))
 		{
 			GameUIButton pressed = button;
-			pressed.type = (GameUI.ButtonType)Enum.Parse(typeof(GameUI.ButtonType), pressed.name);
 			pressed.GetComponent<UIButton>().onClick.Add(new EventDelegate(delegate () {
 				gameUI.OnButtonPressed(pressed);
 			}));
@@ -143,6 +142,10 @@ public class GameController : Singleton<GameController>
 		{
 			SetToLayer(AddView<Transform>(hand, null).gameObject, PYGameLayerController.PYGameLayerType.Tutorial);
 		}
+		TransitionOverlay transition = AddView<TransitionOverlay>("Game/TransitionOverlay", null);
+		SetToLayer(transition.gameObject, PYGameLayerController.PYGameLayerType.AnimationFG);
+		transition.gameObject.SetActive(false);
+		Singleton<MGController>.instance.transition = transition;
 		touchBlocker = AddView<TouchBlocker>("Game/TouchBlocker", null);
 		SetToLayer(touchBlocker.gameObject, PYGameLayerController.PYGameLayerType.TouchBlocker);
 		touchBlocker.theCollider.enabled = false;
@@ -175,8 +178,8 @@ public class GameController : Singleton<GameController>
 	{
 		UIWidget area = AddObject(typeof(UIWidget), spineRoot) as UIWidget;
 		area.name = areaName;
-		area.width = 400;
-		area.height = 200;
+		area.width = 160;
+		area.height = 100;
 		area.transform.position = position;
 		return area;
 	}

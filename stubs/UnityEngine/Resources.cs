@@ -135,12 +135,14 @@ namespace UnityEngine
 				.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
 			GameObject root = Engine.CreateAsset(name);
 			string[] rootComponents = lines.Length == 0 ? new[] { name } : lines[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			foreach (string c in rootComponents) AddTo(root, c);
+			Component lastRoot = null;
+			foreach (string c in rootComponents) lastRoot = AddTo(root, c, lastRoot);
 			for (int i = 1; i < lines.Length; i++)
 			{
 				string[] parts = lines[i].Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				GameObject child = Child(root, parts[0]);
-				for (int j = 1; j < parts.Length; j++) AddTo(child, parts[j]);
+				Component last = null;
+				for (int j = 1; j < parts.Length; j++) last = AddTo(child, parts[j], last);
 			}
 			FillReferences(root, new List<Type>(), 0);
 			FillDefaults(root);
@@ -167,12 +169,40 @@ namespace UnityEngine
 			}
 		}
 
-		static void AddTo(GameObject go, string component)
+		// a component by name; "field=value" sets a serialized value of the component named before it
+		// (numbers, words, enum names, #RRGGBB colours; ";" separates the items of an array or list)
+		static Component AddTo(GameObject go, string component, Component last)
 		{
-			bool inactive = component.StartsWith("!");
-			if (inactive) { go.activeSelfValue = false; return; }
+			if (component.StartsWith("!")) { go.activeSelfValue = false; return last; }
+			int eq = component.IndexOf('=');
+			if (eq > 0)
+			{
+				FieldInfo f = Serialization.Fields(last.GetType()).First(x => x.Name == component.Substring(0, eq));
+				f.SetValue(last, Value(f.FieldType, component.Substring(eq + 1)));
+				return last;
+			}
 			Type t = FindType(component);
-			if (go.GetComponent(t) == null || t == typeof(Transform)) { if (t != typeof(Transform)) Engine.AddAssetComponent(go, t); }
+			return go.GetComponent(t) ?? Engine.AddAssetComponent(go, t);
+		}
+
+		static object Value(Type type, string text)
+		{
+			Type element = type.IsArray ? type.GetElementType() : type.IsGenericType ? type.GetGenericArguments()[0] : null;
+			if (element != null)
+			{
+				string[] items = text.Split(';');
+				System.Collections.IList list = type.IsArray ? Array.CreateInstance(element, items.Length) : (System.Collections.IList)Activator.CreateInstance(type);
+				for (int i = 0; i < items.Length; i++)
+					if (type.IsArray) list[i] = Value(element, items[i]); else list.Add(Value(element, items[i]));
+				return list;
+			}
+			if (type.IsEnum) return Enum.Parse(type, text);
+			if (type == typeof(Color))
+			{
+				Func<int, float> channel = i => i + 2 <= text.Length ? Convert.ToInt32(text.Substring(i, 2), 16) / 255f : 1f;
+				return new Color(channel(1), channel(3), channel(5), channel(7));
+			}
+			return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		static GameObject Child(GameObject root, string path)
@@ -192,8 +222,8 @@ namespace UnityEngine
 			return t.gameObject;
 		}
 
-		// a serialized reference of the game's own components left null gets a child named after
-		// the field carrying that type, as the editor's references would
+		// a serialized reference of the game's own components left null gets the child named after
+		// the field, or a new child carrying an engine or NGUI type, as the editor's references would
 		static void FillReferences(GameObject go, List<Type> path, int depth)
 		{
 			foreach (Transform child in go.transform.children.ToArray()) FillReferences(child.gameObject, path, depth);
@@ -210,6 +240,9 @@ namespace UnityEngine
 					if (path.Contains(ft) || ft == c.GetType()) continue;
 					Transform existing = go.transform.Find(f.Name);
 					GameObject holder = existing != null ? existing.gameObject : null;
+					// a part of the game's own type is made only where the prefab names it: a field of
+					// such a type that the prefab leaves out is set at run time (an item, a model)
+					if (holder == null && ft.Assembly != typeof(Engine).Assembly) continue;
 					bool created = holder == null;
 					if (created)
 					{

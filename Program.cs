@@ -28,6 +28,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		Engine.RealTime = true;
 		Start(args.Length > 0 ? args[0] : "GameScene");
 		string line;
 		while (!quit && (line = Console.ReadLine()) != null)

@@ -377,9 +377,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>When set, frames keep pace with the wall clock, as on a device.</summary>
+		public static bool RealTime;
+
 		/// <summary>Runs one frame of dt seconds (unscaled).</summary>
 		public static void Frame(float dt = FrameTime)
 		{
+			if (RealTime) System.Threading.Thread.Sleep((int)(dt * 1000));
 			Time.Advance(dt);
 			RunStarts();
 			Physics.Step();

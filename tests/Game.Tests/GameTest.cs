@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +13,28 @@ using Xunit;
 /// </summary>
 public abstract class GameTest
 {
+	static GameTest()
+	{
+		StartTimeServer();
+	}
+
+	/// <summary>The stand-in time server, and the proxy setting that points the game's time requests at it.</summary>
+	static void StartTimeServer()
+	{
+		TcpListener free = new TcpListener(System.Net.IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		Process server = Process.Start(new ProcessStartInfo("python3", Path.Combine(AppContext.BaseDirectory, "time_server.py") + " " + port) { UseShellExecute = false, RedirectStandardError = true });
+		for (int i = 0; i < 100; i++)
+		{
+			try { new TcpClient("127.0.0.1", port).Close(); break; }
+			catch (SocketException) { System.Threading.Thread.Sleep(50); }
+		}
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		AppDomain.CurrentDomain.ProcessExit += delegate { server.Kill(); };
+	}
+
 	protected readonly string saveFolder = Path.Combine(Path.GetTempPath(), "band-game-tests", Guid.NewGuid().ToString("N"));
 
 	/// <summary>A fresh player on this test's own save folder.</summary>
@@ -36,6 +60,17 @@ public abstract class GameTest
 	{
 		Run("quit");
 		Launch();
+	}
+
+	/// <summary>Runs frames, a little slower than the game's clock, until the server's time has been claimed.</summary>
+	protected static void WaitForServerTime()
+	{
+		for (int i = 0; i < 300 && !Singleton<TimeController>.instance.isOnline; i++)
+		{
+			System.Threading.Thread.Sleep(10);
+			Engine.Frame();
+		}
+		Engine.Frame();
 	}
 
 	protected string Run(params string[] commands)

@@ -11,4 +11,12 @@ public class TapTests : GameTest
 		Run("tap 10", "wait 3");
 		Assert.Equal(before + 10 * tapValue, Cash);
 	}
+
+	[Fact]
+	public void TheServersTimeIsClaimed()
+	{
+		Play();
+		WaitForServerTime();
+		Assert.True(Singleton<TimeController>.instance.isOnline);
+	}
 }

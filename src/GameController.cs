@@ -221,6 +221,14 @@ public class GameController : Singleton<GameController>
 			SetToLayer(ui.gameObject, ui is MISARENPopUp ? PYGameLayerController.PYGameLayerType.PopUp
 				: ui is UI_overlay_pull_up ? PYGameLayerController.PYGameLayerType.PullUp
 				: PYGameLayerController.PYGameLayerType.Overlay);
+			// a menu button opens the menu of its type
+			foreach (MenuNotificationButton button in ui.GetComponentsInChildren<MenuNotificationButton>(true))
+			{
+				MenuNotificationManager.MenuNotificationType menu = button.type;
+				button.GetComponent<UIButton>().onClick.Add(new EventDelegate(delegate () {
+					Singleton<MenuNotificationManager>.instance.ShowMenu(menu, false);
+				}));
+			}
 		}
 		Singleton<GameAnimationController>.instance.Initialize();
 		Singleton<GameEventController>.instance.Initialize();

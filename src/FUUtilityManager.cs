@@ -12,6 +12,10 @@ public class FUUtilityManager : FUSingleton<FUUtilityManager> {
 	float timeout = 5f;
 	bool shouldCheckTimeout = false;
 	float timeoutCounter = 0;
+	// set by the request's thread, sent out by Update on the main thread
+	volatile bool didReceive = false;
+	bool receivedSuccess;
+	DateTime receivedTime;
 
 	float iOSVersion = -1.0f;
 
@@ -41,12 +45,15 @@ public class FUUtilityManager : FUSingleton<FUUtilityManager> {
 		HttpWebRequest http = (HttpWebRequest)WebRequest.Create("http://www.microsoft.com");
 		timeoutCounter = 0;
 		shouldCheckTimeout = true;
-		// The callback runs on a thread-pool thread, so listeners may be called off Unity's main
-		// thread.
+		// The callback runs on a thread-pool thread; Update hands its result to the listeners.
 		http.BeginGetResponse(FinishWebRequest, http);
 	}
 
 	void Update(){
+		if(didReceive) {
+			didReceive = false;
+			SendOutTimeResult(receivedSuccess, receivedTime);
+		}
 		if(shouldCheckTimeout) {
 			timeoutCounter += Time.deltaTime;
 			// After 5 seconds this reports failure with device time and stops the count. A
@@ -69,13 +76,19 @@ public class FUUtilityManager : FUSingleton<FUUtilityManager> {
 				theTime = Convert.ToDateTime(todaysDates).ToUniversalTime();
 				success = true;
 				Debug.Log("ServerTime - Time Fetched");
-			 	SendOutTimeResult(success, theTime);
+			 	ReceiveTimeResult(success, theTime);
 			 } 
 		 } catch(Exception) {
 		 	// No Internet Connection so return current device time
 			Debug.Log("ServerTime - No Internet Exception");
-		 	SendOutTimeResult(false, DateTime.UtcNow);
+		 	ReceiveTimeResult(false, DateTime.UtcNow);
 		 }
+	}
+
+	void ReceiveTimeResult(bool success, DateTime dateTime) {
+		receivedSuccess = success;
+		receivedTime = dateTime;
+		didReceive = true;
 	}
 
 	/// <summary>

@@ -258,7 +258,8 @@ public class GameController : Singleton<GameController>
 		}
 		else
 		{
-			Singleton<TutorialForcedManager>.instance.Initialize();
+			// after the tutorial hands' Start, which hides them
+			Singleton<TutorialForcedManager>.instance.Invoke("Initialize", 0f);
 		}
 	}
 

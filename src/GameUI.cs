@@ -110,6 +110,7 @@ public class GameUI : MonoBehaviour
 	private void OnMerchOutOfStock(Merchandise merch)
 	{
 		merchandise = merch;
+		ShowButton(ButtonType.B_MERCH);
 		Singleton<GameController>.instance.ShowUrgentNews("{0}: {1}", new object[] { "OUT_OF_STOCK", merch.itemName });
 	}
 	private void OnTutorialReadyToShow(TutorialGroup tutorial)

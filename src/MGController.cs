@@ -54,6 +54,7 @@ public class MGController : Singleton<MGController> {
 
     public void CreateMinigame() {
         isRunning = true;
+        minigameReward = null;
         GetMinigameData();
         // The prefab path is "Minigame/" plus the enum name, e.g. "Minigame/MGTapSpeed", so a new
         // MGType value needs a prefab of that name. The prefab stays inactive until the transition

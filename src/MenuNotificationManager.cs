@@ -261,6 +261,14 @@ public class MenuNotificationManager : ItemManager<MenuNotificationManager, Menu
 			case MenuNotificationType.MerchandiseDetail:	return typeof( MerchandiseDetailOverlay ).ToString();
 			case MenuNotificationType.MainMenu:				return typeof( MainMenuOverlay ).ToString();
 			case MenuNotificationType.Upgrades:				return typeof( UI_upgrade ).ToString();
+			case MenuNotificationType.StarPower:			return typeof( StarPowerOverlay ).ToString();
+			case MenuNotificationType.VipLounge:			return typeof( VipLoungeOverlay ).ToString();
+			case MenuNotificationType.Collections:			return typeof( CollectableOverlay ).ToString();
+			case MenuNotificationType.Daily:				return typeof( DailyOverlay ).ToString();
+			case MenuNotificationType.Facebook:				return typeof( FacebookPopUp ).ToString();
+			case MenuNotificationType.Rate:					return typeof( RateUsPopUp ).ToString();
+			case MenuNotificationType.Settings:				return typeof( SettingsLanguageOverlay ).ToString();
+			case MenuNotificationType.Tutorial:				return typeof( TutorialOverlay ).ToString();
 			default:										return null;
 		}
 	}

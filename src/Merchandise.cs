@@ -303,6 +303,7 @@ public class Merchandise : Item {
 				saleCounter = 1;
 				cashGenerated += salePrice;
 				stock--;
+				timeLeft = (float)( stock / saleRate );
 				if ( OnSold != null ) { OnSold( this, salePrice ); }
 
 				if ( isOutOfStock && OnOutOfStock != null ) {

@@ -168,7 +168,7 @@ public class MerchandiseDetailOverlay : MISARENOverlay
             labelCPS.text           = string.Format("{0}/{1}", Macro.PriceString(this.merch.cpsTrue), LocalizationManager.instance.GetLocalization("SEC"));
 
             // Eases the bar toward the stock ratio at about ten per cent of the gap per frame.
-            progressBar.value       = Mathf.Lerp(this.progressBar.value, this.merch.stock/merch.stockMax, 10.0f * Time.deltaTime);
+            progressBar.value       = Mathf.Lerp(this.progressBar.value, (float)this.merch.stock/merch.stockMax, 10.0f * Time.deltaTime);
 
             // Calls ButtonSetEnabled only when the button's state disagrees with the stock, so
             // restock is enabled only at zero stock.

@@ -91,8 +91,8 @@ public class MinigameResultBarPopUp : MISARENPopUp
     void Update(){
         if(isReady){
             // The climb rate is highscore/3 per second, so reaching the highscore takes 3 s
-            // whatever its value.
-            currentScore += data.highscore * Time.deltaTime / 3;
+            // whatever its value. It stops at the target, so only the score itself reaches a rank.
+            currentScore = Mathf.Min(currentScore + data.highscore * Time.deltaTime / 3, targetScore);
 
             float currentPercentage = currentScore / data.highscore;
             // This advances at most one rank per frame. The bound keeps rankIndex+1 inside
@@ -104,7 +104,7 @@ public class MinigameResultBarPopUp : MISARENPopUp
             // Runs after the rank update, so the bar is mapped within the segment just entered.
             progressBar.value = progressFromPercentage (currentPercentage);
 
-            // Clamps the overshoot of the last frame, and End clears isReady so Update stops.
+            // End clears isReady so Update stops.
             if(currentScore>=targetScore){
                 currentScore = targetScore;
                 End();

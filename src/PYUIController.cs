@@ -286,7 +286,8 @@ public class PYUIController : Singleton<PYUIController>
 			{
 				layer.list.RemoveAt(i);
 				disable(obj);
-				enable (prev);
+				// Only an object on top uncovers the one below it.
+				if (i == layer.list.Count) enable (prev);
 				updateLayer(layerName);
 				
 				if (OnHide != null)
@@ -338,6 +339,15 @@ public class PYUIController : Singleton<PYUIController>
 	
 	public void HideAll (string layerName = null)
 	{
+		// No layer named: every layer is emptied, since Show never puts anything on the default one.
+		if (layerName == null)
+		{
+			foreach (string key in new List<string>(layers.Keys))
+			{
+				HideAll(key);
+			}
+			return;
+		}
 		PYUILayer layer = GetLayer(layerName);
 		while (layer.list.Count > 0)
 		{

@@ -56,7 +56,9 @@ public static class StringCipher {
 						using (System.Security.Cryptography.CryptoStream cryptoStream = new System.Security.Cryptography.CryptoStream(memoryStream, decryptor, System.Security.Cryptography.CryptoStreamMode.Read))
 						{
 							byte[] plainTextBytes = new byte[cipherTextBytes.Length];
-							int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+							// A read may return fewer bytes than are left, so read until the end.
+							int decryptedByteCount = 0, readCount;
+							while ((readCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0) decryptedByteCount += readCount;
 							return System.Text.Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);
 						}
 					}

@@ -7,7 +7,6 @@ public class TutorialOverlay : MISARENOverlay
 
     public override void Preload ()
     {
-        base.Preload ();
         // The template must be active while cloning so the copies start active; it is hidden again
         // afterwards.
         t_button.gameObject.SetActive(true);
@@ -22,6 +21,8 @@ public class TutorialOverlay : MISARENOverlay
         }
 
         t_button.gameObject.SetActive(false);
+        // Preloaded after cloning, so the copies' buttons and labels are set up with the rest.
+        base.Preload ();
     }
 
     public void OpenTutorial(TutorialOverlayButton button)

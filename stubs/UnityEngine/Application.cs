@@ -54,7 +54,12 @@ namespace UnityEngine
 		/// <summary>Opening a page is printed.</summary>
 		public static void OpenURL(string url) { Console.WriteLine("[OpenURL] " + url); }
 
-		public static void Quit() { if (Engine.QuitHandler != null) Engine.QuitHandler(); }
+		/// <summary>Ends the player as Unity does: OnApplicationQuit reaches every object first.</summary>
+		public static void Quit()
+		{
+			Engine.SendToAll("OnApplicationQuit", null);
+			if (Engine.QuitHandler != null) Engine.QuitHandler();
+		}
 	}
 
 	public static class Debug

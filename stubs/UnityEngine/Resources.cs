@@ -34,6 +34,7 @@ namespace UnityEngine
 		static readonly string[] textExtensions = { ".csv", ".txt", ".json", ".xml", ".bytes" };
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+		static GameObject building;
 
 		/// <summary>The Resources folder (Unity's Assets/Resources).</summary>
 		public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -134,6 +135,7 @@ namespace UnityEngine
 			string[] lines = File.ReadAllText(FilePath(path, ".prefab")).Replace("\r", "").Split('\n')
 				.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
 			GameObject root = Engine.CreateAsset(name);
+			building = root;
 			string[] rootComponents = lines.Length == 0 ? new[] { name } : lines[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			Component lastRoot = null;
 			foreach (string c in rootComponents) lastRoot = AddTo(root, c, lastRoot);
@@ -170,7 +172,8 @@ namespace UnityEngine
 		}
 
 		// a component by name; "field=value" sets a serialized value of the component named before it
-		// (numbers, words, enum names, #RRGGBB colours; ";" separates the items of an array or list)
+		// (numbers, words, enum names, #RRGGBB colours, paths of children listed above; ";" separates
+		// the items of an array or list)
 		static Component AddTo(GameObject go, string component, Component last)
 		{
 			if (component.StartsWith("!")) { go.activeSelfValue = false; return last; }
@@ -196,6 +199,12 @@ namespace UnityEngine
 					if (type.IsArray) list[i] = Value(element, items[i]); else list.Add(Value(element, items[i]));
 				return list;
 			}
+			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				// a child of the prefab listed above, by its path
+				Transform part = building.transform.Find(text);
+				return type == typeof(GameObject) ? (object)part.gameObject : part.GetComponent(type);
+			}
 			if (type.IsEnum) return Enum.Parse(type, text);
 			if (type == typeof(Color))
 			{
@@ -208,6 +217,7 @@ namespace UnityEngine
 		static GameObject Child(GameObject root, string path)
 		{
 			Transform t = root.transform;
+			if (path == ".") return root;
 			foreach (string part in path.Split('/'))
 			{
 				Transform next = t.Find(part);
@@ -223,7 +233,8 @@ namespace UnityEngine
 		}
 
 		// a serialized reference of the game's own components left null gets the child named after
-		// the field, or a new child carrying an engine or NGUI type, as the editor's references would
+		// the field, else the component of that type on the same object, else a new child carrying
+		// an engine or NGUI type, as the editor's references would
 		static void FillReferences(GameObject go, List<Type> path, int depth)
 		{
 			foreach (Transform child in go.transform.children.ToArray()) FillReferences(child.gameObject, path, depth);
@@ -240,6 +251,12 @@ namespace UnityEngine
 					if (path.Contains(ft) || ft == c.GetType()) continue;
 					Transform existing = go.transform.Find(f.Name);
 					GameObject holder = existing != null ? existing.gameObject : null;
+					Component same = ft == typeof(GameObject) ? null : go.GetComponent(ft);
+					if (holder == null && same != null && same != c)
+					{
+						f.SetValue(c, same);
+						continue;
+					}
 					// a part of the game's own type is made only where the prefab names it: a field of
 					// such a type that the prefab leaves out is set at run time (an item, a model)
 					if (holder == null && ft.Assembly != typeof(Engine).Assembly) continue;

@@ -12,14 +12,33 @@ public static class Program
 	public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>
 	{
 		{ "GameScene", () => new GameObject("GameController").AddComponent<GameController>() },
-		{ "HubScene", () => new GameObject("HubController").AddComponent<HubController>() },
-		{ "AdScene", () => new GameObject("UIAdController").AddComponent<UIAdController>() },
-		{ "FlurryScene", () => new GameObject("Test").AddComponent<Test>() },
-		{ "GameKitScene", () => new GameObject("GKUIController").AddComponent<GKUIController>() },
-		{ "SocialScene", () => new GameObject("UISocialController").AddComponent<UISocialController>() },
-		{ "StoreScene", () => new GameObject("UICreator").AddComponent<UICreator>() },
+		{ "HubScene", () => SampleScene("HubScene") },
+		{ "AdScene", () => SampleScene("AdScene") },
+		{ "FlurryScene", () => SampleScene("FlurryScene") },
+		{ "GameKitScene", () => SampleScene("GameKitScene") },
+		{ "SocialScene", () => SampleScene("SocialScene") },
+		{ "StoreScene", () => SampleScene("StoreScene") },
 		{ "NativeScene", () => { } },
 	};
+
+	/// <summary>
+	/// A sample scene's content, the placeholder prefab Prefabs/Scenes/&lt;scene&gt;: its root carries the
+	/// scene's script, and each button calls the script's method named after it ("Method:argument"
+	/// passes a string), as the scene's editor bindings did.
+	/// </summary>
+	static void SampleScene(string scene)
+	{
+		GameObject root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/" + scene));
+		root.name = scene;
+		MonoBehaviour script = root.GetComponent<MonoBehaviour>();
+		foreach (UIButton button in root.GetComponentsInChildren<UIButton>(true))
+		{
+			string[] binding = button.name.Split(new[] { ':' }, 2);
+			System.Reflection.MethodInfo method = script.GetType().GetMethod(binding[0]);
+			object[] args = binding.Length > 1 ? new object[] { binding[1] } : null;
+			button.onClick.Add(new EventDelegate(delegate () { method.Invoke(script, args); }));
+		}
+	}
 
 	/// <summary>Where a tap lands on the screen.</summary>
 	public static Vector3 stagePoint = new Vector3(360, 640, 0);
@@ -158,6 +177,10 @@ public static class Program
 						if (!string.IsNullOrEmpty(label.text)) s.Append(" | " + label.name + ": " + label.text.Replace("\n", " "));
 					s.AppendLine();
 				}
+		else
+			foreach (GameObject go in Engine.RootObjects())
+				foreach (UnityEngine.UI.Text text in go.GetComponentsInChildren<UnityEngine.UI.Text>())
+					if (!string.IsNullOrEmpty(text.text)) s.AppendLine(text.name + ": " + text.text);
 		if (Singleton<CurrencyManager>.instance != null)
 		{
 			s.Append("currencies:");

@@ -225,9 +225,47 @@ public class GameController : Singleton<GameController>
 			foreach (MenuNotificationButton button in ui.GetComponentsInChildren<MenuNotificationButton>(true))
 			{
 				MenuNotificationManager.MenuNotificationType menu = button.type;
-				button.GetComponent<UIButton>().onClick.Add(new EventDelegate(delegate () {
+				EventDelegate.Set(button.GetComponent<UIButton>().onClick, delegate () {
 					Singleton<MenuNotificationManager>.instance.ShowMenu(menu, false);
-				}));
+				});
+			}
+			// the buttons a screen clones from its template call the screen with themselves (the
+			// editor's bindings), each named after what it opens
+			SettingsLanguageOverlay settings = ui as SettingsLanguageOverlay;
+			if (settings != null)
+			{
+				foreach (SettingsLanguageButton button in settings.languageButtons.Values)
+				{
+					SettingsLanguageButton pressed = button;
+					pressed.name = pressed.language;
+					EventDelegate.Set(pressed.GetComponent<UIButton>().onClick, delegate () {
+						settings.OnLanguageSelected(pressed);
+					});
+				}
+			}
+			TutorialOverlay tutorials = ui as TutorialOverlay;
+			if (tutorials != null)
+			{
+				foreach (TutorialOverlayButton button in tutorials.grid.GetComponentsInChildren<TutorialOverlayButton>(true))
+				{
+					TutorialOverlayButton pressed = button;
+					pressed.name = "Tutorial_" + pressed.tutorialNumber;
+					EventDelegate.Set(pressed.GetComponent<UIButton>().onClick, delegate () {
+						tutorials.OpenTutorial(pressed);
+					});
+				}
+			}
+			TutorialPopUp tutorial = ui as TutorialPopUp;
+			if (tutorial != null)
+			{
+				foreach (TutorialTab tab in tutorial.grid.GetComponentsInChildren<TutorialTab>(true))
+				{
+					TutorialTab pressed = tab;
+					pressed.name = "Tab_" + pressed.tutorialNumber;
+					EventDelegate.Set(pressed.GetComponent<UIButton>().onClick, delegate () {
+						tutorial.OnTabClicked(pressed);
+					});
+				}
 			}
 		}
 		Singleton<GameAnimationController>.instance.Initialize();

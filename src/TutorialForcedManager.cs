@@ -1119,6 +1119,7 @@ public class TutorialForcedManager : ItemManager<TutorialForcedManager, Tutorial
         SkipToTutorial(list[list.Count - 1].tutorialNumber);
         
         ResetTutorial();
+        CompleteGroup(tutorialGroup);
     }
 
 	void ShowTutorial(TutorialForcedItem tutorial)

@@ -251,7 +251,7 @@ namespace UnityEngine
 					if (path.Contains(ft) || ft == c.GetType()) continue;
 					Transform existing = go.transform.Find(f.Name);
 					GameObject holder = existing != null ? existing.gameObject : null;
-					Component same = ft == typeof(GameObject) ? null : go.GetComponent(ft);
+					Component same = ft == typeof(GameObject) || ft == typeof(Transform) ? null : go.GetComponent(ft);
 					if (holder == null && same != null && same != c)
 					{
 						f.SetValue(c, same);

@@ -42,6 +42,7 @@ public abstract class GameTest
 	{
 		Application.persistentDataPath = saveFolder;
 		UICamera.onClick = null;
+		UnityEngine.Random.InitState(1);
 		Localization.Reload();
 		Program.Start(scene);
 	}

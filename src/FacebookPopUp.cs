@@ -32,6 +32,17 @@ public class FacebookPopUp : MISARENPopUp {
         labelDescription.GetComponent<PYLabel>().SetText("Invite a Facebook friend to earn");
         labelPerDay.GetComponent<PYLabel>().SetText(string.Format("(Max {0} invites per day)", maxInvites));
 	}
+
+	void OnDestroy()
+	{
+		// The social manager outlives the scene: a reloaded scene's pop-up subscribes anew.
+		if (socialManager != null)
+		{
+			socialManager.OnInviteFinished -= OnInviteFinished;
+			socialManager.OnInviteCancelled -= OnInviteCancelled;
+			socialManager.OnInviteFailed -= OnInviteFailed;
+		}
+	}
 	
 	public void Invite()
 	{

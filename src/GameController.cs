@@ -268,6 +268,13 @@ public class GameController : Singleton<GameController>
 				}
 			}
 		}
+		// the Christmas panel sits on the status bar while the season is on
+		if (Singleton<SeasonalController>.instance.seasonalSuffix.Length > 0)
+		{
+			XMASPanel xmasPanel = AddView<XMASPanel>("Game/XMASPanel", statusBar.gameObject);
+			xmasPanel.buttonOpen.onClick.Add(new EventDelegate(xmasPanel, "OpenStatus"));
+			Singleton<SeasonalController>.instance.xmasPanel = xmasPanel;
+		}
 		Singleton<GameAnimationController>.instance.Initialize();
 		Singleton<GameEventController>.instance.Initialize();
 

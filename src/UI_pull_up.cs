@@ -35,16 +35,11 @@ public class UI_pull_up : PYUIObjectExtended {
 	}
 
 	/// <summary>
-	/// Opens the shop (left open if it already is) and centres it on the first item that sells gems.
+	/// Opens the shop that sells gems.
 	/// </summary>
 	public void tab_shop_gem_purchase()
 	{
-		ShopOverlay shop = Singleton<PYUIController>.instance.Get<ShopOverlay>();
-		if (Singleton<PYUIController>.instance.GetCurrent(Constants.UI_LAYER_OVERLAY) != shop.gameObject || !Singleton<PYUIController>.instance.GetLayer(Constants.UI_LAYER_OVERLAY).isEnabled)
-		{
-			tab_shop();
-		}
-		StartCoroutine(CenterOnGemsHelper(shop));
+		Singleton<PYUIController>.instance.Show<ShopPopUp>();
 	}
 
 	#endregion
@@ -67,25 +62,6 @@ public class UI_pull_up : PYUIObjectExtended {
 		if (!isOpen)
 		{
 			controller.Show(page);
-		}
-	}
-
-	/// <summary>
-	/// Waits a frame, because the shop's list takes in its items on its first update after it
-	/// opens.
-	/// </summary>
-	IEnumerator CenterOnGemsHelper(ShopOverlay shop)
-	{
-		yield return null;
-
-		foreach (GameObject container in shop.scrollView.items)
-		{
-			ShopSelector selector = container.GetComponentInChildren<ShopSelector>();
-			if (selector != null && selector.item.bonus != null && selector.item.bonus.type == BonusManager.BonusType.BONUS_PREMIUM)
-			{
-				shop.scrollView.CenterOn(container);
-				break;
-			}
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace StandIns
 		static ServiceCallbacks runner;
 		readonly List<Action> queue = new List<Action>();
 
-		/// <summary>Runs the callback at the next frame (a new player after Engine.Reset forgets it).</summary>
+		/// <summary>Runs the callback at the next frame.</summary>
 		public static void Post(Action callback)
 		{
 			if (runner == null)

@@ -432,17 +432,6 @@ namespace UnityEngine
 			if (SceneLoader != null) SceneLoader(level);
 		}
 
-		/// <summary>Destroys every object and forgets all timers: a fresh player, for tests.</summary>
-		public static void Reset()
-		{
-			foreach (GameObject go in RootObjects()) DestroyNow(go);
-			objects.Clear(); pendingStarts.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
-			pendingLevel = null;
-			Physics.Clear();
-			Input.Reset();
-			Time.Reset();
-		}
-
 		// instantiation
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
 		{

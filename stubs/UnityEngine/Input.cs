@@ -60,6 +60,5 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { keysDown.Add(key); }
 
 		internal static void EndFrame() { keysDown.Clear(); mouseWentDown = mouseWentUp = false; }
-		internal static void Reset() { EndFrame(); mouseDown = false; keysHeld.Clear(); mousePosition = Vector3.zero; acceleration = Vector3.zero; }
 	}
 }

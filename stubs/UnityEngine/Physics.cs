@@ -106,8 +106,6 @@ namespace UnityEngine
 
 		static bool Live(Collider c) { return c != null && c.enabledValue && c.gameObject.activeInHierarchy; }
 
-		internal static void Clear() { contacts.Clear(); }
-
 		internal static void Step()
 		{
 			Collider[] all = Object.FindObjectsOfType<Collider>();

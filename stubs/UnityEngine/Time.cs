@@ -29,12 +29,5 @@ namespace UnityEngine
 		}
 
 		internal static void LevelLoaded() { levelLoadTime = time; }
-
-		internal static void Reset()
-		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
-			frameCount = 0;
-			_timeScale = 1f;
-		}
 	}
 }

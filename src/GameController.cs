@@ -293,6 +293,8 @@ public class GameController : Singleton<GameController>
 		Singleton<TapController>.instance.InvokeRepeating("CalculateTPS", 0.01f, 0.2f);
 		Singleton<GameAudioController>.instance.Initialize();
 		Singleton<TimeController>.instance.OnNewDay += Singleton<LoginBonusManager>.instance.NewDay;
+		// the login calendar compares its last claim with the time it fetches on a new day
+		Singleton<TimeController>.instance.OnNewDay += FUSingleton<FUUtilityManager>.instance.GetUTCTimeASyncFromHeadRequest;
 
 		if (Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.IS_COMIC_DISPLAYED) <= 0)
 		{

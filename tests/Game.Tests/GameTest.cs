@@ -26,6 +26,7 @@ public abstract class GameTest
 		int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
 		free.Stop();
 		Process server = Process.Start(new ProcessStartInfo("python3", Path.Combine(AppContext.BaseDirectory, "time_server.py") + " " + port) { UseShellExecute = false, RedirectStandardError = true });
+		server.BeginErrorReadLine();
 		for (int i = 0; i < 100; i++)
 		{
 			try { new TcpClient("127.0.0.1", port).Close(); break; }
@@ -37,10 +38,14 @@ public abstract class GameTest
 
 	protected readonly string saveFolder = Path.Combine(Path.GetTempPath(), "band-game-tests", Guid.NewGuid().ToString("N"));
 
-	/// <summary>A fresh player on this test's own save folder.</summary>
-	protected void Launch(string scene = "GameScene")
+	/// <summary>
+	/// A fresh player on this test's own save folder; unless asked, today's login bonus counts as
+	/// claimed, so that its calendar doesn't come up.
+	/// </summary>
+	protected void Launch(string scene = "GameScene", bool claimedToday = true)
 	{
 		Application.persistentDataPath = saveFolder;
+		if (claimedToday) ESHelper.SaveValue(Constants.JSON_KEY_LOGINBONUS_LAST_CLAIM, DateTime.UtcNow.ToString());
 		UICamera.onClick = null;
 		UnityEngine.Random.InitState(1);
 		Localization.Reload();

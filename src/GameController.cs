@@ -34,6 +34,8 @@ public class GameController : Singleton<GameController>
 
 	public FUStoreManager storeManager;
 
+	public float dialogueDuration = 3f;
+
 	public GameAnimationController gameAnimationController {
 		get {
 			return Singleton<GameAnimationController>.instance;
@@ -292,6 +294,9 @@ public class GameController : Singleton<GameController>
 		// The tap rate is what lifts the tap level out of None, autotune or not.
 		Singleton<TapController>.instance.InvokeRepeating("CalculateTPS", 0.01f, 0.2f);
 		Singleton<GameAudioController>.instance.Initialize();
+		// the band and the audience speak, each after its own delay
+		InvokeRepeating("BandDialogue", Value(GameValueManager.GameValueType.DIALOGUE_DELAY_BAND), Value(GameValueManager.GameValueType.DIALOGUE_DELAY_BAND));
+		InvokeRepeating("AudienceDialogue", Value(GameValueManager.GameValueType.DIALOGUE_DELAY_AUDIENCE), Value(GameValueManager.GameValueType.DIALOGUE_DELAY_AUDIENCE));
 		Singleton<TimeController>.instance.OnNewDay += Singleton<LoginBonusManager>.instance.NewDay;
 		// the login calendar compares its last claim with the time it fetches on a new day
 		Singleton<TimeController>.instance.OnNewDay += FUSingleton<FUUtilityManager>.instance.GetUTCTimeASyncFromHeadRequest;
@@ -331,6 +336,7 @@ public class GameController : Singleton<GameController>
 		{
 		case PlayerItemManager.PlayerItemType.Background:
 			Background background = Singleton<BackgroundManager>.instance.LoadBackground(item);
+			SetToLayer(background.gameObject, PYGameLayerController.PYGameLayerType.Default);
 			Singleton<GameAudioController>.instance.PreloadTracksForBackground(background.musicIndex);
 			break;
 		case PlayerItemManager.PlayerItemType.Costume:
@@ -352,6 +358,33 @@ public class GameController : Singleton<GameController>
 			break;
 		}
 		Singleton<GameAudioController>.instance.SyncMemberStates();
+	}
+
+	float Value(GameValueManager.GameValueType type)
+	{
+		return Singleton<GameValueManager>.instance.GetValue(type);
+	}
+
+	void BandDialogue()
+	{
+		List<BandMember> band = new List<BandMember>();
+		foreach (PlayerItemManager.PlayerItemType type in new PlayerItemManager.PlayerItemType[] { PlayerItemManager.PlayerItemType.Guitar, PlayerItemManager.PlayerItemType.Bassist, PlayerItemManager.PlayerItemType.Drummer, PlayerItemManager.PlayerItemType.Keyboardist })
+		{
+			if (GetBandMember(type) != null)
+			{
+				band.Add(GetBandMember(type));
+			}
+		}
+		Macro.RandomFromList(band).Dialogue(dialogueDuration, SpeechBubble.SpeechBubbleDirection.TopRight);
+	}
+
+	void AudienceDialogue()
+	{
+		Background background = Singleton<BackgroundManager>.instance.currentBackground;
+		if (background != null && background.audienceList.Count > 0)
+		{
+			Macro.RandomFromList(background.audienceList).Dialogue(dialogueDuration, SpeechBubble.SpeechBubbleDirection.TopLeft);
+		}
 	}
 
 	void UpdateBand(TapController.TapLevel level)

@@ -96,6 +96,22 @@ public class ProgressTests : GameTest
 		Assert.True(Shown<UI_upgrade_selection>());
 	}
 
+	// 9: now and then a band member, and someone in the audience, says a line in a bubble
+	[Fact]
+	public void TheBandAndTheAudienceSpeakInTurn()
+	{
+		Play();
+		Run("wait 19");
+		SpeechBubble bubble = Object.FindObjectOfType<SpeechBubble>();
+		Assert.IsAssignableFrom<BandMember>(bubble.transform.parent.GetComponent<Character>());
+		Assert.NotEqual("", bubble.label.text);
+
+		Run("wait 10");
+		bubble = Object.FindObjectOfType<SpeechBubble>();
+		Assert.IsType<Audience>(bubble.transform.parent.GetComponent<Character>());
+		Assert.NotEqual("", bubble.label.text);
+	}
+
 	// 9: a hired drummer joins the stage in his outfit and plays along with the tapping
 	[Fact]
 	public void AHiredDrummerPlaysWithTheTapping()

@@ -256,7 +256,7 @@ public class MenuNotificationManager : ItemManager<MenuNotificationManager, Menu
 	/// </summary>
 	public string GetMenuPath( MenuNotificationType type ) {
 		switch ( type ) {
-			case MenuNotificationType.Shop:					return typeof( ShopOverlay ).ToString();
+			case MenuNotificationType.Shop:					return typeof( ShopPopUp ).ToString();
 			case MenuNotificationType.Merchandise:			return typeof( UI_merchandise ).ToString();
 			case MenuNotificationType.MerchandiseDetail:	return typeof( MerchandiseDetailOverlay ).ToString();
 			case MenuNotificationType.MainMenu:				return typeof( MainMenuOverlay ).ToString();

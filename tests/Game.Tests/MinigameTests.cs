@@ -254,11 +254,10 @@ public class MinigameTests : GameTest
 	}
 
 	[Fact]
-	public void GemPacksFromTheGemShopArePaidOnlyByTheStore()
+	public void TheGemCounterOpensTheGemShopWhosePacksOnlyTheStorePays()
 	{
 		Play();
-		Singleton<PYUIController>.instance.Show<NoGemPopUp>();
-		Run("wait 1", "click GoToStore", "wait 1");
+		Run("click ShowGemMenu", "wait 1");
 		Assert.True(Shown<ShopPopUp>());
 		Assert.Equal("gems_small", Get<ShopPopUp>().iap.productID);
 		double gems = Gems;

@@ -92,10 +92,7 @@ public class GameController : Singleton<GameController>
 		// each event button reports its press to the bar
 		foreach (GameUIButton button in gameUI.GetComponentsInChildren<GameUIButton>(true))
 		{
-			GameUIButton pressed = button;
-			pressed.GetComponent<UIButton>().onClick.Add(new EventDelegate(delegate () {
-				gameUI.OnButtonPressed(pressed);
-			}));
+			Bind(button, button.name, gameUI.OnButtonPressed);
 		}
 
 		// the profile next, so that its Start loads the managers before any other Start reads them
@@ -186,6 +183,17 @@ public class GameController : Singleton<GameController>
 		return area;
 	}
 
+	/// <summary>
+	/// The button's click hands the button to its handler.
+	/// </summary>
+	void Bind<T>(T button, string buttonName, Action<T> handler) where T : Component
+	{
+		button.name = buttonName;
+		EventDelegate.Set(button.GetComponent<UIButton>().onClick, delegate () {
+			handler(button);
+		});
+	}
+
 	void SetToLayer(GameObject obj, PYGameLayerController.PYGameLayerType type)
 	{
 		Singleton<PYGameLayerController>.instance.SetGameObjectToLayer(obj, type);
@@ -226,9 +234,8 @@ public class GameController : Singleton<GameController>
 			// a menu button opens the menu of its type
 			foreach (MenuNotificationButton button in ui.GetComponentsInChildren<MenuNotificationButton>(true))
 			{
-				MenuNotificationManager.MenuNotificationType menu = button.type;
-				EventDelegate.Set(button.GetComponent<UIButton>().onClick, delegate () {
-					Singleton<MenuNotificationManager>.instance.ShowMenu(menu, false);
+				Bind(button, button.name, delegate (MenuNotificationButton pressed) {
+					Singleton<MenuNotificationManager>.instance.ShowMenu(pressed.type, false);
 				});
 			}
 			// the buttons a screen clones from its template call the screen with themselves (the
@@ -238,11 +245,7 @@ public class GameController : Singleton<GameController>
 			{
 				foreach (SettingsLanguageButton button in settings.languageButtons.Values)
 				{
-					SettingsLanguageButton pressed = button;
-					pressed.name = pressed.language;
-					EventDelegate.Set(pressed.GetComponent<UIButton>().onClick, delegate () {
-						settings.OnLanguageSelected(pressed);
-					});
+					Bind(button, button.language, settings.OnLanguageSelected);
 				}
 			}
 			TutorialOverlay tutorials = ui as TutorialOverlay;
@@ -250,11 +253,7 @@ public class GameController : Singleton<GameController>
 			{
 				foreach (TutorialOverlayButton button in tutorials.grid.GetComponentsInChildren<TutorialOverlayButton>(true))
 				{
-					TutorialOverlayButton pressed = button;
-					pressed.name = "Tutorial_" + pressed.tutorialNumber;
-					EventDelegate.Set(pressed.GetComponent<UIButton>().onClick, delegate () {
-						tutorials.OpenTutorial(pressed);
-					});
+					Bind(button, "Tutorial_" + button.tutorialNumber, tutorials.OpenTutorial);
 				}
 			}
 			TutorialPopUp tutorial = ui as TutorialPopUp;
@@ -262,11 +261,7 @@ public class GameController : Singleton<GameController>
 			{
 				foreach (TutorialTab tab in tutorial.grid.GetComponentsInChildren<TutorialTab>(true))
 				{
-					TutorialTab pressed = tab;
-					pressed.name = "Tab_" + pressed.tutorialNumber;
-					EventDelegate.Set(pressed.GetComponent<UIButton>().onClick, delegate () {
-						tutorial.OnTabClicked(pressed);
-					});
+					Bind(tab, "Tab_" + tab.tutorialNumber, tutorial.OnTabClicked);
 				}
 			}
 		}

@@ -92,16 +92,6 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] c = localCorners;
-			for (int i = 0; i < 4; i++) c[i] = transform.TransformPoint(c[i]);
-			return c;
-		}
-	}
-
 	/// <summary>Sizes the clip region: centre (x, y) in the panel's space, width and height.</summary>
 	public void SetRect(float x, float y, float width, float height)
 	{

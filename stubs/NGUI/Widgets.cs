@@ -37,7 +37,15 @@ public abstract class UIRect : MonoBehaviour
 	public abstract float finalAlpha { get; }
 
 	/// <summary>Bottom left, top left, top right, bottom right, in world space.</summary>
-	public abstract Vector3[] worldCorners { get; }
+	public Vector3[] worldCorners
+	{
+		get
+		{
+			Vector3[] c = localCorners;
+			for (int i = 0; i < 4; i++) c[i] = transform.TransformPoint(c[i]);
+			return c;
+		}
+	}
 	public abstract Vector3[] localCorners { get; }
 
 	/// <summary>The centre of the rectangle in world space.</summary>
@@ -183,16 +191,6 @@ public class UIWidget : UIRect
 			float x0 = -po.x * mWidth, y0 = -po.y * mHeight;
 			float x1 = x0 + mWidth, y1 = y0 + mHeight;
 			return new[] { new Vector3(x0, y0, 0f), new Vector3(x0, y1, 0f), new Vector3(x1, y1, 0f), new Vector3(x1, y0, 0f) };
-		}
-	}
-
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] c = localCorners;
-			for (int i = 0; i < 4; i++) c[i] = transform.TransformPoint(c[i]);
-			return c;
 		}
 	}
 

@@ -286,7 +286,7 @@ public static class Macro {
 		return UnityEngine.Random.value < 0.5f ? -1f : 1f;
 	}
 
-	// sum of the rarities (the weights of GetRandomRarityItem)
+	// sum of the rarities
 	public static float GetRarityTotal<T>( List<T> list ) where T : RarityItem {
 		float total = 0;
 		foreach( T item in list ) {
@@ -295,30 +295,28 @@ public static class Macro {
 		return total;
 	}
 
-	// an item drawn with its rarity as weight (all weights 0: any item alike); null for an empty list
+	// an item drawn at random, each as likely as 1 / (1 + its rarity): 0 is the default, higher is
+	// rarer; null for an empty list
 	public static T GetRandomRarityItem<T>( this List<T> list ) where T : RarityItem {
 		if( list == null || list.Count == 0 ) {
 			return null;
 		}
-		float total = GetRarityTotal(list);
-		if( total <= 0 ) {
-			return list.RandomFromList();
+		float total = 0;
+		foreach( T item in list ) {
+			total += RarityWeight(item);
 		}
 		float pick = UnityEngine.Random.value * total;
 		foreach( T item in list ) {
-			float weight = Mathf.Max(0, item.rarity);
-			if( pick < weight ) {
+			pick -= RarityWeight(item);
+			if( pick < 0 ) {
 				return item;
-			}
-			pick -= weight;
-		}
-		// rounding left pick at the total: the last item that has weight
-		for( int i = list.Count - 1; i >= 0; i-- ) {
-			if( list[i].rarity > 0 ) {
-				return list[i];
 			}
 		}
 		return list[list.Count - 1];
+	}
+
+	static float RarityWeight( RarityItem item ) {
+		return 1f / (1f + Mathf.Max(0, item.rarity));
 	}
 
 	// ------------------------------------------------------------------------------------------

@@ -217,6 +217,21 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
+	public void AGiftIsDrawnTheLessOftenTheRarerItIs()
+	{
+		Play();
+		Dictionary<string, int> drawn = new Dictionary<string, int>();
+		for (int i = 0; i < 600; i++)
+		{
+			string gift = Singleton<DailyGiftManager>.instance.GetRandomDailyGift(DailyGiftManager.DailyGiftType.DailyGiftPremium).itemName;
+			drawn[gift] = drawn.ContainsKey(gift) ? drawn[gift] + 1 : 1;
+		}
+		// rarity 0 against rarity 2: three times as often
+		Assert.InRange(drawn["GIFT_GEMS_SMALL"], 2 * drawn["GIFT_GEMS_BIG"], 4 * drawn["GIFT_GEMS_BIG"]);
+		Assert.True(drawn["GIFT_GEMS_BIG"] > 0);
+	}
+
+	[Fact]
 	public void OneFreeCardADayThenOneVideoCardThenGems()
 	{
 		Play();

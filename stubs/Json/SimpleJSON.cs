@@ -83,8 +83,6 @@ namespace SimpleJSON
 	{
 		readonly List<JSONNode> items = new List<JSONNode>();
 
-		public JSONNode this[int aIndex] { get { return aIndex >= 0 && aIndex < items.Count ? items[aIndex] : null; } }
-		public int Count { get { return items.Count; } }
 		public void Add(JSONNode aItem) { items.Add(aItem); }
 
 		internal override void WriteTo(Utf8JsonWriter writer)

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's art assets: UIAtlas (with UISpriteData) and UIFont. The art is never here, so
 // an atlas or font is a blank placeholder: Resources.Load<UIAtlas>(path) gives one named after the
 // path, and widgets start with a shared blank one, as a widget placed in the editor has its atlas.
-// A blank atlas (no sprite list) answers every sprite name with a blank sprite of that name.
+// An atlas answers every sprite name with a blank sprite of that name.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,9 +9,7 @@ using UnityEngine;
 [Serializable]
 public class UISpriteData
 {
-	public string name = "Sprite";
-	public int x, y, width, height;
-	public int borderLeft, borderRight, borderTop, borderBottom;
+	public int width, height;
 	public int paddingLeft, paddingRight, paddingTop, paddingBottom;
 
 }
@@ -31,17 +29,10 @@ public class UIAtlas : MonoBehaviour
 		}
 	}
 
-	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
 	[SerializeField] Material mMaterial;
 
 	// the blank sprites a placeholder atlas has answered with, by name
 	readonly Dictionary<string, UISpriteData> blankSprites = new Dictionary<string, UISpriteData>();
-
-	public List<UISpriteData> spriteList
-	{
-		get { return mSprites; }
-		set { mSprites = value ?? new List<UISpriteData>(); }
-	}
 
 	public Material spriteMaterial
 	{
@@ -59,17 +50,14 @@ public class UIAtlas : MonoBehaviour
 		}
 	}
 
-	/// <summary>The sprite of that name, or null when the atlas lists sprites and that is not one.</summary>
+	/// <summary>The blank sprite of that name (null for no name).</summary>
 	public UISpriteData GetSprite(string spriteName)
 	{
 		if (string.IsNullOrEmpty(spriteName)) return null;
-		foreach (UISpriteData sd in mSprites)
-			if (sd != null && sd.name == spriteName) return sd;
-		if (mSprites.Count > 0) return null;
 		UISpriteData blankSprite;
 		if (!blankSprites.TryGetValue(spriteName, out blankSprite))
 		{
-			blankSprite = new UISpriteData { name = spriteName };
+			blankSprite = new UISpriteData();
 			blankSprites[spriteName] = blankSprite;
 		}
 		return blankSprite;

@@ -24,18 +24,6 @@ public class EventDelegate
 	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-	public MonoBehaviour target
-	{
-		get { return mTarget; }
-		set { mTarget = value; mCachedCallback = null; }
-	}
-
-	public string methodName
-	{
-		get { return mMethodName; }
-		set { mMethodName = value; mCachedCallback = null; }
-	}
-
 	/// <summary>A callback that has something to call.</summary>
 	public bool isValid
 	{
@@ -172,13 +160,6 @@ public class EventDelegate
 		return del;
 	}
 
-	public static void Set(List<EventDelegate> list, EventDelegate del)
-	{
-		if (list == null) return;
-		list.Clear();
-		list.Add(del);
-	}
-
 	/// <summary>Adds the callback unless the list already holds it.</summary>
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{
@@ -197,21 +178,5 @@ public class EventDelegate
 		foreach (EventDelegate d in list)
 			if (d != null && d.Equals(ev)) return;
 		list.Add(ev);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return false;
-		for (int i = 0; i < list.Count; ++i)
-			if (list[i] != null && list[i].Equals(callback)) { list.RemoveAt(i); return true; }
-		return false;
-	}
-
-	public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-	{
-		if (list == null) return false;
-		for (int i = 0; i < list.Count; ++i)
-			if (list[i] != null && list[i].Equals(ev)) { list.RemoveAt(i); return true; }
-		return false;
 	}
 }

@@ -78,13 +78,6 @@ public static class Localization
 		return key;
 	}
 
-	public static bool Exists(string key)
-	{
-		if (string.IsNullOrEmpty(key)) return false;
-		Load();
-		return mDictionary.ContainsKey(key);
-	}
-
 	/// <summary>Forgets the loaded table and language (the stand-in reads them again on next use).</summary>
 	public static void Reload()
 	{

@@ -1,6 +1,6 @@
-// Stand-in for NGUI's NGUITools: the helpers the scripts call (adding children, activation,
-// finding components above and the camera of a layer, telling widgets their parent changed,
-// sounds, which play nothing here).
+// Stand-in for NGUI's NGUITools: the helpers the scripts call (adding children, finding components
+// above and the camera of a layer, a widget's collider; sounds play nothing here, and widgets need
+// no word that their parent changed).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,14 +10,6 @@ public static class NGUITools
 	public static GameObject AddChild(GameObject parent)
 	{
 		GameObject go = new GameObject();
-		Adopt(parent, go);
-		return go;
-	}
-
-	/// <summary>A copy of the prefab under the parent, on its layer, at local zero with unit scale.</summary>
-	public static GameObject AddChild(GameObject parent, GameObject prefab)
-	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
 		Adopt(parent, go);
 		return go;
 	}
@@ -64,32 +56,9 @@ public static class NGUITools
 		return best;
 	}
 
-	/// <summary>Tells the widgets and panels under the object that their parent changed.</summary>
-	public static void MarkParentAsChanged(GameObject go)
-	{
-		if (go == null) return;
-		foreach (UIRect rect in go.GetComponentsInChildren<UIRect>(true)) rect.ParentHasChanged();
-	}
+	/// <summary>Widgets and panels here keep nothing that depends on their parent: nothing to tell.</summary>
+	public static void MarkParentAsChanged(GameObject go) { }
 
-	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
-	public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
-
-	public static void SetActive(GameObject go, bool state)
-	{
-		if (go != null) go.SetActive(state);
-	}
-
-	/// <summary>Destroys the object (after the frame), taking it out of its parent now.</summary>
-	public static void Destroy(Object obj)
-	{
-		if (obj == null) return;
-		GameObject go = obj as GameObject;
-		if (go != null) go.transform.SetParent(null, true);
-		Object.Destroy(obj);
-	}
-
-	/// <summary>There is no sound here: plays nothing and gives no audio source.</summary>
-	public static AudioSource PlaySound(AudioClip clip) { return PlaySound(clip, 1f); }
 	public static AudioSource PlaySound(AudioClip clip, float volume) { return null; }
 
 	/// <summary>Adds (or sizes) a BoxCollider fitting the widget on the object.</summary>

@@ -21,24 +21,11 @@ public class UIPanel : UIRect
 	[SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
 	[SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
 	[SerializeField] Vector2 mClipOffset = Vector2.zero;
-	[SerializeField] int mSortingOrder;
-
-	UIPanel mParentPanel;
-	bool mParentFound;
 
 	public override float alpha
 	{
 		get { return mAlpha; }
 		set { mAlpha = Mathf.Clamp01(value); }
-	}
-
-	public override float finalAlpha
-	{
-		get
-		{
-			UIPanel p = parentPanel;
-			return mAlpha * (p != null ? p.finalAlpha : 1f);
-		}
 	}
 
 	public int depth
@@ -52,33 +39,14 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public int sortingOrder { get { return mSortingOrder; } set { mSortingOrder = value; } }
-
 	public UIDrawCall.Clipping clipping { get { return mClipping; } set { mClipping = value; } }
 
-	/// <summary>Centre (x, y) and size (z, w) of the clip region, before the clip offset.</summary>
-	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
 	public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
 
 	/// <summary>The clip region with the clip offset applied, in the panel's own space.</summary>
 	public Vector4 finalClipRegion
 	{
 		get { return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w); }
-	}
-
-	/// <summary>The panel this one sits under, if any.</summary>
-	public UIPanel parentPanel
-	{
-		get
-		{
-			if (!mParentFound)
-			{
-				mParentFound = true;
-				Transform p = transform.parent;
-				mParentPanel = p != null ? NGUITools.FindInParents<UIPanel>(p.gameObject) : null;
-			}
-			return mParentPanel;
-		}
 	}
 
 	/// <summary>Bottom left, top left, top right, bottom right of the clip region, in the panel's space.</summary>
@@ -98,8 +66,6 @@ public class UIPanel : UIRect
 		mClipRange = new Vector4(x, y, Mathf.Max(2f, width), Mathf.Max(2f, height));
 	}
 
-	public override void ParentHasChanged() { mParentFound = false; mParentPanel = null; }
-
 	/// <summary>Orders panels by depth, then by creation.</summary>
 	public static int CompareFunc(UIPanel a, UIPanel b)
 	{
@@ -109,9 +75,6 @@ public class UIPanel : UIRect
 		if (a.mDepth != b.mDepth) return a.mDepth < b.mDepth ? -1 : 1;
 		return a.GetInstanceID().CompareTo(b.GetInstanceID());
 	}
-
-	/// <summary>Redraws the panel (there is nothing to draw here).</summary>
-	public void Refresh() { }
 
 	void OnEnable()
 	{

@@ -28,13 +28,6 @@ public abstract class UITweener : MonoBehaviour
 	float mFactor;
 	bool mForward = true;
 
-	/// <summary>How far along the tween is, 0 (from) to 1 (to).</summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
 	/// <summary>Factor per second, negative while playing in reverse.</summary>
 	public float amountPerDelta
 	{
@@ -141,9 +134,7 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Applies the eased factor to the tweened value.</summary>
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	public void Play() { Play(true); }
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	/// <summary>Plays toward `to` (forward) or back toward `from`, from where it is now.</summary>
 	public void Play(bool forward)
@@ -159,8 +150,6 @@ public abstract class UITweener : MonoBehaviour
 		mFactor = mForward ? 0f : 1f;
 		Sample(mFactor, false);
 	}
-
-	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
 	/// <summary>Starts a tween of this kind on the object (reusing one already there) over the duration.</summary>
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener

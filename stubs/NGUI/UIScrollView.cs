@@ -159,15 +159,11 @@ public class UICenterOnChild : MonoBehaviour
 	public delegate void OnFinished();
 
 	public float springStrength = 8f;
-	public float nextPageThreshold;
 	public OnCenterCallback onCenter;
 	public OnFinished onFinished;
 
 	GameObject mCenteredObject;
 	UIScrollView mScrollView;
-
-	/// <summary>The child last centred on.</summary>
-	public GameObject centeredObject { get { return mCenteredObject; } }
 
 	UIScrollView scrollView
 	{

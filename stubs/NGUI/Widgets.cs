@@ -1,28 +1,24 @@
 // Stand-in for NGUI's widgets: UIRect, UIWidget, UIBasicSprite, UISprite, UITexture and UILabel.
 // They draw nothing; they keep what the scripts set (text, sprite name, atlas, colour, alpha,
-// size, pivot, depth, fill) and answer their corners in world space from size, pivot and transform.
+// size, depth, fill) and answer their corners in world space from size, pivot and transform.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>The base of widgets and panels: alpha, the panel above, anchors.</summary>
+/// <summary>The base of widgets and panels: alpha, corners, anchors.</summary>
 public abstract class UIRect : MonoBehaviour
 {
 	[Serializable]
 	public class AnchorPoint
 	{
 		public Transform target;
-		public float relative;
 		public int absolute;
-
-		public AnchorPoint() { }
-		public AnchorPoint(float relative) { this.relative = relative; }
 	}
 
 	public AnchorPoint leftAnchor = new AnchorPoint();
-	public AnchorPoint rightAnchor = new AnchorPoint(1f);
+	public AnchorPoint rightAnchor = new AnchorPoint();
 	public AnchorPoint bottomAnchor = new AnchorPoint();
-	public AnchorPoint topAnchor = new AnchorPoint(1f);
+	public AnchorPoint topAnchor = new AnchorPoint();
 
 	/// <summary>Whether any side follows another object.</summary>
 	public bool isAnchored
@@ -32,9 +28,6 @@ public abstract class UIRect : MonoBehaviour
 
 	/// <summary>The rect's own alpha.</summary>
 	public abstract float alpha { get; set; }
-
-	/// <summary>The alpha it shows with: its own times that of the panels above it.</summary>
-	public abstract float finalAlpha { get; }
 
 	/// <summary>Bottom left, top left, top right, bottom right, in world space.</summary>
 	public Vector3[] worldCorners
@@ -69,10 +62,8 @@ public abstract class UIRect : MonoBehaviour
 		return sides;
 	}
 
-	/// <summary>The parent changed: the panel above is looked up again.</summary>
-	public virtual void ParentHasChanged() { }
-
-	protected virtual void OnTransformParentChanged() { ParentHasChanged(); }
+	/// <summary>The parent changed: nothing here depends on it.</summary>
+	public void ParentHasChanged() { }
 }
 
 /// <summary>Anything drawn: colour, alpha, depth, size and pivot.</summary>
@@ -86,8 +77,6 @@ public class UIWidget : UIRect
 	[SerializeField] protected int mHeight = 100;
 	[SerializeField] protected int mDepth;
 
-	UIPanel mPanel;
-
 	public Color color
 	{
 		get { return mColor; }
@@ -100,25 +89,10 @@ public class UIWidget : UIRect
 		set { mColor.a = value; }
 	}
 
-	public override float finalAlpha
-	{
-		get
-		{
-			UIPanel p = panel;
-			return mColor.a * (p != null ? p.finalAlpha : 1f);
-		}
-	}
-
 	public int depth
 	{
 		get { return mDepth; }
 		set { mDepth = value; }
-	}
-
-	public Pivot pivot
-	{
-		get { return mPivot; }
-		set { mPivot = value; }
 	}
 
 	public int width
@@ -146,19 +120,6 @@ public class UIWidget : UIRect
 		mWidth = w;
 		mHeight = h;
 	}
-
-	/// <summary>The panel this widget belongs to (the nearest above it).</summary>
-	public UIPanel panel
-	{
-		get
-		{
-			if (mPanel == null) mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
-			return mPanel;
-		}
-		set { mPanel = value; }
-	}
-
-	public override void ParentHasChanged() { mPanel = null; }
 
 	public virtual void MarkAsChanged() { }
 
@@ -265,9 +226,6 @@ public class UISprite : UIBasicSprite
 /// <summary>A widget drawing a whole texture.</summary>
 public class UITexture : UIBasicSprite
 {
-	[SerializeField] Texture mTexture;
-
-	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 }
 
 /// <summary>A text widget: keeps its text, font and size.</summary>

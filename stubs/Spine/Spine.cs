@@ -110,12 +110,6 @@ namespace Spine
 
 		public AnimationStateData Data { get; internal set; }
 
-		// the entry playing on the track (null when none)
-		public TrackEntry GetCurrent(int trackIndex)
-		{
-			return trackIndex < current.Count ? current[trackIndex] : null;
-		}
-
 		public void ClearTracks()
 		{
 			for (int i = 0; i < current.Count; i++) ClearTrack(i);

@@ -105,6 +105,8 @@ public class IntroComic : MISARENPopUp
 	{
 		// Only the first sprite's atlas texture is unloaded. This needs at least one sprite.
 		Resources.UnloadAsset(sprites[0].atlas.texture);
+		// At a scene's unload the audio controller, its players with it, may have gone first.
+		if (!Singleton<PYAudioController>.instance) return;
 		foreach (PYAudioPlayer pPlayer in players)
 		{
 			Singleton<PYAudioController>.instance.Remove(pPlayer);

@@ -35,6 +35,24 @@ public class UISocialController : MonoBehaviour
         socialManager.OnPostFailed += OnPostFailed;
     }
 
+    // The manager outlives the scene: a destroyed screen keeps none of its handlers.
+    void OnDestroy()
+    {
+        socialManager.OnSocialManagerInitialized -= OnSocialManagerInitialized;
+        socialManager.OnLoginFinished -= OnLoginFinished;
+        socialManager.OnLoginFailed -= OnLoginFailed;
+        socialManager.OnLogoutFinished -= OnLogoutFinished;
+        socialManager.OnLogoutFailed -= OnLogoutFailed;
+
+        socialManager.OnInviteFinished -= OnInviteFinished;
+        socialManager.OnInviteCancelled -= OnInviteCancelled;
+        socialManager.OnInviteFailed -= OnInviteFailed;
+
+        socialManager.OnPostFinished -= OnPostFinished;
+        socialManager.OnPostCancelled -= OnPostCancelled;
+        socialManager.OnPostFailed -= OnPostFailed;
+    }
+
     /// <summary>
     /// Toggles the session: logs out when logged in, otherwise starts a login; the result arrives
     /// through the subscribed events.

@@ -40,10 +40,11 @@ public abstract class GameTest
 
 	/// <summary>
 	/// A fresh player on this test's own save folder; unless asked, today's login bonus counts as
-	/// claimed, so that its calendar doesn't come up.
+	/// claimed, so that its calendar doesn't come up. A script exception fails the test.
 	/// </summary>
 	protected void Launch(string scene = "GameScene", bool claimedToday = true)
 	{
+		Engine.ThrowExceptions = true;
 		Application.persistentDataPath = saveFolder;
 		if (claimedToday) ESHelper.SaveValue(Constants.JSON_KEY_LOGINBONUS_LAST_CLAIM, DateTime.UtcNow.ToString());
 		UICamera.onClick = null;

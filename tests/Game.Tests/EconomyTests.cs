@@ -58,21 +58,6 @@ public class EconomyTests : GameTest
 	}
 
 	[Fact]
-	public void ATimedBonusShowsInTheRibbonUntilItEnds()
-	{
-		Play();
-		double tapValue = Singleton<TapController>.instance.tapValue;
-
-		BuyInShop("IAP_TAP_FRENZY");
-		Assert.Equal(2 * tapValue, Singleton<TapController>.instance.tapValue);
-		Assert.Contains("labelMultiplier: x2", Run("wait 1", "screen"));
-
-		Run("wait 60");
-		Assert.Equal(tapValue, Singleton<TapController>.instance.tapValue);
-		Assert.DoesNotContain("labelMultiplier: x2", Run("screen"));
-	}
-
-	[Fact]
 	public void HoldingTheStagePlaysOnOnceAutotuneIsBought()
 	{
 		Play();

@@ -71,32 +71,23 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void ALanguageChosenInTheSettingsRelabelsTheGameAndIsKept()
+	public void ALanguageChosenInTheSettingsRelabelsTheGameIsKeptAndIsReportedToTheAnalytics()
 	{
 		Play();
 		OpenMainMenu();
 		Run("click Settings", "wait 1");
 		Assert.Contains("label: English | label: French", Run("screen"));
-		Run("click French", "wait 1");
-		string screen = Run("screen");
+		string printed = Printed(() => Run("click French"));
+		Assert.Contains("[Flurry] Button_Lanuage {lanuage_code=French}", printed);
+		Assert.Contains("[GameAnalytics] design Button_Lanuage:French", printed);
+		Assert.Contains("[UnityAnalytics] Button_Lanuage {lanuage_code=French}", printed);
+		string screen = Run("wait 1", "screen");
 		Assert.Contains("label: Anglais | label: Français", screen);
 		Assert.Contains("txt_label: Tapez", screen);
 
 		Relaunch();
 		Assert.Equal("French", Localization.language);
 		Assert.Contains("txt_label: Tapez", Run("wait 1", "screen"));
-	}
-
-	[Fact]
-	public void ChoosingALanguageIsReportedToTheAnalytics()
-	{
-		Play();
-		OpenMainMenu();
-		Run("click Settings", "wait 1");
-		string printed = Printed(() => Run("click French"));
-		Assert.Contains("[Flurry] Button_Lanuage {lanuage_code=French}", printed);
-		Assert.Contains("[GameAnalytics] design Button_Lanuage:French", printed);
-		Assert.Contains("[UnityAnalytics] Button_Lanuage {lanuage_code=French}", printed);
 	}
 
 	[Fact]

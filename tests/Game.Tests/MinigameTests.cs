@@ -210,7 +210,7 @@ public class MinigameTests : GameTest
 	// 19. The shop
 
 	[Fact]
-	public void GemsBuyAShopItemWhoseBonusThenRuns()
+	public void GemsBuyAShopItemWhoseBonusShowsInTheRibbonUntilItEnds()
 	{
 		Play();
 		// the first time claimed from the server, before the clock matters
@@ -224,10 +224,16 @@ public class MinigameTests : GameTest
 		Assert.Equal(0, Gems);
 		Assert.True(Shown<ShopPurchasePopUp>());
 		Run("click Accept", "wait 1");
+		Assert.Equal(2 * tapValue, Singleton<TapController>.instance.tapValue);
+		Assert.Contains("labelMultiplier: x2", Run("screen"));
 
 		double cash = Cash;
 		Run("tap 10", "wait 3");
 		Assert.Equal(cash + 10 * 2 * tapValue, Cash);
+
+		Run("wait 60");
+		Assert.Equal(tapValue, Singleton<TapController>.instance.tapValue);
+		Assert.DoesNotContain("labelMultiplier: x2", Run("screen"));
 	}
 
 	[Fact]
@@ -393,12 +399,17 @@ public class MinigameTests : GameTest
 	}
 
 	[Fact]
-	public void SkippingTheTipsTutorialFromTheTestUIOffersTheMinigame()
+	public void TheSkipButtonsSkipTheTutorialGroupsAndTheSecondOffersTheMinigame()
 	{
-		FinishTheFirstTutorial();
+		Launch();
+		Run("click Skip", "wait 1", "click ToggleTestUI", "click btn_Skip_Tutorial_Base", "wait 1");
+		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(0));
+		Assert.False(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(1));
 		Assert.False(IsShown("B_MG"));
 
-		Run("click ToggleTestUI", "click btn_Skip_Tutorial_Minigame", "wait 0.5");
+		Run("wait 3", "click btn_Skip_Tutorial_Minigame", "wait 1");
+		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(1));
+		Assert.True(Singleton<MGSpawnerManager>.instance.IsMinigameUnlocked);
 		Assert.True(IsShown("B_MG"));
 	}
 }

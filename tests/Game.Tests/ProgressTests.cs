@@ -291,17 +291,4 @@ public class ProgressTests : GameTest
 		Run("click tab_upgrade", "wait 1", "click UpgradeLesson", "wait 1");
 		Assert.Equal(2, Singleton<LessonManager>.instance.lessonLevel);
 	}
-
-	// 29: the debug panel's skip buttons skip the groups of the tutorial table
-	[Fact]
-	public void TheSkipButtonsSkipTheTutorialGroups()
-	{
-		Launch();
-		Run("click Skip", "wait 1", "click ToggleTestUI", "click btn_Skip_Tutorial_Base", "wait 1");
-		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(0));
-		Assert.False(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(1));
-		Run("wait 3", "click btn_Skip_Tutorial_Minigame", "wait 1");
-		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(1));
-		Assert.True(Singleton<MGSpawnerManager>.instance.IsMinigameUnlocked);
-	}
 }

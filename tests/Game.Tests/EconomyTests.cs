@@ -124,7 +124,7 @@ public class EconomyTests : GameTest
 		double cash = Cash;
 		Run("click buttonRestock");
 		Assert.Equal(stickers.stockMax, stickers.stock);
-		Assert.True(Cash >= cash);
+		Assert.Equal(cash, Cash);
 	}
 
 	[Fact]

@@ -200,11 +200,13 @@ public class MinigameTests : GameTest
 		double gems = Gems;
 		double cash = Cash;
 
-		// VIPLoungeDuplicateRewards: 5 gems, or 100 taps of cash
+		// VIPLoungeDuplicateRewards: 5 gems, or 100 taps of cash; the lounge tells which was drawn
 		Run("click Exchange", "wait 2");
 		Assert.Equal(9, Passes);
 		Assert.False(Shown<UI_upgrade_unlock>());
-		Assert.True(Gems == gems + 5 || Cash > cash);
+		bool drewGems = Get<VipLoungeOverlay>().labelDescription.text == "5 gems";
+		Assert.Equal(drewGems ? gems + 5 : gems, Gems);
+		Assert.Equal(drewGems ? cash : cash + 100 * Singleton<TapController>.instance.baseTapValue, Cash);
 	}
 
 	// 19. The shop

@@ -147,19 +147,29 @@ public static class Program
 		return game != null && game.touchBlocker != null && game.touchBlocker.theCollider.enabled;
 	}
 
-	/// <summary>The active object of that name; one that can be clicked (its collider on) first.</summary>
+	/// <summary>
+	/// The active object of that name ("parent/name" names it under its parent, and so on up); one
+	/// that can be clicked (its collider on) first.
+	/// </summary>
 	static GameObject Find(string name)
 	{
 		GameObject found = null;
 		foreach (GameObject go in Engine.RootObjects())
 			foreach (Transform t in go.GetComponentsInChildren<Transform>())
-				if (t.name == name)
+				if (Named(t, name.Split('/')))
 				{
 					Collider c = t.GetComponent<Collider>();
 					if (c != null && c.enabled) return t.gameObject;
 					if (found == null) found = t.gameObject;
 				}
 		return found;
+	}
+
+	static bool Named(Transform t, string[] path)
+	{
+		for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
+			if (t == null || t.name != path[i]) return false;
+		return true;
 	}
 
 	/// <summary>The display: what each layer shows, with the text of its active labels, and the currencies.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Merchandise page: the list of MerchandiseOverlayHorizontal. Each row's buttons call the row
 /// itself (restock or buy, and upgrade, which opens the row's details), also for the rows added
-/// when a purchase brings the next items into the list.
+/// when a purchase brings the next items into the list; each row is named after its item.
 /// </summary>
 public class UI_merchandise : MerchandiseOverlayHorizontal {
 
@@ -22,6 +22,7 @@ public class UI_merchandise : MerchandiseOverlayHorizontal {
 	{
 		foreach (MerchandiseSelectorHorizontal selector in GetComponentsInChildren<MerchandiseSelectorHorizontal>(true))
 		{
+			selector.name = selector.merch.itemName;
 			Bind(selector.buttonPurchase, selector, "Restock");
 			Bind(selector.buttonRestock, selector, "Restock");
 			Bind(selector.upgradeObj.GetComponent<UIButton>(), selector, "Upgrade");

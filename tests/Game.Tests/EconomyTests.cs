@@ -212,6 +212,12 @@ public class EconomyTests : GameTest
 		Run("click Advertise");
 		Assert.Equal(cash - 25, Cash);
 		Assert.Contains("labelAdLevel: Lvl 2", Run("screen"));
+
+		// the second row's detail upgrades its own item
+		Merchandise posters = Singleton<MerchandiseManager>.instance.merchandiseList[1];
+		Run("click MerchandiseDetailOverlay/Back", "wait 1", "click Posters/buttonPurchase", "click Posters/upgradeObj", "wait 1", "click Upgrade");
+		Assert.Equal(1, posters.upgradeLevel);
+		Assert.Equal(10, stickers.upgradeLevel);
 	}
 
 	[Fact]

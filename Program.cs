@@ -87,6 +87,12 @@ public static class Program
 				if (target == null) output = "no active object named " + arg;
 				else Touch(target, Engine.FrameTime);
 				break;
+			case "drag":
+				string[] drag = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				target = drag.Length == 3 ? Find(drag[0]) : null;
+				if (target == null) output = "no active object named " + (drag.Length > 0 ? drag[0] : "");
+				else Drag(target, new Vector2(Number(drag[1], 0f), Number(drag[2], 0f)));
+				break;
 			case "wait":
 				Engine.Run(Number(arg, 1f));
 				break;
@@ -137,6 +143,36 @@ public static class Program
 			if (UICamera.onClick != null) UICamera.onClick(receiver);
 			if (receiver != null) receiver.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
+		else Console.WriteLine("touch blocked");
+		Engine.Frame();
+	}
+
+	/// <summary>Frames a drag lasts: NGUI sends OnDrag with each frame's move.</summary>
+	const int DragFrames = 10;
+
+	/// <summary>
+	/// A finger pressed on the target, moved by the distance (screen units) over DragFrames frames and
+	/// lifted, as NGUI delivers it: OnPress true, OnDrag with each frame's move, OnPress false, and no
+	/// click (the finger moved). The touch blocker swallows them.
+	/// </summary>
+	static void Drag(GameObject target, Vector2 distance)
+	{
+		Vector3 position = target.transform.position;
+		Vector2 step = distance / DragFrames;
+		Input.SetMousePosition(position);
+		Input.SetMouseButton(true);
+		bool blocked = Blocked();
+		if (!blocked) UICamera.Press(target, true);
+		Engine.Frame();
+		for (int i = 0; i < DragFrames; i++)
+		{
+			position += (Vector3)step;
+			Input.SetMousePosition(position);
+			if (!blocked) UICamera.Notify(target, "OnDrag", step);
+			Engine.Frame();
+		}
+		Input.SetMouseButton(false);
+		if (!blocked && !Blocked()) UICamera.Press(target, false);
 		else Console.WriteLine("touch blocked");
 		Engine.Frame();
 	}

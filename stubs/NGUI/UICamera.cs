@@ -7,6 +7,8 @@
 //   UICamera.Click(GameObject target)
 //       one tap: Press(target, true), Press(target, false), then the static UICamera.onClick
 //       delegate with the target, then target.SendMessage("OnClick") (DontRequireReceiver).
+//   UICamera.Notify(GameObject target, "OnDrag", Vector2 delta)
+//       between the press and the release of a drag: each frame's move of the finger.
 // A null target means nothing was hit: the messages go to UICamera.fallThrough (if set).
 // The host decides what is hit (an active object whose collider is enabled, nothing when a
 // blocker is in front); UIButton itself ignores OnClick while it is not isEnabled.

@@ -1,10 +1,13 @@
-// Stand-in for NGUI's UIScrollView and UICenterOnChild. A scroll view moves its content by moving
-// its own transform while shifting its panel's clip offset the other way, so the clip region (the
-// window) stays put. Nothing drags here (the host only taps), so momentum is zero unless a script
-// sets currentMomentum; then it coasts and dampens, calling onMomentumMove each frame and
-// onStoppedMoving when it stops. StopScroll() (a member this game's NGUI has) ends the coasting.
-// UICenterOnChild (on the object holding the items) moves the scroll view so that a child sits at
-// the centre of the window; the move is made at once and calls onCenter and onFinished.
+// Stand-in for NGUI's UIScrollView, UICenterOnChild and UIDragScrollView. A scroll view moves its
+// content by moving its own transform while shifting its panel's clip offset the other way, so the
+// clip region (the window) stays put. A finger pressed on a UIDragScrollView drags the content along
+// the scroll view's movement (onDragStarted at its first move); on release onDragFinished is called
+// and the UICenterOnChild recentres on the nearest child. A drag leaves no momentum (the centring
+// takes over), so momentum is zero unless a script sets currentMomentum; then it coasts and dampens,
+// calling onMomentumMove each frame and onStoppedMoving when it stops. StopScroll() (a member this
+// game's NGUI has) ends the coasting. UICenterOnChild (on the object holding the items) moves the
+// scroll view so that a child sits at the centre of the window; the move is made at once and calls
+// onCenter and onFinished.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,6 +34,7 @@ public class UIScrollView : MonoBehaviour
 
 	Vector3 mMomentum = Vector3.zero;
 	UIPanel mPanel;
+	bool mPressed, mDragStarted;
 
 	public UIPanel panel
 	{
@@ -133,6 +137,37 @@ public class UIScrollView : MonoBehaviour
 		mMomentum = Vector3.zero;
 	}
 
+	/// <summary>A finger goes down on the content (pressed) or lifts from it.</summary>
+	public void Press(bool pressed)
+	{
+		mPressed = pressed;
+		if (pressed)
+		{
+			mMomentum = Vector3.zero;
+			mDragStarted = false;
+			return;
+		}
+		if (mDragStarted && onDragFinished != null) onDragFinished();
+		if (centerOnChild != null) centerOnChild.Recenter();
+	}
+
+	/// <summary>The pressed finger moved by delta (screen units, which map to world 1:1): the content
+	/// follows it along the scroll view's movement.</summary>
+	public void Drag(Vector2 delta)
+	{
+		if (!mPressed) return;
+		if (!mDragStarted)
+		{
+			mDragStarted = true;
+			if (onDragStarted != null) onDragStarted();
+		}
+		Vector3 offset = transform.InverseTransformPoint(delta) - transform.InverseTransformPoint(Vector3.zero);
+		if (!canMoveHorizontally) offset.x = 0f;
+		if (!canMoveVertically) offset.y = 0f;
+		offset.z = 0f;
+		MoveRelative(offset);
+	}
+
 	void LateUpdate()
 	{
 		if (mMomentum == Vector3.zero) return;
@@ -221,5 +256,31 @@ public class UICenterOnChild : MonoBehaviour
 		mCenteredObject = target.gameObject;
 		if (onCenter != null) onCenter(mCenteredObject);
 		if (onFinished != null) onFinished();
+	}
+}
+
+/// <summary>Hands the presses and drags its object receives to the scroll view it is in (its own
+/// or a parent's).</summary>
+public class UIDragScrollView : MonoBehaviour
+{
+	UIScrollView mScrollView;
+
+	UIScrollView scrollView
+	{
+		get
+		{
+			if (mScrollView == null) mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
+			return mScrollView;
+		}
+	}
+
+	void OnPress(bool pressed)
+	{
+		if (enabled && scrollView != null) scrollView.Press(pressed);
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		if (enabled && scrollView != null) scrollView.Drag(delta);
 	}
 }

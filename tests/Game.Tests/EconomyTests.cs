@@ -293,7 +293,7 @@ public class EconomyTests : GameTest
 
 	static GameObject OfflineButton { get { return Singleton<GameController>.instance.gameUI.GetButton(GameUI.ButtonType.B_OFFLINE).gameObject; } }
 
-	/// <summary>Opens the shop, brings the item to the centre as a swipe would, buys it and accepts.</summary>
+	/// <summary>Opens the shop, drags the item to the centre, buys it and accepts.</summary>
 	void BuyInShop(string itemName)
 	{
 		Run("click tab_shop", "wait 1");
@@ -302,7 +302,7 @@ public class EconomyTests : GameTest
 		{
 			if (container.GetComponentInChildren<ShopSelector>().item.itemName == itemName)
 			{
-				shop.scrollView.CenterOn(container);
+				DragToCentre("scrollView", container.transform);
 			}
 		}
 		Run("wait 1", "click Purchase", "wait 1", "click Accept", "wait 1");

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -182,6 +184,18 @@ public class EventTests : GameTest
 
 	// --- 14 and 21: the daily scratch card, and the video card ---
 
+	/// <summary>Strokes out from the middle of the card, round it, until it is off the screen: once
+	/// the foil is scratched off (it is a unit wide), the card shows its gift by itself.</summary>
+	void Scratch()
+	{
+		for (int i = 0; i < 16 && Shown<DailyGiftPopUp>(); i++)
+		{
+			double angle = Math.PI * i / 8;
+			Run(string.Format(CultureInfo.InvariantCulture, "drag DailyGiftPopUp {0:0.##} {1:0.##}", 0.7 * Math.Cos(angle), 0.7 * Math.Sin(angle)));
+		}
+		Run("wait 2");
+	}
+
 	[Fact]
 	public void TheFreeScratchCardPaysItsPrize()
 	{
@@ -191,7 +205,7 @@ public class EventTests : GameTest
 		Assert.True(Shown<DailyOverlay>());
 		Run("click OnFreeCard", "wait 0.5");
 		Assert.True(Shown<DailyGiftPopUp>());
-		Run("click OnScratchFinished", "wait 3");
+		Scratch();
 		Assert.True(Shown<UI_scratch_card_popup>());
 
 		DailyGift gift = Get<UI_scratch_card_popup>().gift;
@@ -236,7 +250,9 @@ public class EventTests : GameTest
 	{
 		Play();
 		WaitForServerTime();
-		Run("click B_DAILY", "wait 0.5", "click OnFreeCard", "wait 0.5", "click OnScratchFinished", "wait 3", "click OnAccept", "wait 2");
+		Run("click B_DAILY", "wait 0.5", "click OnFreeCard", "wait 0.5");
+		Scratch();
+		Run("click OnAccept", "wait 2");
 		Assert.False(ButtonShown(GameUI.ButtonType.B_DAILY));
 		Relaunch();
 		Run("wait 1");
@@ -255,7 +271,8 @@ public class EventTests : GameTest
 		Assert.Equal(2, Value(GameValueManager.GameValueType.DAILY_GIFTS_TODAY));
 
 		// then only for gems, and not when short of them
-		Run("click OnScratchFinished", "wait 3", "click OnAccept", "wait 2");
+		Scratch();
+		Run("click OnAccept", "wait 2");
 		Run("click btn_menu", "wait 1", "click Daily", "wait 0.5");
 		Assert.True(Shown<DailyOverlay>());
 		Assert.False(overlay.buttonVideo.gameObject.activeSelf);
@@ -265,7 +282,8 @@ public class EventTests : GameTest
 		Run("click OnBuyCard", "wait 0.5");
 		Assert.Equal(gems - cost, Gems);
 		Assert.True(Shown<DailyGiftPopUp>());
-		Run("click OnScratchFinished", "wait 3", "click OnAccept", "wait 2");
+		Scratch();
+		Run("click OnAccept", "wait 2");
 		Singleton<CurrencyManager>.instance.SpendCurrency(CurrencyManager.CurrencyType.PREMIUM, Gems - (cost - 1));
 		Run("click btn_menu", "wait 1", "click Daily", "wait 0.5", "click OnBuyCard", "wait 0.5");
 		Assert.Equal(cost - 1, Gems);

@@ -86,6 +86,13 @@ public abstract class GameTest
 		return output;
 	}
 
+	/// <summary>Drags the scroll view (by name) until the item sits at the centre of its window, as a swipe would.</summary>
+	protected void DragToCentre(string scrollView, Transform item)
+	{
+		Vector3[] window = item.GetComponentInParent<UIScrollView>().panel.worldCorners;
+		Run("drag " + scrollView + " " + ((window[0].x + window[2].x) / 2 - item.position.x) + " 0");
+	}
+
 	protected static T Get<T>() where T : PYUIObject
 	{
 		return Singleton<PYUIController>.instance.Get<T>();

@@ -45,18 +45,17 @@ public class ProgressTests : GameTest
 		Run("click ToggleTestUI", "click " + button, "click ToggleTestUI", "wait 3");
 	}
 
-	/// <summary>Centres the selection screen's carousel on the item, where a swipe would stop.</summary>
-	static void CentreOn(string tab, string itemName)
+	/// <summary>Drags the selection screen's carousel until the item sits at its centre.</summary>
+	void CentreOn(string tab, string itemName)
 	{
 		PYScrollView view = Get<UI_upgrade_selection>().transform.Find(tab + "/obj").GetComponent<PYScrollView>();
 		foreach (GameObject item in view.items)
 		{
 			if (item.GetComponent<UI_upgrade_selection_item>().item.itemName == itemName)
 			{
-				view.CenterOn(item);
+				DragToCentre(tab + "/obj", item.transform);
 			}
 		}
-		Engine.Frame();
 	}
 
 	// 8: a lesson reaches the level of an item; its pop-up equips it and closes the menus
@@ -151,7 +150,9 @@ public class ProgressTests : GameTest
 		Run("click btn_menu", "wait 1", "click Collections", "wait 1");
 		CollectableOverlay overlay = Get<CollectableOverlay>();
 		Assert.True(Shown<CollectableOverlay>());
-		overlay.CenterOn(pick);
+		DragToCentre("scrollView", overlay.selectors.Find(selector => selector.item.itemName == "COL_SETLIST").transform);
+		Assert.Equal("First Setlist", overlay.labelTitle.text);
+		DragToCentre("scrollView", overlay.selectors.Find(selector => selector.item == pick).transform);
 		Run("wait 1");
 		Assert.Equal("Golden Pick", overlay.labelTitle.text);
 		float before = Singleton<BonusManager>.instance.GetPassiveValue(BonusManager.BonusType.BONUS_TIP_VALUE_PASSIVE);

@@ -43,7 +43,7 @@ public static class Program
 	/// <summary>Where a tap lands on the screen.</summary>
 	public static Vector3 stagePoint = new Vector3(360, 640, 0);
 
-	static bool quit;
+	static bool quit, paused;
 
 	public static int Main(string[] args)
 	{
@@ -63,6 +63,8 @@ public static class Program
 		Application.levels = new List<string>(scenes.Keys).ToArray();
 		Engine.SceneLoader = name => scenes[name]();
 		Engine.QuitHandler = () => quit = true;
+		paused = false;
+		if (serverClockAhead != 0f) SetServerClock(0f);
 		Engine.LoadSceneNow(scene);
 		Engine.Frame();
 	}
@@ -94,7 +96,8 @@ public static class Program
 				else Drag(target, new Vector2(Number(drag[1], 0f), Number(drag[2], 0f)));
 				break;
 			case "wait":
-				Engine.Run(Number(arg, 1f));
+				if (paused) Away(Number(arg, 1f));
+				else Engine.Run(Number(arg, 1f));
 				break;
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -103,8 +106,10 @@ public static class Program
 			case "pause":
 				Engine.SendToAll("OnApplicationPause", true);
 				Engine.SendToAll("OnApplicationFocus", false);
+				paused = true;
 				break;
 			case "resume":
+				paused = false;
 				Engine.SendToAll("OnApplicationFocus", true);
 				Engine.SendToAll("OnApplicationPause", false);
 				Engine.Frame();
@@ -175,6 +180,37 @@ public static class Program
 		if (!blocked && !Blocked()) UICamera.Press(target, false);
 		else Console.WriteLine("touch blocked");
 		Engine.Frame();
+	}
+
+	/// <summary>How far the stand-in time server's clock runs ahead of this machine's.</summary>
+	static float serverClockAhead;
+
+	/// <summary>
+	/// The app in the background for that long: nothing of the game runs, the clock moves on. When
+	/// frames keep pace with the wall clock it moves by itself; otherwise the time server's clock is
+	/// put ahead by as much (the game's own reads of the machine's clock stay behind).
+	/// </summary>
+	static void Away(float seconds)
+	{
+		Engine.Background(seconds);
+		if (!Engine.RealTime) SetServerClock(serverClockAhead + seconds);
+	}
+
+	/// <summary>Tells the time server (at http_proxy) how far ahead its clock runs.</summary>
+	static void SetServerClock(float ahead)
+	{
+		serverClockAhead = ahead;
+		string server = Environment.GetEnvironmentVariable("http_proxy");
+		if (string.IsNullOrEmpty(server)) return;
+		try
+		{
+			using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+				client.PostAsync(server, new System.Net.Http.StringContent(ahead.ToString(CultureInfo.InvariantCulture))).Wait();
+		}
+		catch (AggregateException)
+		{
+			Console.WriteLine("no time server at " + server);
+		}
 	}
 
 	static bool Blocked()

@@ -410,6 +410,15 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Frame();
 		}
 
+		/// <summary>The app in the background for the given seconds: no frame, coroutine or Invoke runs.
+		/// realtimeSinceStartup moves on (Time.time does not), as on a device; when frames keep pace
+		/// with the wall clock, the wait is real.</summary>
+		public static void Background(float seconds)
+		{
+			if (RealTime) System.Threading.Thread.Sleep((int)(seconds * 1000));
+			Time.Background(seconds);
+		}
+
 		/// <summary>Sends a message such as OnApplicationPause to every object of the scene.</summary>
 		public static void SendToAll(string message, object value)
 		{

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Time: advanced by the host's frame step.
+// Stand-in for Unity's Time: advanced by the host's frame step (realtimeSinceStartup also while
+// the app is in the background).
 namespace UnityEngine
 {
 	public static class Time
@@ -27,6 +28,8 @@ namespace UnityEngine
 			deltaTime = dt * _timeScale;
 			time += deltaTime;
 		}
+
+		internal static void Background(float seconds) { realtimeSinceStartup += seconds; }
 
 		internal static void LevelLoaded() { levelLoadTime = time; }
 	}

@@ -237,13 +237,14 @@ public class EconomyTests : GameTest
 		Assert.Equal(0, Singleton<MerchandiseManager>.instance.offlineEarnings);
 		Assert.False(OfflineButton.activeSelf);
 
-		// back after two hours: the stock was sold, the piggy bank holds the takings
-		Run("quit");
-		AwayFor(TimeSpan.FromHours(2));
-		Launch();
+		// back after a minute in the background, where nothing sold: the stock sold offline, the
+		// piggy bank holds the takings
+		int stock = stickers.stock;
+		Run("pause", "wait 65");
+		Assert.Equal(stock, stickers.stock);
+		Run("resume");
 		WaitForServerTime();
 		Run("wait 2");
-		stickers = Singleton<MerchandiseManager>.instance.merchandiseList[0];
 		Assert.Equal(0, stickers.stock);
 		double earnings = Singleton<MerchandiseManager>.instance.offlineEarnings;
 		Assert.True(earnings > 0);
@@ -273,8 +274,12 @@ public class EconomyTests : GameTest
 		double earnings = Singleton<MerchandiseManager>.instance.offlineEarnings;
 		double cash = Cash;
 
-		// the time is unknown again once the game goes away, until the server answers
-		Run("pause", "click B_OFFLINE", "wait 1", "click Accept", "wait 1");
+		// the time is unknown again once the game goes away, until the server answers (frames run
+		// while it is away only for this check: a wait there runs none)
+		Run("pause", "click B_OFFLINE");
+		Engine.Run(1);
+		Run("click Accept");
+		Engine.Run(1);
 		Assert.True(Shown<PiggyBankNoConnectionPopUp>());
 		Assert.False(Shown<PiggyBankPopUp>());
 		Assert.Equal(cash, Cash);

@@ -43,7 +43,7 @@ public static class Program
 	/// <summary>Where a tap lands on the screen.</summary>
 	public static Vector3 stagePoint = new Vector3(360, 640, 0);
 
-	static bool quit;
+	static bool quit, paused;
 
 	public static int Main(string[] args)
 	{
@@ -63,6 +63,8 @@ public static class Program
 		Application.levels = new List<string>(scenes.Keys).ToArray();
 		Engine.SceneLoader = name => scenes[name]();
 		Engine.QuitHandler = () => quit = true;
+		paused = false;
+		if (serverClockAhead != 0f) SetServerClock(0f);
 		Engine.LoadSceneNow(scene);
 		Engine.Frame();
 	}
@@ -87,8 +89,15 @@ public static class Program
 				if (target == null) output = "no active object named " + arg;
 				else Touch(target, Engine.FrameTime);
 				break;
+			case "drag":
+				string[] drag = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				target = drag.Length == 3 ? Find(drag[0]) : null;
+				if (target == null) output = "no active object named " + (drag.Length > 0 ? drag[0] : "");
+				else Drag(target, new Vector2(Number(drag[1], 0f), Number(drag[2], 0f)));
+				break;
 			case "wait":
-				Engine.Run(Number(arg, 1f));
+				if (paused) Away(Number(arg, 1f));
+				else Engine.Run(Number(arg, 1f));
 				break;
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -97,8 +106,10 @@ public static class Program
 			case "pause":
 				Engine.SendToAll("OnApplicationPause", true);
 				Engine.SendToAll("OnApplicationFocus", false);
+				paused = true;
 				break;
 			case "resume":
+				paused = false;
 				Engine.SendToAll("OnApplicationFocus", true);
 				Engine.SendToAll("OnApplicationPause", false);
 				Engine.Frame();
@@ -141,25 +152,96 @@ public static class Program
 		Engine.Frame();
 	}
 
+	/// <summary>Frames a drag lasts: NGUI sends OnDrag with each frame's move.</summary>
+	const int DragFrames = 10;
+
+	/// <summary>
+	/// A finger pressed on the target, moved by the distance (screen units) over DragFrames frames and
+	/// lifted, as NGUI delivers it: OnPress true, OnDrag with each frame's move, OnPress false, and no
+	/// click (the finger moved). The touch blocker swallows them.
+	/// </summary>
+	static void Drag(GameObject target, Vector2 distance)
+	{
+		Vector3 position = target.transform.position;
+		Vector2 step = distance / DragFrames;
+		Input.SetMousePosition(position);
+		Input.SetMouseButton(true);
+		bool blocked = Blocked();
+		if (!blocked) UICamera.Press(target, true);
+		Engine.Frame();
+		for (int i = 0; i < DragFrames; i++)
+		{
+			position += (Vector3)step;
+			Input.SetMousePosition(position);
+			if (!blocked) UICamera.Notify(target, "OnDrag", step);
+			Engine.Frame();
+		}
+		Input.SetMouseButton(false);
+		if (!blocked && !Blocked()) UICamera.Press(target, false);
+		else Console.WriteLine("touch blocked");
+		Engine.Frame();
+	}
+
+	/// <summary>How far the stand-in time server's clock runs ahead of this machine's.</summary>
+	static float serverClockAhead;
+
+	/// <summary>
+	/// The app in the background for that long: nothing of the game runs, the clock moves on. When
+	/// frames keep pace with the wall clock it moves by itself; otherwise the time server's clock is
+	/// put ahead by as much (the game's own reads of the machine's clock stay behind).
+	/// </summary>
+	static void Away(float seconds)
+	{
+		Engine.Background(seconds);
+		if (!Engine.RealTime) SetServerClock(serverClockAhead + seconds);
+	}
+
+	/// <summary>Tells the time server (at http_proxy) how far ahead its clock runs.</summary>
+	static void SetServerClock(float ahead)
+	{
+		serverClockAhead = ahead;
+		string server = Environment.GetEnvironmentVariable("http_proxy");
+		if (string.IsNullOrEmpty(server)) return;
+		try
+		{
+			using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+				client.PostAsync(server, new System.Net.Http.StringContent(ahead.ToString(CultureInfo.InvariantCulture))).Wait();
+		}
+		catch (AggregateException)
+		{
+			Console.WriteLine("no time server at " + server);
+		}
+	}
+
 	static bool Blocked()
 	{
 		GameController game = Singleton<GameController>.instance;
 		return game != null && game.touchBlocker != null && game.touchBlocker.theCollider.enabled;
 	}
 
-	/// <summary>The active object of that name; one that can be clicked (its collider on) first.</summary>
+	/// <summary>
+	/// The active object of that name ("parent/name" names it under its parent, and so on up); one
+	/// that can be clicked (its collider on) first.
+	/// </summary>
 	static GameObject Find(string name)
 	{
 		GameObject found = null;
 		foreach (GameObject go in Engine.RootObjects())
 			foreach (Transform t in go.GetComponentsInChildren<Transform>())
-				if (t.name == name)
+				if (Named(t, name.Split('/')))
 				{
 					Collider c = t.GetComponent<Collider>();
 					if (c != null && c.enabled) return t.gameObject;
 					if (found == null) found = t.gameObject;
 				}
 		return found;
+	}
+
+	static bool Named(Transform t, string[] path)
+	{
+		for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
+			if (t == null || t.name != path[i]) return false;
+		return true;
 	}
 
 	/// <summary>The display: what each layer shows, with the text of its active labels, and the currencies.</summary>

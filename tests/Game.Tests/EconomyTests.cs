@@ -197,6 +197,12 @@ public class EconomyTests : GameTest
 		Run("click Advertise");
 		Assert.Equal(cash - 25, Cash);
 		Assert.Contains("labelAdLevel: Lvl 2", Run("screen"));
+
+		// the second row's detail upgrades its own item
+		Merchandise posters = Singleton<MerchandiseManager>.instance.merchandiseList[1];
+		Run("click MerchandiseDetailOverlay/Back", "wait 1", "click Posters/buttonPurchase", "click Posters/upgradeObj", "wait 1", "click Upgrade");
+		Assert.Equal(1, posters.upgradeLevel);
+		Assert.Equal(10, stickers.upgradeLevel);
 	}
 
 	[Fact]
@@ -216,13 +222,14 @@ public class EconomyTests : GameTest
 		Assert.Equal(0, Singleton<MerchandiseManager>.instance.offlineEarnings);
 		Assert.False(OfflineButton.activeSelf);
 
-		// back after two hours: the stock was sold, the piggy bank holds the takings
-		Run("quit");
-		AwayFor(TimeSpan.FromHours(2));
-		Launch();
+		// back after a minute in the background, where nothing sold: the stock sold offline, the
+		// piggy bank holds the takings
+		int stock = stickers.stock;
+		Run("pause", "wait 65");
+		Assert.Equal(stock, stickers.stock);
+		Run("resume");
 		WaitForServerTime();
 		Run("wait 2");
-		stickers = Singleton<MerchandiseManager>.instance.merchandiseList[0];
 		Assert.Equal(0, stickers.stock);
 		double earnings = Singleton<MerchandiseManager>.instance.offlineEarnings;
 		Assert.True(earnings > 0);
@@ -252,8 +259,12 @@ public class EconomyTests : GameTest
 		double earnings = Singleton<MerchandiseManager>.instance.offlineEarnings;
 		double cash = Cash;
 
-		// the time is unknown again once the game goes away, until the server answers
-		Run("pause", "click B_OFFLINE", "wait 1", "click Accept", "wait 1");
+		// the time is unknown again once the game goes away, until the server answers (frames run
+		// while it is away only for this check: a wait there runs none)
+		Run("pause", "click B_OFFLINE");
+		Engine.Run(1);
+		Run("click Accept");
+		Engine.Run(1);
 		Assert.True(Shown<PiggyBankNoConnectionPopUp>());
 		Assert.False(Shown<PiggyBankPopUp>());
 		Assert.Equal(cash, Cash);
@@ -272,7 +283,7 @@ public class EconomyTests : GameTest
 
 	static GameObject OfflineButton { get { return Singleton<GameController>.instance.gameUI.GetButton(GameUI.ButtonType.B_OFFLINE).gameObject; } }
 
-	/// <summary>Opens the shop, brings the item to the centre as a swipe would, buys it and accepts.</summary>
+	/// <summary>Opens the shop, drags the item to the centre, buys it and accepts.</summary>
 	void BuyInShop(string itemName)
 	{
 		Run("click tab_shop", "wait 1");
@@ -281,7 +292,7 @@ public class EconomyTests : GameTest
 		{
 			if (container.GetComponentInChildren<ShopSelector>().item.itemName == itemName)
 			{
-				shop.scrollView.CenterOn(container);
+				DragToCentre("scrollView", container.transform);
 			}
 		}
 		Run("wait 1", "click Purchase", "wait 1", "click Accept", "wait 1");

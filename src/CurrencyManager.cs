@@ -74,10 +74,19 @@ public class CurrencyManager : Manager<CurrencyManager> {
 		GainCurrency(CurrencyType.CASH, amount, anim);
 	}
 
-	// False, and nothing spent, when the balance is short. The balance drops at once, with or
-	// without an animation, so the same money cannot be spent twice.
+	// False, and nothing spent, when the balance is short: gems or cash short show their pop-up with
+	// the amount asked. The balance drops at once, with or without an animation, so the same money
+	// cannot be spent twice.
 	public bool SpendCurrency(CurrencyType type, double amount, PYAnimation anim = null) {
-		if(double.IsNaN(amount) || amount < 0 || GetCurrency(type) < amount) {
+		if(double.IsNaN(amount) || amount < 0) {
+			return false;
+		}
+		if(GetCurrency(type) < amount) {
+			if(type == CurrencyType.PREMIUM) {
+				Singleton<PYUIController>.instance.Show<NoGemPopUp>().amount = amount;
+			} else if(type == CurrencyType.CASH) {
+				Singleton<PYUIController>.instance.Show<NoCashPopUp>().amount = amount;
+			}
 			return false;
 		}
 		ChangeCurrency(type, -amount);

@@ -107,7 +107,7 @@ public class EconomyTests : GameTest
 		Assert.Equal(1, lessons.lessonLevel);
 		Assert.Equal(cost - 1, Cash);
 
-		Run("click tab_upgrade", "tap 1", "wait 2", "click tab_upgrade", "wait 1", "click UpgradeLesson");
+		Run("wait 1", "click Accept", "click tab_upgrade", "tap 1", "wait 2", "click tab_upgrade", "wait 1", "click UpgradeLesson");
 		Assert.Equal(2, lessons.lessonLevel);
 		Assert.Equal(0, Cash);
 		Assert.Equal(2, Singleton<TapController>.instance.tapValue);
@@ -115,6 +115,27 @@ public class EconomyTests : GameTest
 
 		Relaunch();
 		Assert.Equal(2, Singleton<LessonManager>.instance.lessonLevel);
+	}
+
+	[Fact]
+	public void ASpendShortOfCashOrGemsShowsItsPopUp()
+	{
+		Play();
+		double cost = Singleton<LessonManager>.instance.lessonCost;
+		Run("click tab_upgrade", "wait 1", "click UpgradeLesson", "wait 1");
+		Assert.True(Shown<NoCashPopUp>());
+		Assert.Equal(Macro.PriceString(cost, 1), Get<NoCashPopUp>().labelAmount.text);
+		Run("click Accept", "wait 1");
+		Assert.False(Shown<NoCashPopUp>());
+
+		// 5 gems of the tap frenzy's 10; the pop-up leads to the gem shop
+		Singleton<CurrencyManager>.instance.SpendCurrency(CurrencyManager.CurrencyType.PREMIUM, 5);
+		Run("click tab_shop", "wait 1", "click Purchase", "wait 1");
+		Assert.Equal("10", Get<NoGemPopUp>().labelAmount.text);
+		Run("click GoToStore", "wait 1");
+		Assert.False(Shown<NoGemPopUp>());
+		Assert.True(Shown<ShopPopUp>());
+		Assert.Equal(5, Gems);
 	}
 
 	[Fact]
@@ -126,7 +147,7 @@ public class EconomyTests : GameTest
 		Assert.False(stickers.isPurchased);
 		Assert.Equal(stickers.purchaseCost - 1, Cash);
 
-		Run("click tab_merchandise", "tap 1", "wait 2", "click tab_merchandise", "wait 1", "click buttonPurchase");
+		Run("wait 1", "click Accept", "click tab_merchandise", "tap 1", "wait 2", "click tab_merchandise", "wait 1", "click buttonPurchase");
 		Assert.True(stickers.isPurchased);
 		Assert.Equal(0, Cash);
 
@@ -197,7 +218,7 @@ public class EconomyTests : GameTest
 		Assert.Equal(2 * Math.Ceiling(stickers.basePrice * 6), stickers.salePrice);
 
 		// the tenth level waits behind a paywall paid in gems, which stops it while they are short
-		Run("click Upgrade", "click Upgrade", "click Upgrade", "click Upgrade", "click Upgrade");
+		Run("click Upgrade", "click Upgrade", "click Upgrade", "click Upgrade", "click Upgrade", "wait 1", "click Accept");
 		Assert.Equal(9, stickers.upgradeLevel);
 		Assert.Contains("labelPaywallCost: 5", Run("screen"));
 		Run("click ToggleTestUI", "click btn_plus10_Gem", "click ToggleTestUI", "wait 2");

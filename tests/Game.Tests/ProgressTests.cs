@@ -176,9 +176,14 @@ public class ProgressTests : GameTest
 		Assert.False(Get<StarPowerOverlay>().buttonCollect.gameObject.activeSelf);
 	}
 
-	// 18: the encore starts the run over for encore points; gems stay
+	static float Passive(BonusManager.BonusType type)
+	{
+		return Singleton<BonusManager>.instance.GetPassiveValue(type);
+	}
+
+	// 18: the encore starts the run over for encore points and boosts; gems stay; the boosts add up
 	[Fact]
-	public void TheEncoreStartsOverForEncorePointsKeepingGems()
+	public void TheEncoreStartsOverForEncorePointsAndBoostsKeepingGems()
 	{
 		Play();
 		DebugPanel("btn_plus10_level");
@@ -193,6 +198,13 @@ public class ProgressTests : GameTest
 		Assert.Equal(points, Singleton<CurrencyManager>.instance.GetCurrency(CurrencyManager.CurrencyType.RESET));
 		Assert.Equal(gems, Gems);
 		Assert.False(Singleton<PlayerItemManager>.instance.GetItem("BACKGROUND_2").isUnlocked);
+		Assert.Equal(1.1, Singleton<TapController>.instance.passiveTapValueMultiplier);
+
+		DebugPanel("btn_Encore");
+		Relaunch();
+		Assert.Equal(0.2f, Passive(BonusManager.BonusType.BONUS_TAP_PASSIVE), 4);
+		Assert.Equal(0.2f, Passive(BonusManager.BonusType.BONUS_MERCH_SALE_PRICE_PASSIVE), 4);
+		Assert.Equal(0.2f, Passive(BonusManager.BonusType.BONUS_MERCH_SALE_RATE_PASSIVE), 4);
 	}
 
 	// 18: below the encore level the retire button only explains the encore

@@ -402,6 +402,7 @@ public class MerchandiseManager : ItemManager<MerchandiseManager, Merchandise> {
 		int.TryParse(ESHelper.ReadValue("STOCK_UPGRADE_LEVEL"), out tempStockUpgradeLevel);
 		offlineEarnings += tempOfflineEarnings;
 		stockUpgradeLevel = tempStockUpgradeLevel;
+		UpdateTotalCPS();//the restored merchandise sells before any merchandise or bonus event
 	}
 
 	protected override void SaveItem(Merchandise item, ItemSavingWrapper itemWrapper) {

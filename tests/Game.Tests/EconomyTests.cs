@@ -168,8 +168,10 @@ public class EconomyTests : GameTest
 	{
 		Play();
 		Run("click ToggleTestUI", "click btn_plus1KT_Cash", "click ToggleTestUI", "wait 2");
-		Merchandise stickers = Singleton<MerchandiseManager>.instance.merchandiseList[0];
 		Run("click tab_merchandise", "wait 1", "click buttonPurchase", "click tab_merchandise");
+		// also after a relaunch, when no merchandise event has come
+		Relaunch();
+		Merchandise stickers = Singleton<MerchandiseManager>.instance.merchandiseList[0];
 		double cash = Cash;
 		int stock = stickers.stock;
 

@@ -123,7 +123,9 @@ public class GamePanel : PYUIObjectExtended
         // Displayed cash moves about a tenth of the gap per frame at 100 fps, and Ceil rounds up
         // so the count never shows a fraction. Example: showing 0 with cash 1000 at 60 fps gives
         // 167 after one frame.
-        currentCash = Mathf.Ceil(Mathf.Lerp(currentCash, CurrencyManager.instance.cash, 10.0f*Time.deltaTime));
+        // Going down Floor does the same; neither passes the balance, so the count reaches it.
+        float eased = Mathf.Lerp(currentCash, CurrencyManager.instance.cash, 10.0f*Time.deltaTime);
+        currentCash = (eased < currentCash) ? Mathf.Max(Mathf.Floor(eased), CurrencyManager.instance.cash) : Mathf.Min(Mathf.Ceil(eased), CurrencyManager.instance.cash);
         // Gems are shown directly, without easing.
         currentGem  = CurrencyManager.instance.premium;
 

@@ -110,6 +110,8 @@ public class EconomyTests : GameTest
 		Run("wait 1", "click Accept", "click tab_upgrade", "tap 1", "wait 2", "click tab_upgrade", "wait 1", "click UpgradeLesson");
 		Assert.Equal(2, lessons.lessonLevel);
 		Assert.Equal(0, Cash);
+		// the status bar's count comes down to the balance
+		Assert.Contains("labelCash: 0 |", Run("wait 1", "screen"));
 		Assert.Equal(2, Singleton<TapController>.instance.tapValue);
 		Assert.Equal("2", Get<UI_upgrade>().GetComponentInChildren<LevelPanelUI>().LabelLevel.text);
 

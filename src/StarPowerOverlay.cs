@@ -43,8 +43,8 @@ public class StarPowerOverlay : MISARENOverlay
 
             bool complete = starPower.requirement.isComplete;
 
-            // These are localization keys, not display text.
-            labelTaskTitle.text = complete ? "COMPLETED" : "CURRENT_GOAL";
+            // These are localization keys, shown as their text.
+            labelTaskTitle.text = Singleton<LocalizationManager>.instance.GetLocalization(complete ? "COMPLETED" : "CURRENT_GOAL");
 
             buttonCollect.gameObject.SetActive(complete);
         }

@@ -167,7 +167,9 @@ public class ProgressTests : GameTest
 		Play();
 		Run("click btn_star_power", "wait 1");
 		Assert.False(Get<StarPowerOverlay>().buttonCollect.gameObject.activeSelf);
+		Assert.Equal("Current goal", Get<StarPowerOverlay>().labelTaskTitle.text);
 		Run("click Back", "wait 1", "tap 10", "wait 1", "click btn_star_power", "wait 1");
+		Assert.Equal("Completed!", Get<StarPowerOverlay>().labelTaskTitle.text);
 
 		double gems = Gems;
 		Run("click Complete", "wait 3");

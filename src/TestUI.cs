@@ -176,6 +176,9 @@ public class TestUI : PYUIObjectExtended {
         Singleton<TutorialForcedManager>.instance.SkipTutorialGroup(1);
     }
     public void btn_Skip_Tutorial_All(){
-        Singleton<TutorialForcedManager>.instance.SkipTutorialGroup(1);
+        // every group of the table in turn, numbered from 0
+        int groups = 0;
+        foreach(TutorialForcedItem t in Singleton<TutorialForcedManager>.instance.items.Values) groups = Mathf.Max(groups, t.tutorialAction.group + 1);
+        for(int group = 0; group < groups; group++) Singleton<TutorialForcedManager>.instance.SkipTutorialGroup(group);
     }
 }

@@ -52,12 +52,15 @@ public abstract class GameTest
 		Program.Start(scene);
 	}
 
-	/// <summary>Launches past the intro comic and the forced tutorial, as a returning player.</summary>
+	/// <summary>
+	/// Launches past the intro comic and the forced tutorial, as a returning player, with the initial
+	/// gems (skipping the last group completes the steps before it, without the first group's reward).
+	/// </summary>
 	protected void Play()
 	{
 		Launch();
 		Run("click Skip", "wait 1");
-		Singleton<GameController>.instance.testUI.btn_Skip_Tutorial_All();
+		Singleton<GameController>.instance.testUI.btn_Skip_Tutorial_Minigame();
 		Run("wait 1");
 	}
 

@@ -306,16 +306,21 @@ public class ProgressTests : GameTest
 		Assert.Equal(2, Singleton<LessonManager>.instance.lessonLevel);
 	}
 
-	// 29: the debug panel's skip buttons skip the groups of the tutorial table
+	// 29: the debug panel's skip buttons skip the groups of the tutorial table; skipping the last
+	// group completes the steps before it, but only skipping all of them pays the first group's reward
 	[Fact]
 	public void TheSkipButtonsSkipTheTutorialGroups()
 	{
 		Launch();
-		Run("click Skip", "wait 1", "click ToggleTestUI", "click btn_Skip_Tutorial_Base", "wait 1");
+		double gems = Gems;
+		Run("click Skip", "wait 1", "click ToggleTestUI", "click btn_Skip_Tutorial_Minigame", "wait 1");
 		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(0));
-		Assert.False(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(1));
-		Run("wait 3", "click btn_Skip_Tutorial_Minigame", "wait 1");
 		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(1));
 		Assert.True(Singleton<MGSpawnerManager>.instance.IsMinigameUnlocked);
+		Assert.Equal(gems, Gems);
+
+		Run("click btn_Skip_Tutorial_All", "wait 1");
+		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(1));
+		Assert.Equal(gems + 5, Gems);
 	}
 }

@@ -63,6 +63,8 @@ public class FUStoreManager {
         Dictionary<string, string>[] result = ReadCSVFile("IAP");
 		consumableProducts = GetProductFromCSVDataByType(result,FUStoreProduct.ProductType.CONSUMABLE);
 		nonconsumableProducts = GetProductFromCSVDataByType(result,FUStoreProduct.ProductType.NONCONSUMABLE);
+		// The store sample's own non-consumable (UICreator), which the game's table does not sell.
+		nonconsumableProducts.Add(new FUStoreProduct("soomlastoretest_nc_at1_item1", "Test item", "The store sample's unlock", 0.99, 0, FUStoreProduct.ProductType.NONCONSUMABLE));
 		allProducts = new List<FUStoreProduct>(consumableProducts.Count + nonconsumableProducts.Count);
 		allProducts.AddRange(consumableProducts);
 		allProducts.AddRange(nonconsumableProducts);

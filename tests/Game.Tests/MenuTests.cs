@@ -191,6 +191,16 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void TheStoreSampleShowsItsUnlockWhichBillingLeavesUnpaid()
+	{
+		Launch("StoreScene");
+		Run("wait 0.1", "click OnPurchasedPressed:soomlastoretest_nc_at1_item1", "wait 0.5");
+		string screen = Run("screen");
+		Assert.Contains("unlock: not purchased yet", screen);
+		Assert.Contains("logText: OnPurchaseCancelled soomlastoretest_nc_at1_item1", screen);
+	}
+
+	[Fact]
 	public void AchievementsAndScoresAreSentOnlyOnceSignedInToGooglePlay()
 	{
 		Launch("GameKitScene");

@@ -106,6 +106,11 @@ public static class Program
 			case "screen":
 				output = Screen();
 				break;
+			case "invite":
+				// the player's answer to the open invite dialog: the friends picked, or cancel
+				if (!Soomla.Profile.SoomlaProfile.AnswerInvite(arg == "cancel" ? null : arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))) output = "no invite dialog open";
+				else Engine.Frame();
+				break;
 			case "quit":
 				Engine.SendToAll("OnApplicationQuit", null);
 				quit = true;

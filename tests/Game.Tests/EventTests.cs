@@ -294,24 +294,24 @@ public class EventTests : GameTest
 		Singleton<GameController>.instance.testUI.btn_Encore();
 		Run("wait 1", "click Skip", "wait 1");
 
-		Soomla.Profile.SoomlaProfile.SetInviteesForTest("ann", "bob");
 		FUSocialManager.Instance.Logout();
 		double gems = Gems;
-		// the first press signs in, the second invites
+		// the first press signs in, the second invites: the player picks two friends
 		Run("wait 0.5", "click btn_menu", "wait 1", "click Facebook", "wait 1", "click Invite", "wait 1");
-		Assert.False(Shown<FacebookRewardPopUp>());
-		Run("click Facebook", "wait 1", "click Invite", "wait 1");
+		Assert.Equal("no invite dialog open", Run("invite ann bob").Trim());
+		Run("click Facebook", "wait 1", "click Invite", "wait 1", "invite ann bob", "wait 1");
 		Assert.True(Shown<FacebookRewardPopUp>());
 		Run("click Collect", "wait 2");
 		Assert.Equal(gems + 2 * reward, Gems);
 		Assert.Equal(2, Value(GameValueManager.GameValueType.FACEBOOK_INVITES));
 
-		// only the invites left under the cap pay
+		// a cancelled invite pays nothing; only the invites left under the cap pay
+		Run("click Facebook", "wait 1", "click Invite", "wait 1", "invite cancel", "wait 1");
+		Assert.False(Shown<FacebookRewardPopUp>());
 		Singleton<GameValueManager>.instance.SetValue(GameValueManager.GameValueType.FACEBOOK_INVITES, cap - 1);
-		Run("click Facebook", "wait 1", "click Invite", "wait 1", "click Collect", "wait 2");
+		Run("click Facebook", "wait 1", "click Invite", "wait 1", "invite ann bob", "wait 1", "click Collect", "wait 2");
 		Assert.Equal(gems + 3 * reward, Gems);
 		Assert.Equal(cap, Value(GameValueManager.GameValueType.FACEBOOK_INVITES));
-		Soomla.Profile.SoomlaProfile.SetInviteesForTest();
 	}
 
 	[Fact]

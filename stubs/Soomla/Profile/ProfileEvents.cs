@@ -39,6 +39,11 @@ namespace Soomla.Profile
 			if (OnInviteFinished != null) OnInviteFinished(provider, requestId, invitedIds, payload);
 		}
 
+		internal static void InviteCancelled(Provider provider, string payload)
+		{
+			if (OnInviteCancelled != null) OnInviteCancelled(provider, payload);
+		}
+
 		internal static void InviteFailed(Provider provider, string payload, string error)
 		{
 			if (OnInviteFailed != null) OnInviteFailed(provider, payload, error);

@@ -1,7 +1,8 @@
 // Stand-in for SOOMLA Profile's SoomlaProfile (Soomla.Profile) and the social network behind it
-// (Facebook sign-in, invites, stories). A local user signs in; invites finish with the invitees a
-// caller set (none unless a test sets them with SetInviteesForTest); stories finish posted. The
-// answers come at the next frame, as the native plugin's do; story and invite need a signed-in user.
+// (Facebook sign-in, invites, stories). A local user signs in; an invite opens the friend picker,
+// which waits for the player's answer (the host's typed command: the friends picked, or cancel);
+// stories finish posted. The answers come at the next frame, as the native plugin's do; story and
+// invite need a signed-in user.
 using System;
 using System.Collections.Generic;
 using StandIns;
@@ -11,8 +12,12 @@ namespace Soomla.Profile
 	public static class SoomlaProfile
 	{
 		static readonly HashSet<Provider> loggedIn = new HashSet<Provider>();
-		static readonly List<string> invitees = new List<string>();
 		static int requests;
+
+		// the open invite dialog: its provider and payload, until the player answers
+		static Provider inviteProvider;
+		static string invitePayload;
+		static bool inviteOpen;
 
 		/// <summary>OnSoomlaProfileInitialized at the next frame.</summary>
 		public static void Initialize()
@@ -62,7 +67,7 @@ namespace Soomla.Profile
 			});
 		}
 
-		/// <summary>OnInviteFinished at the next frame with the invitees set by SetInviteesForTest (none by default).</summary>
+		/// <summary>At the next frame the friend picker opens, waiting for AnswerInvite.</summary>
 		public static void Invite(Provider provider, string inviteMessage, string dialogTitle, string payload, Reward reward)
 		{
 			ServiceCallbacks.Post(() =>
@@ -73,19 +78,38 @@ namespace Soomla.Profile
 					ProfileEvents.InviteFailed(provider, payload, "not logged in");
 					return;
 				}
-				requests++;
-				string requestId = "request" + requests;
-				List<string> invited = new List<string>(invitees);
-				Console.WriteLine("[SoomlaProfile] " + provider + " invite \"" + dialogTitle + "\" (" + inviteMessage + ") finished: " + requestId + ", invited " + invited.Count + (invited.Count > 0 ? ": " + string.Join(",", invited) : ""));
-				ProfileEvents.InviteFinished(provider, requestId, invited, payload);
+				inviteProvider = provider;
+				invitePayload = payload;
+				inviteOpen = true;
+				Console.WriteLine("[SoomlaProfile] " + provider + " invite \"" + dialogTitle + "\" (" + inviteMessage + "): the friend picker is open");
 			});
 		}
 
-		/// <summary>Test hook (the game never calls it): the friends every later invite reports invited.</summary>
-		public static void SetInviteesForTest(params string[] ids)
+		/// <summary>
+		/// The player's answer to the open friend picker (false when none is open): the friends
+		/// picked finish the invite, null cancels it; the event comes at the next frame.
+		/// </summary>
+		public static bool AnswerInvite(IList<string> friends)
 		{
-			invitees.Clear();
-			invitees.AddRange(ids);
+			if (!inviteOpen) return false;
+			inviteOpen = false;
+			Provider provider = inviteProvider;
+			string payload = invitePayload;
+			List<string> invited = friends != null ? new List<string>(friends) : null;
+			ServiceCallbacks.Post(() =>
+			{
+				if (invited == null)
+				{
+					Console.WriteLine("[SoomlaProfile] " + provider + " invite cancelled");
+					ProfileEvents.InviteCancelled(provider, payload);
+					return;
+				}
+				requests++;
+				string requestId = "request" + requests;
+				Console.WriteLine("[SoomlaProfile] " + provider + " invite finished: " + requestId + ", invited " + invited.Count + (invited.Count > 0 ? ": " + string.Join(",", invited) : ""));
+				ProfileEvents.InviteFinished(provider, requestId, invited, payload);
+			});
+			return true;
 		}
 	}
 }

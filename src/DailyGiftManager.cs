@@ -25,8 +25,14 @@ public class DailyGiftManager : ItemManager<DailyGiftManager, DailyGift> {
 		Singleton<PYUIController>.instance.Show<DailyGiftPopUp>().type = type;
 	}
 
+	// the prize: a gift whose timed bonus still runs is left out (it would pay nothing), as
+	// GameEventManager leaves out running events
 	public DailyGift GetRandomDailyGift(DailyGiftType type) {
-		return Macro.GetRandomRarityItem(GetDailyGifts(type));
+		List<DailyGift> gifts = new List<DailyGift>();
+		foreach(DailyGift gift in GetDailyGifts(type)) {
+			if(gift.bonus == null || !gift.bonus.isActive) gifts.Add(gift);
+		}
+		return Macro.GetRandomRarityItem(gifts);
 	}
 
 	// count gifts, none of them in exclude; each gift once while the table has enough, then again

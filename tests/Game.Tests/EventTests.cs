@@ -217,7 +217,7 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
-	public void AGiftIsDrawnTheLessOftenTheRarerItIs()
+	public void AGiftIsDrawnTheLessOftenTheRarerItIsAndNotWhileItsBonusRuns()
 	{
 		Play();
 		Dictionary<string, int> drawn = new Dictionary<string, int>();
@@ -229,6 +229,14 @@ public class EventTests : GameTest
 		// rarity 0 against rarity 2: three times as often
 		Assert.InRange(drawn["GIFT_GEMS_SMALL"], 2 * drawn["GIFT_GEMS_BIG"], 4 * drawn["GIFT_GEMS_BIG"]);
 		Assert.True(drawn["GIFT_GEMS_BIG"] > 0);
+		Assert.True(drawn["GIFT_TAP"] > 0);
+
+		// a timed gift is not drawn while its bonus runs
+		Singleton<DailyGiftManager>.instance.GetItem("GIFT_TAP").bonus.Activate();
+		for (int i = 0; i < 200; i++)
+		{
+			Assert.NotEqual("GIFT_TAP", Singleton<DailyGiftManager>.instance.GetRandomDailyGift(DailyGiftManager.DailyGiftType.DailyGiftPremium).itemName);
+		}
 	}
 
 	[Fact]

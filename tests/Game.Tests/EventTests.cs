@@ -231,7 +231,7 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
-	public void AGiftIsDrawnTheLessOftenTheRarerItIs()
+	public void AGiftIsDrawnTheLessOftenTheRarerItIsAndNotWhileItsBonusRuns()
 	{
 		Play();
 		Dictionary<string, int> drawn = new Dictionary<string, int>();
@@ -243,6 +243,14 @@ public class EventTests : GameTest
 		// rarity 0 against rarity 2: three times as often
 		Assert.InRange(drawn["GIFT_GEMS_SMALL"], 2 * drawn["GIFT_GEMS_BIG"], 4 * drawn["GIFT_GEMS_BIG"]);
 		Assert.True(drawn["GIFT_GEMS_BIG"] > 0);
+		Assert.True(drawn["GIFT_TAP"] > 0);
+
+		// a timed gift is not drawn while its bonus runs
+		Singleton<DailyGiftManager>.instance.GetItem("GIFT_TAP").bonus.Activate();
+		for (int i = 0; i < 200; i++)
+		{
+			Assert.NotEqual("GIFT_TAP", Singleton<DailyGiftManager>.instance.GetRandomDailyGift(DailyGiftManager.DailyGiftType.DailyGiftPremium).itemName);
+		}
 	}
 
 	[Fact]
@@ -312,24 +320,24 @@ public class EventTests : GameTest
 		Singleton<GameController>.instance.testUI.btn_Encore();
 		Run("wait 1", "click Skip", "wait 1");
 
-		Soomla.Profile.SoomlaProfile.SetInviteesForTest("ann", "bob");
 		FUSocialManager.Instance.Logout();
 		double gems = Gems;
-		// the first press signs in, the second invites
+		// the first press signs in, the second invites: the player picks two friends
 		Run("wait 0.5", "click btn_menu", "wait 1", "click Facebook", "wait 1", "click Invite", "wait 1");
-		Assert.False(Shown<FacebookRewardPopUp>());
-		Run("click Facebook", "wait 1", "click Invite", "wait 1");
+		Assert.Equal("no invite dialog open", Run("invite ann bob").Trim());
+		Run("click Facebook", "wait 1", "click Invite", "wait 1", "invite ann bob", "wait 1");
 		Assert.True(Shown<FacebookRewardPopUp>());
 		Run("click Collect", "wait 2");
 		Assert.Equal(gems + 2 * reward, Gems);
 		Assert.Equal(2, Value(GameValueManager.GameValueType.FACEBOOK_INVITES));
 
-		// only the invites left under the cap pay
+		// a cancelled invite pays nothing; only the invites left under the cap pay
+		Run("click Facebook", "wait 1", "click Invite", "wait 1", "invite cancel", "wait 1");
+		Assert.False(Shown<FacebookRewardPopUp>());
 		Singleton<GameValueManager>.instance.SetValue(GameValueManager.GameValueType.FACEBOOK_INVITES, cap - 1);
-		Run("click Facebook", "wait 1", "click Invite", "wait 1", "click Collect", "wait 2");
+		Run("click Facebook", "wait 1", "click Invite", "wait 1", "invite ann bob", "wait 1", "click Collect", "wait 2");
 		Assert.Equal(gems + 3 * reward, Gems);
 		Assert.Equal(cap, Value(GameValueManager.GameValueType.FACEBOOK_INVITES));
-		Soomla.Profile.SoomlaProfile.SetInviteesForTest();
 	}
 
 	[Fact]

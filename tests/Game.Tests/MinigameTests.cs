@@ -400,18 +400,23 @@ public class MinigameTests : GameTest
 		Assert.False(IsShown("btn_plus10_VIP"));
 	}
 
+	// the debug panel's skip buttons: the second group's completes every step before it and offers the
+	// minigame, but only skipping all of them pays the first group's reward
 	[Fact]
 	public void TheSkipButtonsSkipTheTutorialGroupsAndTheSecondOffersTheMinigame()
 	{
 		Launch();
-		Run("click Skip", "wait 1", "click ToggleTestUI", "click btn_Skip_Tutorial_Base", "wait 1");
-		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(0));
-		Assert.False(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(1));
+		Run("click Skip", "wait 1");
+		double gems = Gems;
 		Assert.False(IsShown("B_MG"));
-
-		Run("wait 3", "click btn_Skip_Tutorial_Minigame", "wait 1");
+		Run("click ToggleTestUI", "click btn_Skip_Tutorial_Minigame", "wait 1");
+		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(0));
 		Assert.True(Singleton<TutorialForcedManager>.instance.isCompleteForGroup(1));
 		Assert.True(Singleton<MGSpawnerManager>.instance.IsMinigameUnlocked);
 		Assert.True(IsShown("B_MG"));
+		Assert.Equal(gems, Gems);
+
+		Run("wait 3", "click btn_Skip_Tutorial_All", "wait 1");
+		Assert.Equal(gems + 5, Gems);
 	}
 }

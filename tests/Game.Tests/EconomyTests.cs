@@ -106,6 +106,7 @@ public class EconomyTests : GameTest
 		Run("tap " + (cost - 1), "wait 2", "click tab_upgrade", "wait 1", "click UpgradeLesson");
 		Assert.Equal(1, lessons.lessonLevel);
 		Assert.Equal(cost - 1, Cash);
+		Assert.False(Get<UI_upgrade>().GetButton("UpgradeLesson").GetComponent<UIButton>().isEnabled);
 
 		Run("click tab_upgrade", "tap 1", "wait 2", "click tab_upgrade", "wait 1", "click UpgradeLesson");
 		Assert.Equal(2, lessons.lessonLevel);
@@ -175,6 +176,9 @@ public class EconomyTests : GameTest
 		Run("click tab_merchandise", "wait 1", "click buttonPurchase", "click upgradeObj", "wait 3");
 		Assert.True(Shown<MerchandiseDetailOverlay>());
 		Assert.Equal((float)stickers.stock / stickers.stockMax, Get<MerchandiseDetailOverlay>().progressBar.value, 1);
+		// its restock waits for the stock to run out
+		Run("click Restock");
+		Assert.True(stickers.stock < stickers.stockMax);
 
 		// sold out, so that no sale adds to the cash; four levels for cash, each dearer than the last
 		Run("wait " + stickers.stockMax);

@@ -59,6 +59,13 @@ public class ProgressTests : GameTest
 		Engine.Frame();
 	}
 
+	/// <summary>The count the badge under a button shows, empty while the badge is hidden.</summary>
+	static string Badge(Component screen, string button)
+	{
+		Transform badge = screen.transform.Find(button + "/badge");
+		return badge.gameObject.activeInHierarchy ? badge.GetComponentInChildren<UILabel>().text : "";
+	}
+
 	// 8: a lesson reaches the level of an item; its pop-up equips it and closes the menus
 	[Fact]
 	public void ALevelUnlocksAnItemThatItsPopUpEquips()
@@ -84,7 +91,11 @@ public class ProgressTests : GameTest
 		Play();
 		DebugPanel("btn_plus1KT_Cash");
 		Run("click tab_upgrade", "wait 1", "click UpgradeLesson", "wait 1", "click UpgradeLesson", "wait 1", "click btn_ok", "wait 1");
+		// the new item is counted on the pull-up's tab, the page's button and its type's tab
+		Assert.Equal("1", Badge(Object.FindObjectOfType<UI_pull_up>(), "tab_upgrade"));
+		Assert.Equal("1", Badge(Get<UI_upgrade>(), "btn_background"));
 		Run("click btn_background", "wait 1");
+		Assert.Equal("1", Badge(Get<UI_upgrade_selection>(), "BACKGROUND/background"));
 
 		CentreOn("BACKGROUND/background", "BACKGROUND_3");
 		Run("click btn_select", "wait 1");

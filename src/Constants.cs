@@ -70,6 +70,7 @@ public static class Constants {
 	public const string JSON_KEY_MENU_NOTIF_ARRAY			= "MENU_NOTIF_ARRAY";
 	public const string JSON_KEY_MENU_NOTIF_COUNT			= "MENU_NOTIF_COUNT";
 	public const string JSON_KEY_MENU_NOTIF_LAST			= "MENU_NOTIF_LAST";
+	public const string JSON_KEY_MERCH_ADVERTISING_LEVEL	= "ADVERTISING_LEVEL";
 	public const string JSON_KEY_MERCH_ARRAY				= "MERCH_ARRAY";
 	public const string JSON_KEY_MERCH_CASH_GENERATED		= "MERCH_CASH_GENERATED";
 	public const string JSON_KEY_MERCH_CASH_SPENT			= "MERCH_CASH_SPENT";

@@ -77,7 +77,7 @@ public class CurrencyManager : Manager<CurrencyManager> {
 	// False, and nothing spent, when the balance is short. The balance drops at once, with or
 	// without an animation, so the same money cannot be spent twice.
 	public bool SpendCurrency(CurrencyType type, double amount, PYAnimation anim = null) {
-		if(double.IsNaN(amount) || amount < 0 || GetCurrency(type) < amount) {
+		if(amount < 0 || GetCurrency(type) < amount) {
 			return false;
 		}
 		ChangeCurrency(type, -amount);
@@ -89,7 +89,7 @@ public class CurrencyManager : Manager<CurrencyManager> {
 	}
 
 	void ChangeCurrency(CurrencyType type, double amount) {
-		if(double.IsNaN(amount) || amount == 0) {
+		if(amount == 0) {
 			return;
 		}
 		double balance = GetCurrency(type);

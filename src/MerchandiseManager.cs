@@ -410,7 +410,7 @@ public class MerchandiseManager : ItemManager<MerchandiseManager, Merchandise> {
 		items[Constants.JSON_KEY_MERCH_CASH_SPENT] = item.cashSpent.ToString();
 		items[Constants.JSON_KEY_MERCH_UPGRADE_LEVEL] = item.upgradeLevel.ToString();
 		items[Constants.JSON_KEY_MERCH_STOCK] = item.stock.ToString();
-		items["ADVERTISING_LEVEL"] = item.advertisingLevel.ToString();
+		items[Constants.JSON_KEY_MERCH_ADVERTISING_LEVEL] = item.advertisingLevel.ToString();
 		itemWrapper.items = items;
 	}
 	protected override void RestoreItem(Merchandise item, ItemSavingWrapper itemWrapper) {
@@ -425,7 +425,7 @@ public class MerchandiseManager : ItemManager<MerchandiseManager, Merchandise> {
 		item.upgradeLevel = tempUpgradeLevel;
 		item.stock = tempStock;
 		string tempAdvertisingLevel;
-		if(items.TryGetValue("ADVERTISING_LEVEL", out tempAdvertisingLevel)) int.TryParse(tempAdvertisingLevel, out item.advertisingLevel);
+		if(items.TryGetValue(Constants.JSON_KEY_MERCH_ADVERTISING_LEVEL, out tempAdvertisingLevel)) int.TryParse(tempAdvertisingLevel, out item.advertisingLevel);
 		item.UpdateCurrentPaywall();
 	}
 

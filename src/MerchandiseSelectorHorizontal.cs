@@ -130,7 +130,7 @@ public class MerchandiseSelectorHorizontal : MonoBehaviour
     {
         if(merch != null)
         {
-            // Snap the bar on enable so it does not animate up from a stale value; a maxStock of
+            // Snap the bar on enable so it does not animate up from a stale value; a stockMax of
             // zero would divide by zero here and in Update.
             progressBar.value = (float)merch.stock / (float)merch.stockMax;
         }

@@ -74,7 +74,7 @@ public class UpgradeNewPopUpSlider : MonoBehaviour
         currentSelector = centeredObject.GetComponentInChildren<UpgradeNewPopUpSelector>();
         currentSelector.Show();
 
-        // The title shows the item's value field, not its name.
+        // The title shows the item's title (the table's VALUE column), not its name.
         LabelTitle.text = currentSelector.item.title;
         LabelDescription.text = currentSelector.item.description;
    

@@ -77,11 +77,11 @@ public class UpgradeSelectionOverlay : MISARENOverlay
 
         PYUILayer l = Singleton<PYUIController>.instance.GetLayer(Constants.UI_LAYER_OVERLAY);
         GameObject current = Singleton<PYUIController>.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
-        MISARENOverlay o = current != null ? current.GetComponent<MISARENOverlay>() : null;
+        MISARENOverlay o = current.GetComponent<MISARENOverlay>();
 
         // If this same overlay type is still current, it stays in place instead of running the
         // hide transition.
-        if(l.isEnabled && o != null && o.GetComponent<UpgradeSelectionOverlay>() != null)
+        if(l.isEnabled && o.GetComponent<UpgradeSelectionOverlay>() != null)
         {
             transform.localPosition = Vector3.zero;
         }
@@ -95,9 +95,9 @@ public class UpgradeSelectionOverlay : MISARENOverlay
     {
         PYUILayer l = Singleton<PYUIController>.instance.GetLayer(Constants.UI_LAYER_OVERLAY);
         GameObject current = Singleton<PYUIController>.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
-        MISARENOverlay o = current != null ? current.GetComponent<MISARENOverlay>() : null;
+        MISARENOverlay o = current.GetComponent<MISARENOverlay>();
 
-        if(l.isEnabled && o != null && o.GetComponent<UpgradeSelectionOverlay>() != null)
+        if(l.isEnabled && o.GetComponent<UpgradeSelectionOverlay>() != null)
         {
             transform.localPosition = Vector3.zero;
         }

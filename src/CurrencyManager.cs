@@ -78,7 +78,7 @@ public class CurrencyManager : Manager<CurrencyManager> {
 	// the amount asked. The balance drops at once, with or without an animation, so the same money
 	// cannot be spent twice.
 	public bool SpendCurrency(CurrencyType type, double amount, PYAnimation anim = null) {
-		if(double.IsNaN(amount) || amount < 0) {
+		if(amount < 0) {
 			return false;
 		}
 		if(GetCurrency(type) < amount) {
@@ -98,7 +98,7 @@ public class CurrencyManager : Manager<CurrencyManager> {
 	}
 
 	void ChangeCurrency(CurrencyType type, double amount) {
-		if(double.IsNaN(amount) || amount == 0) {
+		if(amount == 0) {
 			return;
 		}
 		double balance = GetCurrency(type);

@@ -91,6 +91,7 @@ public class EconomyTests : GameTest
 		Run("tap " + (cost - 1), "wait 2", "click tab_upgrade", "wait 1", "click UpgradeLesson");
 		Assert.Equal(1, lessons.lessonLevel);
 		Assert.Equal(cost - 1, Cash);
+		Assert.False(Get<UI_upgrade>().GetButton("UpgradeLesson").GetComponent<UIButton>().isEnabled);
 
 		Run("wait 1", "click Accept", "click tab_upgrade", "tap 1", "wait 2", "click tab_upgrade", "wait 1", "click UpgradeLesson");
 		Assert.Equal(2, lessons.lessonLevel);
@@ -108,8 +109,8 @@ public class EconomyTests : GameTest
 	public void ASpendShortOfCashOrGemsShowsItsPopUp()
 	{
 		Play();
-		double cost = Singleton<LessonManager>.instance.lessonCost;
-		Run("click tab_upgrade", "wait 1", "click UpgradeLesson", "wait 1");
+		double cost = Singleton<MerchandiseManager>.instance.merchandiseList[1].purchaseCost;
+		Run("click tab_merchandise", "wait 1", "click Posters/buttonPurchase", "wait 1");
 		Assert.True(Shown<NoCashPopUp>());
 		Assert.Equal(Macro.PriceString(cost, 1), Get<NoCashPopUp>().labelAmount.text);
 		Run("click Accept", "wait 1");
@@ -185,6 +186,9 @@ public class EconomyTests : GameTest
 		Run("click tab_merchandise", "wait 1", "click buttonPurchase", "click upgradeObj", "wait 3");
 		Assert.True(Shown<MerchandiseDetailOverlay>());
 		Assert.Equal((float)stickers.stock / stickers.stockMax, Get<MerchandiseDetailOverlay>().progressBar.value, 1);
+		// its restock waits for the stock to run out
+		Run("click Restock");
+		Assert.True(stickers.stock < stickers.stockMax);
 
 		// sold out, so that no sale adds to the cash; four levels for cash, each dearer than the last
 		Run("wait " + stickers.stockMax);

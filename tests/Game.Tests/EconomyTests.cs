@@ -157,8 +157,10 @@ public class EconomyTests : GameTest
 		Play();
 		Run("click ToggleTestUI", "click btn_plus1KT_Cash", "click ToggleTestUI", "wait 2");
 		Run("click tab_merchandise", "wait 1", "click buttonPurchase", "click tab_merchandise");
-		// also after a relaunch, when no merchandise event has come
+		// also after a relaunch, when no merchandise event has come; what sells offline at the server's
+		// answer goes to the offline earnings, so that comes first
 		Relaunch();
+		WaitForServerTime();
 		Merchandise stickers = Singleton<MerchandiseManager>.instance.merchandiseList[0];
 		double cash = Cash;
 		int stock = stickers.stock;

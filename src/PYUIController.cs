@@ -316,13 +316,13 @@ public class PYUIController : Singleton<PYUIController>
 		// layer ends up empty.
 		while (layer.list.Count > 0)
 		{
-			HideCurrent(layerName);
-			
 			GameObject prev = GetCurrent(layerName);
 			if (prev != null && prev.name == obj.name)
 			{
 				break;
 			}
+			
+			HideCurrent(layerName);
 		}
 		
 		updateLayer(layerName);
@@ -446,8 +446,8 @@ public class PYUIController : Singleton<PYUIController>
 		PYUILayer layer = GetLayer(layerName);
 		// Only the top object gets Hide; the ones below were hidden when they were covered.
 		disable(GetCurrent(layerName));
-		updateLayer(layerName);
 		layer.list.Clear();
+		updateLayer(layerName);
 	}
 	
 	public void ToggleEnabled (string layerName = null)

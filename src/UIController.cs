@@ -139,14 +139,14 @@ public class UIController : Singleton<UIController> {
 		if(obj == null){return;}
 
 		UILayer layer = GetLayer(layerName);
-		// Pops until the top has the target's name, and with no match the layer empties. At least
-		// one entry is always popped, so with [A, B] Goto(B) hides B and then A.
+		// Pops until the top has the target's name, and with no match the layer empties. A target
+		// already on top stays, so with [A, B] Goto(B) hides nothing.
 		while(layer.list.Count > 0) {
-			HideCurrent(layerName);
 			GameObject top = GetCurrent(layerName);
 			if(top != null && top.name == obj.name) {
 				break;
 			}
+			HideCurrent(layerName);
 		}
 		updateLayer(layerName);
 	}
@@ -225,11 +225,10 @@ public class UIController : Singleton<UIController> {
 	public void Clear(string layerName) {
 		UILayer layer = GetLayer(layerName);
 		// Only the top is disabled, since lower entries were disabled when something was shown
-		// over them. The status is reported before the list is cleared, so listeners still see the
-		// old state.
+		// over them. The status is reported once the list is cleared.
 		disable(GetCurrent(layerName));
-		updateLayer(layerName);
 		layer.list.Clear();
+		updateLayer(layerName);
 	}
 
 	public void ToggleEnabled(string layerName) {

@@ -162,6 +162,11 @@ public class EventTests : GameTest
 		Run("click btn_menu", "wait 0.5");
 		Assert.False(Shown<MainMenuOverlay>());
 		Assert.Equal("btn_menu", menuButton.normalSprite);
+
+		// a tab's page closes the open menu
+		Run("click btn_menu", "wait 0.5", "click tab_upgrade", "wait 0.5");
+		Assert.False(Shown<MainMenuOverlay>());
+		Assert.Equal("btn_menu", menuButton.normalSprite);
 	}
 
 	[Fact]

@@ -26,7 +26,7 @@ public class BonusTimerIcon : MonoBehaviour {
             _bonus = value;
             // A bonus with zero or negative duration gets the endless orange pulse instead of a
             // countdown.
-            if (bonus.duration <= 0f) {
+            if (bonus != null && bonus.duration <= 0f) {
                 Boost();
             } else {
                 StopBoost();

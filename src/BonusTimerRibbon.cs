@@ -109,6 +109,7 @@ public class BonusTimerRibbon : PYUIObjectExtended
 		yield return new WaitForSeconds(dt);
 
 		icon.gameObject.SetActive(false);
+		Destroy(icon.gameObject);
 		grid.Reposition();
 		// Same formula as adding, so the ribbon lands on the position matching the reduced count.
 		TweenPosition.Begin(gameObject, dt, new Vector3(defaultPositionX - cellWidth * iconList.Count - (iconList.Count > 0 ? offset : 0), transform.localPosition.y, transform.localPosition.z)).method = UITweener.Method.EaseInOut;
@@ -231,7 +232,8 @@ public class BonusTimerRibbon : PYUIObjectExtended
 	}
 	public void RemoveIcon(string iconName)
 	{
-		BonusTimerIcon icon = GetBonusIconWithName(iconName);
+		BonusTimerIcon icon;
+		iconDictionary.TryGetValue(iconName, out icon);
 		if (icon != null)
 		{
 			iconDictionary.Remove(iconName);

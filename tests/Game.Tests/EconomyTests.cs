@@ -55,6 +55,8 @@ public class EconomyTests : GameTest
 		Assert.False(bar.isBoost);
 		Assert.Equal(tapValue, Singleton<TapController>.instance.tapValue);
 		Assert.DoesNotContain("labelMultiplier: x" + rocking, Run("wait 1", "screen"));
+		// the ribbon keeps no icon of an ended bonus
+		Assert.Empty(Singleton<GameController>.instance.statusBar.GetComponentInChildren<BonusTimerRibbon>().grid.GetComponentsInChildren<BonusTimerIcon>(true));
 	}
 
 	[Fact]

@@ -99,7 +99,7 @@ public class CollectableOverlay : MISARENScrollingOverlay<Collectable> {
             } else {
                 labelReq.GetComponent<PYLabel>().SetText(string.Empty, true);
             }
-            UpdateProgress(next.requirement);
+            if (next.requirement != null) UpdateProgress(next.requirement);
 
         }
     }

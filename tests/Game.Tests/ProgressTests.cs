@@ -170,6 +170,17 @@ public class ProgressTests : GameTest
 		Run("click OnCollect", "wait 1");
 		Assert.Equal(before + 0.1f, Singleton<BonusManager>.instance.GetPassiveValue(BonusManager.BonusType.BONUS_TIP_VALUE_PASSIVE), 4);
 		Assert.False(overlay.buttonCollect.gameObject.activeSelf);
+
+		// an item without a requirement (a table in the save folder wins) is shown too
+		System.IO.File.WriteAllText(System.IO.Path.Combine(saveFolder, "Collectables.csv"), System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources/Files/Collectables.csv"))
+			.Replace("REQ_TAPS,30,COL_REQ_TAPS", ",,"));
+		Relaunch();
+		Run("wait 1", "click btn_menu", "wait 1", "click Collections", "wait 1");
+		overlay = Get<CollectableOverlay>();
+		DragToCentre("scrollView", overlay.selectors.Find(selector => selector.item.itemName == "COL_SETLIST").transform);
+		Run("wait 1");
+		Assert.Equal("First Setlist", overlay.labelTitle.text);
+		Assert.Equal("", overlay.labelReq.text);
 	}
 
 	// 17: the goal's reward can be collected once it is met; the next goal follows

@@ -20,7 +20,7 @@ public class GameUIButton : MonoBehaviour
 			if (player != null) player.Play();
 		}
 
-		StopCoroutine("Expire");
+		if (expireRoutine != null) StopCoroutine(expireRoutine);
 	}
 
 	private void OnDisable()

@@ -194,6 +194,7 @@ public class NPYScrollView : MonoBehaviour {
         if (toRemove.Count > 0) {
             foreach (var gObj in toRemove) {
                 items.Remove(gObj);
+                gObj.SetActive(false);
                 Destroy(gObj);
             }
             toRemove.Clear();

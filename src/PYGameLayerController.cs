@@ -121,8 +121,8 @@ public class PYGameLayerController : Singleton<PYGameLayerController> {
             var camNode = camTransform.gameObject.AddComponent<PYGameLayer>();
             camNode.layer = layerNum;
             camNode.cam = cam;
-            // Throws if no camera renders that layer.
-            camNode.uicam = camNode.cam.GetComponent<UICamera>();
+            // Stays null if no camera renders that layer.
+            camNode.uicam = camNode.cam != null ? camNode.cam.GetComponent<UICamera>() : null;
             camNode.panel = camTransform.GetComponent<UIPanel>();
 
             camNode.type = gameLayer;

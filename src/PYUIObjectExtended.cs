@@ -256,10 +256,10 @@ public class PYUIObjectExtended : PYUIObject
 			GameObject.Destroy(badge);
 		}
 
-		if(child.GetComponent<UI_menu_notification_badge>() != null)
+		if(child.GetComponent<UI_menu_notification_badge>() != null && sprite != null)
 		{
-			// Passes the sprite found on this child, which is null when the badge object has no
-			// UISprite.
+			// Raises the sprite found on this child; a badge object with no UISprite is left as it
+			// is.
 			SetDepth(sprite, 99);
 		}
 

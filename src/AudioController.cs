@@ -55,6 +55,7 @@ public class AudioController : Singleton<AudioController> {
             obj.name=name;
             rtnPlayer = obj.GetComponent<AudioPlayer>();
             AudioSource source = rtnPlayer.source;
+            source.mute = _mute;
             // Loads from "Sounds/<name>". If it is missing, the player is still pooled but has no
             // clip.
             AudioClip clip = Resources.Load<AudioClip>("Sounds/"+ name);
@@ -79,7 +80,10 @@ public class AudioController : Singleton<AudioController> {
             list.Remove(player);
         }
 
-        Resources.UnloadAsset(player.source.clip);
+        // The clip is shared by every player of that name, so it is unloaded with the last one.
+        if(list==null || list.Count == 0) {
+            Resources.UnloadAsset(player.source.clip);
+        }
 
         GameObject.Destroy(player.gameObject);
     }

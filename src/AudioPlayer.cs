@@ -43,8 +43,8 @@ public class AudioPlayer : MonoBehaviour
         {
             // Rescale the source by the ratio of new to old volume, so a fade in progress keeps
             // its relative position. For example, at _volume 1 and source 0.5, setting 0.5 gives a
-            // source of 0.25.
-            source.volume *= value / _volume;
+            // source of 0.25. From 0 there is no ratio, so the source goes to the full level.
+            source.volume = _volume != 0 ? source.volume * value / _volume : value * _baseVolume;
             _volume = value;
         }
     }
@@ -61,7 +61,7 @@ public class AudioPlayer : MonoBehaviour
         set
         {
             // Same proportional rescale as volume, so both factors stay folded into source.volume.
-            source.volume *= value / _baseVolume;
+            source.volume = _baseVolume != 0 ? source.volume * value / _baseVolume : value * _volume;
             _baseVolume = value;
         }
     }
@@ -122,20 +122,20 @@ public class AudioPlayer : MonoBehaviour
     IEnumerator FadeVolumeHelper(AudioSource track, float targetVolume, float duration, Action onFinish)
     {
         // Start is relative to masterVolume, so the fade runs in the [0, 1] units of volume. For
-        // example, source 0.3 over master 0.6 gives 0.5.
-        float start = track.volume / masterVolume;
+        // example, source 0.3 over master 0.6 gives 0.5; at master 0 it starts from 0.
+        float start = masterVolume != 0 ? track.volume / masterVolume : 0f;
         float elapsedTime = 0f;
 
         // Smoothly transition volume as function of time
         while (elapsedTime < duration)
         {
-            // Elapsed time grows by Time.deltaTime per step, not by the 0.02 s wait. The clamp
-            // makes the last step land exactly on duration.
+            // Elapsed time grows by Time.deltaTime per step, one step a frame. The clamp makes the
+            // last step land exactly on duration.
             elapsedTime = Mathf.Clamp(elapsedTime + Time.deltaTime, 0f, duration);
             // masterVolume is read on every step, so a master change during a fade takes effect at
             // once.
             track.volume = ((start + (targetVolume - start) * elapsedTime / duration) * masterVolume);
-            yield return new WaitForSeconds(0.02f);
+            yield return null;
         }
 
         // Maintain the same relative volume but adjust for change in master volume
@@ -161,7 +161,7 @@ public class AudioPlayer : MonoBehaviour
         {
             elapsedTime = Mathf.Clamp(elapsedTime + Time.deltaTime, 0f, duration);
             track.pitch = (start + (targetPitch - start) * elapsedTime / duration);
-            yield return new WaitForSeconds(0.02f);
+            yield return null;
         }
 
         // Settle exactly on the target pitch

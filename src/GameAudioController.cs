@@ -113,6 +113,7 @@ public class GameAudioController : Singleton<GameAudioController>
 				string trackPath = GetBandMemberAudioPath(p, backgroundIndex, s);
 				PYAudioPlayer track = Singleton<PYAudioController>.instance.GetMusic(trackPath);
 				track.source.loop = true;
+				track.source.mute = this._mute;
 				trackDictionary[p][s] = track;
 				this.tracks.Add(track);
 			}
@@ -163,7 +164,10 @@ public class GameAudioController : Singleton<GameAudioController>
 		}
 		yield return new WaitForSeconds(this.fadeTime);
 		foreach (PYAudioPlayer track in toRemove) {
-			Singleton<PYAudioController>.instance.Remove(track);
+			// A player the pool has handed out again for the current tracks stays.
+			if (!this.tracks.Contains(track)) {
+				Singleton<PYAudioController>.instance.Remove(track);
+			}
 		}
 	}
 
@@ -322,9 +326,10 @@ public class GameAudioController : Singleton<GameAudioController>
 		case BandMember.CharacterState.Play:
 		case BandMember.CharacterState.Boost:		
 			PYAudioPlayer track = trackDictionary[PlayerItemManager.PlayerItemType.Guitar][state];
-			// Starts the guitar at the ambience's position so it plays in time with the band mix.
-			track.source.time = this.ambience.source.time;
 			PlayOne(PlayerItemManager.PlayerItemType.Guitar, state);
+			// Puts the guitar at the ambience's position so it plays in time with the band mix;
+			// after PlayOne, whose sync takes the members' tracks.
+			track.source.time = this.ambience.source.time;
 			break;
 		case BandMember.CharacterState.Idle:
 			StopOne(PlayerItemManager.PlayerItemType.Guitar);

@@ -61,8 +61,7 @@ public class PYAudioController : Singleton<PYAudioController>
     private float _soundEffectVolume = 1f;
 
     /// <summary>
-    /// Applies only to players currently in the pool; a player created afterwards starts unmuted,
-    /// whatever this flag says.
+    /// Applies to players currently in the pool; a player created afterwards starts with this flag.
     /// </summary>
     public bool mute
     {
@@ -219,6 +218,7 @@ public class PYAudioController : Singleton<PYAudioController>
             player = soundObject.GetComponent<PYAudioPlayer>();
 
             AudioSource source = player.source;
+            source.mute = _mute;
             var clip = Resources.Load<AudioClip>("Sounds/" + name);
 
             if(clip != null)
@@ -245,7 +245,11 @@ public class PYAudioController : Singleton<PYAudioController>
         {
             playersWithName.Remove(player);
         }
-        Resources.UnloadAsset(player.source.clip);
+        // The clip is shared by every player of that name, so it is unloaded with the last one.
+        if (playersWithName == null || playersWithName.Count == 0)
+        {
+            Resources.UnloadAsset(player.source.clip);
+        }
         Destroy(player.gameObject);
     }
 }

@@ -130,8 +130,7 @@ public class PYAudioPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs roughly every 0.02 s but advances by Time.deltaTime only, so the fade takes longer than
-    /// duration when frames are shorter than the wait.
+    /// Steps once a frame, advancing by Time.deltaTime, so the fade lasts duration.
     /// </summary>
     IEnumerator FadeVolumeHelper(float targetVolume, float duration, Action onFinish)
     {
@@ -145,7 +144,7 @@ public class PYAudioPlayer : MonoBehaviour
             elapsedTime = Mathf.Clamp(elapsedTime + Time.deltaTime, 0f, duration);
             fadeVolume = start + (targetVolume - start) * elapsedTime / duration;
 
-            yield return new WaitForSeconds(0.02f);
+            yield return null;
         }
 
         // Sets the target exactly even if the last interpolated step fell short.
@@ -168,7 +167,7 @@ public class PYAudioPlayer : MonoBehaviour
             elapsedTime = Mathf.Clamp(elapsedTime + Time.deltaTime, 0f, duration);
             source.pitch = start + (targetPitch - start) * elapsedTime / duration;
 
-            yield return new WaitForSeconds(0.02f);
+            yield return null;
         }
 
         source.pitch = targetPitch;

@@ -104,6 +104,13 @@ public class ProgressTests : GameTest
 		Run("click btn_select", "wait 1");
 		Assert.Equal("BACKGROUND_2", Stage());
 		Assert.True(Shown<UI_upgrade_selection>());
+
+		// back to the first stage and at once to the second: its music plays on with the tapping
+		CentreOn("BACKGROUND/background", "BACKGROUND_1");
+		Run("click btn_select");
+		CentreOn("BACKGROUND/background", "BACKGROUND_2");
+		Run("click btn_select", "wait 2", "click btn_pull_down", "wait 1", "tap 30");
+		Assert.True(Playing("music_theme_2_lead_hi"));
 	}
 
 	// 9: now and then a band member, and someone in the audience, says a line in a bubble

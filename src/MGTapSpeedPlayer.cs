@@ -8,7 +8,7 @@ public class MGTapSpeedPlayer : Player {
     }
 
     protected override void Boost() {
-        animationName = "boost_" + UnityEngine.Random.Range(1,2);
+        animationName = "boost_" + UnityEngine.Random.Range(1,3);
     }
 
     protected override void Idle() {
@@ -16,6 +16,6 @@ public class MGTapSpeedPlayer : Player {
     }
 
     protected override void Play() {
-        animationName = "play_" + UnityEngine.Random.Range(1,2);
+        animationName = "play_" + UnityEngine.Random.Range(1,3);
     }
 }

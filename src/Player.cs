@@ -123,7 +123,7 @@ public class Player : BandMember {
 	}
 
 	protected override void Boost () {
-		animationName = "boost_" + Random.Range (1, 2);
+		animationName = "boost_" + Random.Range (1, 3);
 		if (playAnim != null) {
 			playAnim.SetActive(false);
 		}
@@ -145,14 +145,14 @@ public class Player : BandMember {
 	}
 	
 	protected override void Play () {
-		animationName = "play_" + Random.Range (1, 2);
+		animationName = "play_" + Random.Range (1, 3);
 		if (playAnim != null) {
 			playAnim.SetActive(true);
 		}
 		if (boostAnim != null) {
 			boostAnim.SetActive(false);
 		}
-		updateParticleGuitar (CharacterState.Idle);
+		updateParticleGuitar (CharacterState.Play);
 	}
 
 }

@@ -39,6 +39,12 @@ public class ProgressTests : GameTest
 		return false;
 	}
 
+	/// <summary>Whether the guitar's effect of that name (e.g. "Guitar1_Play(Clone)") emits.</summary>
+	static bool Emitting(Player player, string effect)
+	{
+		return player.particleEffectGuitarRoot.transform.Find(effect).GetComponent<ParticleSystem>().enableEmission;
+	}
+
 	/// <summary>The debug panel's button of that name, pressed as the player would.</summary>
 	void DebugPanel(string button)
 	{
@@ -150,6 +156,12 @@ public class ProgressTests : GameTest
 		Assert.True(Playing("music_theme_1_drums_hi"));
 		Run("wait 10");
 		Assert.Equal(BandMember.CharacterState.Idle, drummer.state);
+
+		// a slow tap: the guitarist plays, with his guitar's play effect and not its idle one
+		Run("tap 1", "wait 0.3");
+		Assert.Equal(BandMember.CharacterState.Play, game.player.state);
+		Assert.True(Emitting(game.player, "Guitar1_Play(Clone)"));
+		Assert.False(Emitting(game.player, "Guitar1_Idle(Clone)"));
 	}
 
 	// 16: tips unlock a collectable; the overlay collects its reward once

@@ -148,7 +148,7 @@ public class SpineController : MonoBehaviour {
 			TrackEntry entry = skeletonAnimation.state.AddAnimation(0, animation, isLoop, 0);
 			entry.TimeScale = playBackwards ? -1 : 1;
 			entry.Time = animation.Duration * (playBackwards ? (1-animationStartPosition) : animationStartPosition);
-			entry.EndTime = animation.Duration * (playBackwards ? animationStartPosition : (1-animationStartPosition) );
+			entry.EndTime = playBackwards ? 0 : animation.Duration;
 
 			return entry;
 		}

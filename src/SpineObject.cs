@@ -238,7 +238,7 @@ public class SpineObject : MonoBehaviour {
 			spine.SetSkinAtIndex(skinIndex);
 		}
 		else if( skinIndex == -2 ) { // set random
-			skinIndex = Random.Range(1, spine.skins.Count-1);
+			skinIndex = Random.Range(1, spine.skins.Count);
 		}
 	}
 
@@ -270,7 +270,7 @@ public class SpineObject : MonoBehaviour {
 			spine.RunAnimation( spine.animationNames[animationIndex] );
 		}
 		else if( animationIndex == -2 ) { // set random
-			animationIndex = Random.Range(0, spine.animations.Count-1);
+			animationIndex = Random.Range(0, spine.animations.Count);
 		}
 	}
 

@@ -20,7 +20,7 @@ public class AccelerometerTilt : MonoBehaviour {
         // Only the sideways (x) acceleration is used. Position and rotation ease toward the offset
         // target at a rate of 2 per second.
         transform.localPosition = Vector3.Lerp(transform.localPosition, defaultPosition + amount * accelerationReading.x, 2f * Time.deltaTime);
-        transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, defaultRotation + rotateAmount * accelerationReading.x, 2f * Time.deltaTime);
+        transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(defaultRotation + rotateAmount * accelerationReading.x), 2f * Time.deltaTime);
     }
 
 }

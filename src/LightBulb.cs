@@ -51,6 +51,7 @@ public class LightBulb : MonoBehaviour {
             while (elapsedTime < duration) {
                 light.range = Mathf.Lerp(start, end, elapsedTime / duration);
                 elapsedTime += Time.deltaTime;
+                yield return null;
             }
             light.range = end;
         }
@@ -63,6 +64,7 @@ public class LightBulb : MonoBehaviour {
             while (elapsedTime < duration) {
                 light.range = Mathf.Lerp(start, end, elapsedTime / duration);
                 elapsedTime += Time.deltaTime;
+                yield return null;
             }
             light.range = end;
         }

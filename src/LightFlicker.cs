@@ -55,6 +55,7 @@ public class LightFlicker : MonoBehaviour {
                 while (elapsedTime < flickerTime) {
                     light.intensity = Mathf.Lerp(start, end, elapsedTime / flickerTime);
                     elapsedTime += Time.deltaTime;
+                    yield return null;
                 }
                 light.intensity = end;
             }
@@ -67,6 +68,7 @@ public class LightFlicker : MonoBehaviour {
                 while (elapsedTime < flickerTime) {
                     light.intensity = Mathf.Lerp(start, end, elapsedTime / flickerTime);
                     elapsedTime += Time.deltaTime;
+                    yield return null;
                 }
                 light.intensity = end;
             }

@@ -173,6 +173,8 @@ public class PYAnimationFramework : SingletonPersistant<PYAnimationFramework>
 			TweenColor.Begin(obj, dt, color2).method = UITweener.Method.EaseIn;
 		}
 
+		yield return new WaitForSeconds(dt);
+
 		onFinished();
 		yield return null;
 	}

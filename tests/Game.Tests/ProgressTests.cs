@@ -39,6 +39,12 @@ public class ProgressTests : GameTest
 		return false;
 	}
 
+	/// <summary>Whether the guitar's effect of that name (e.g. "Guitar1_Play(Clone)") emits.</summary>
+	static bool Emitting(Player player, string effect)
+	{
+		return player.particleEffectGuitarRoot.transform.Find(effect).GetComponent<ParticleSystem>().enableEmission;
+	}
+
 	/// <summary>The debug panel's button of that name, pressed as the player would.</summary>
 	void DebugPanel(string button)
 	{
@@ -104,6 +110,13 @@ public class ProgressTests : GameTest
 		Run("click btn_select", "wait 1");
 		Assert.Equal("BACKGROUND_2", Stage());
 		Assert.True(Shown<UI_upgrade_selection>());
+
+		// back to the first stage and at once to the second: its music plays on with the tapping
+		CentreOn("BACKGROUND/background", "BACKGROUND_1");
+		Run("click btn_select");
+		CentreOn("BACKGROUND/background", "BACKGROUND_2");
+		Run("click btn_select", "wait 2", "click btn_pull_down", "wait 1", "tap 30");
+		Assert.True(Playing("music_theme_2_lead_hi"));
 	}
 
 	// 9: now and then a band member, and someone in the audience, says a line in a bubble
@@ -143,6 +156,12 @@ public class ProgressTests : GameTest
 		Assert.True(Playing("music_theme_1_drums_hi"));
 		Run("wait 10");
 		Assert.Equal(BandMember.CharacterState.Idle, drummer.state);
+
+		// a slow tap: the guitarist plays, with his guitar's play effect and not its idle one
+		Run("tap 1", "wait 0.3");
+		Assert.Equal(BandMember.CharacterState.Play, game.player.state);
+		Assert.True(Emitting(game.player, "Guitar1_Play(Clone)"));
+		Assert.False(Emitting(game.player, "Guitar1_Idle(Clone)"));
 	}
 
 	// 16: tips unlock a collectable; the overlay collects its reward once

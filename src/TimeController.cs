@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Net;
+using System.Threading;
 
 using UnityEngine;
 
@@ -240,10 +242,13 @@ public class TimeController : Singleton<TimeController>
 		_isOnline = true;
 
 		// offlineStartTime comes from the device clock, so the result mixes server and device
-		// time.
-		offlineDuration = (float)(now - offlineStartTime).TotalSeconds;
+		// time. Without one (a first run) no time was spent offline.
+		if (offlineStartTime != DateTime.MinValue)
+		{
+			offlineDuration = (float)(now - offlineStartTime).TotalSeconds;
+		}
 
-		// Claim them during the next frame
+		// Claimed by Update
 		day = now;
 		shouldClaim = true;
 	}
@@ -275,8 +280,9 @@ public class TimeController : Singleton<TimeController>
 		if (httpReq != null)
 		{
 			timeoutCounter = timeout;
+			request = httpReq;
 
-			httpReq.BeginGetResponse(new AsyncCallback(FinishWebRequest), httpReq);
+			httpReq.BeginGetResponse(new AsyncCallback(result => answer = result), httpReq);
 
 			return true;
 		}
@@ -287,6 +293,13 @@ public class TimeController : Singleton<TimeController>
 	// Timeout
 	void Update()
 	{
+		// The answer its thread handed over; a late one of an earlier request is dropped
+		IAsyncResult result = Interlocked.Exchange(ref answer, null);
+		if (result != null && result.AsyncState == request)
+		{
+			FinishWebRequest(result);
+		}
+
 		if (timeoutCounter > 0)
 		{
 			timeoutCounter -= (int)(Time.deltaTime * 1000);
@@ -308,12 +321,16 @@ public class TimeController : Singleton<TimeController>
 
 	DateTime day;
 	bool shouldClaim;
+	HttpWebRequest request;
+	IAsyncResult answer;
 
 	/// <summary>
-	/// Runs off the main thread, so results go through fields that Update reads.
+	/// Runs on the main thread, from Update, once the request in flight has its answer.
 	/// </summary>
 	void FinishWebRequest(IAsyncResult result)
 	{
+		timeoutCounter = -1;
+
 		try
 		{
 			var response = (result.AsyncState as HttpWebRequest).EndGetResponse(result) as HttpWebResponse;
@@ -324,18 +341,17 @@ public class TimeController : Singleton<TimeController>
 
 				// The Date header is GMT; ToUniversalTime keeps it comparable with
 				// DateTime.UtcNow.
-				var dt = Convert.ToDateTime(date).ToUniversalTime();
+				var dt = Convert.ToDateTime(date, CultureInfo.InvariantCulture).ToUniversalTime();
 
 				WebRequestSuccess(dt);
 			}
+			response.Close();
 		}
 		catch
 		{
 			// Failing to get the HTTP time is common - try the next server
 			WebRequestFail();
 		}
-
-		timeoutCounter = -1;
 	}
 
 	void WebRequestSuccess(DateTime dateTime)

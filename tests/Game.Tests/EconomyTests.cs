@@ -276,6 +276,17 @@ public class EconomyTests : GameTest
 	}
 
 	[Fact]
+	public void AFirstRunHasSpentNoTimeAway()
+	{
+		float away = 0;
+		Launch();
+		Singleton<TimeController>.instance.OnClaimOfflineTime += delegate (float dt) { away += dt; };
+		WaitForServerTime();
+		Run("wait 1");
+		Assert.Equal(0, away);
+	}
+
+	[Fact]
 	public void ThePiggyBankPaysOnlyWithTheServersTime()
 	{
 		Play();

@@ -83,7 +83,7 @@ public class ClockManager : FUSingleton<ClockManager>{
 		 && www.responseHeaders.ContainsKey("DATE"))
 		{
 			string dateHead = www.responseHeaders ["DATE"];
-			theTime = System.Convert.ToDateTime(dateHead).ToUniversalTime();
+			theTime = System.Convert.ToDateTime(dateHead, System.Globalization.CultureInfo.InvariantCulture).ToUniversalTime();
 			success = true;
 		}else{
 			// try next one

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Net;
 using System;
+using System.Globalization;
 
 public class FUUtilityManager : FUSingleton<FUUtilityManager> {
 	public delegate void FUUtilityTimeFetchedDelegate(bool success, DateTime UTCTime);
@@ -52,12 +53,14 @@ public class FUUtilityManager : FUSingleton<FUUtilityManager> {
 	void Update(){
 		if(didReceive) {
 			didReceive = false;
-			SendOutTimeResult(receivedSuccess, receivedTime);
+			if(shouldCheckTimeout) {
+				SendOutTimeResult(receivedSuccess, receivedTime);
+			}
 		}
 		if(shouldCheckTimeout) {
 			timeoutCounter += Time.deltaTime;
 			// After 5 seconds this reports failure with device time and stops the count. A
-			// response that arrives later still calls SendOutTimeResult.
+			// response that arrives later is dropped.
 			if(timeoutCounter > timeout) {
 				Debug.Log("ServerTime - Time out");
 				SendOutTimeResult(false, DateTime.UtcNow);
@@ -73,11 +76,12 @@ public class FUUtilityManager : FUSingleton<FUUtilityManager> {
 			 // A non-OK status sends no result here; only the timeout in Update reports it.
 			 if(response.StatusCode == HttpStatusCode.OK) {
 			 	string todaysDates = response.GetResponseHeader ("Date");
-				theTime = Convert.ToDateTime(todaysDates).ToUniversalTime();
+				theTime = Convert.ToDateTime(todaysDates, CultureInfo.InvariantCulture).ToUniversalTime();
 				success = true;
 				Debug.Log("ServerTime - Time Fetched");
 			 	ReceiveTimeResult(success, theTime);
 			 } 
+			 response.Close();
 		 } catch(Exception) {
 		 	// No Internet Connection so return current device time
 			Debug.Log("ServerTime - No Internet Exception");

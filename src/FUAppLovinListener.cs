@@ -9,6 +9,8 @@ public class FUAppLovinListener : MonoBehaviour {
 	/// Must be assigned before any event arrives, or every branch would dereference null.
 	/// </summary>
 	public FUAppLovinManager 	appLovinManager;
+	// Set by an early close, so that the hidden event after it reports no full view.
+	bool closedEarly;
 
 	private void onAppLovinEventReceived(string eventName)
 	{
@@ -44,7 +46,11 @@ public class FUAppLovinListener : MonoBehaviour {
 		{
 			// Fired when incentivized video closed
 			// Load the next incentivized ad
-			appLovinManager.RewardVideoWatched(true);
+			if (!closedEarly)
+			{
+				appLovinManager.RewardVideoWatched(true);
+			}
+			closedEarly = false;
 			// Requests the next rewarded ad right after closing, so one is ready for the following
 			// show.
 			AppLovin.LoadRewardedInterstitial();
@@ -60,6 +66,7 @@ public class FUAppLovinListener : MonoBehaviour {
 		else if (eventName.Contains("USERCLOSEDEARLY"))
 		{
 			// Fired when the incentivized ad was closed before the user finished watching it.
+			closedEarly = true;
 			appLovinManager.RewardVideoWatched(false);
 		}
 	}

@@ -42,13 +42,13 @@ public class FUAppLovinManager : FUAdNetworkBase {
 		// IsVideoAdReady and PlayVideoAd rely only on this flag.
 		isRewordVideoLoaded = success;
 		if (OnFUVideoAdAvailabilityChanged != null) {
-			OnFUVideoAdAvailabilityChanged (false);
+			OnFUVideoAdAvailabilityChanged (success);
 		}
 	}
 	public void RewardVideoWatched(bool watched)
 	{
 		if (OnFUVideoAdEnded != null) {
-			OnFUVideoAdEnded (true);
+			OnFUVideoAdEnded (watched);
 		}
 
 	}
@@ -58,7 +58,7 @@ public class FUAppLovinManager : FUAdNetworkBase {
 	{
 		isInterstitialLoaded = success;
 		if (OnFUInterstitialLoaded != null) {
-			OnFUInterstitialLoaded (false);
+			OnFUInterstitialLoaded (success);
 		}
 	}
 	// The AppLovin plugin gameobject will call this when a current interstitial dismissed

@@ -9,6 +9,8 @@ using System.Collections.Generic;
 public class FUChartboostManager : FUAdNetworkBase {
 	private static FUChartboostManager _instance;
 	private List<CBLocation> locations = new List<CBLocation>();
+	// Set when the video now showing is completed, read by its close.
+	private bool isRewardedVideoCompleted;
 	public static FUChartboostManager Instance {
 		get {
 			if (_instance == null) {
@@ -63,18 +65,20 @@ public class FUChartboostManager : FUAdNetworkBase {
 	}
 
 	/// <summary>
-	/// Completion only logs. OnFUVideoAdEnded comes from close below.
+	/// Completion is noted. OnFUVideoAdEnded comes from close below.
 	/// </summary>
 	void didCompleteRewardedVideo(CBLocation location, int reward) {
 		Macro.DebugPrint("Chartboost didCompleteRewardedVideo");
+		isRewardedVideoCompleted = true;
 	}
 
 	void didCloseRewardedVideo(CBLocation location) {
 		Macro.DebugPrint("Chartboost didCloseRewardedVideo");
-		// Close always reports the ad as finished (true), even when the video was not completed.
+		// Close reports the ad as finished only when the video was completed.
 		if (OnFUVideoAdEnded != null) {
-			OnFUVideoAdEnded (true);
+			OnFUVideoAdEnded (isRewardedVideoCompleted);
 		}
+		isRewardedVideoCompleted = false;
 
 	}
 

@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class FUVungleManager : FUAdNetworkBase {
 	private static FUVungleManager _instance;
+	// What onAdViewedEvent found for the ad now ending.
+	private bool isAdWatched;
 	public static FUVungleManager Instance {
 		get {
 			if (_instance == null) {
@@ -31,6 +33,7 @@ public class FUVungleManager : FUAdNetworkBase {
 		Macro.DebugPrint ("Vungle onAdViewedEvent");
 		// Example: 30 and 30 gives true, 12 and 30 gives false.
 		bool done = (t1 >= t2);
+		isAdWatched = done;
 		// Both this and onAdEndedEvent raise OnFUVideoAdEnded, so subscribers can see it twice for
 		// one ad.
 		if (OnFUVideoAdEnded != null) {
@@ -48,9 +51,10 @@ public class FUVungleManager : FUAdNetworkBase {
 	void onAdEndedEvent() {
 		Macro.DebugPrint ("Vungle onAdEndedEvent");
 		if (OnFUVideoAdEnded != null) {
-			// Always reports finished, whatever onAdViewedEvent reported.
-			OnFUVideoAdEnded (true);
+			// Reports what onAdViewedEvent found.
+			OnFUVideoAdEnded (isAdWatched);
 		}
+		isAdWatched = false;
 	}
 
 	void onCachedAdAvailableEvent() {

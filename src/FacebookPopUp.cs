@@ -67,7 +67,7 @@ public class FacebookPopUp : MISARENPopUp {
 	private void Test()
 	{
 		float invites = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.FACEBOOK_INVITES);
-		float newInvites = Mathf.Clamp(2, 0, maxInvites - invites);
+		float newInvites = Mathf.Clamp(2, 0, Mathf.Max(0, maxInvites - invites));
 		
 		Singleton<PYUIController>.instance.Show<FacebookRewardPopUp>().amount = newInvites * amount;
 		Singleton<GameValueManager>.instance.SetValue(GameValueManager.GameValueType.FACEBOOK_INVITES, invites + newInvites);
@@ -79,9 +79,8 @@ public class FacebookPopUp : MISARENPopUp {
 	public void OnInviteFinished(string requestID, List<string> invitedIDs)
 	{
 		float invites = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.FACEBOOK_INVITES);
-		// Once the stored count passes the cap, the upper bound goes negative; this clamp form
-		// returns 0 when min exceeds max.
-		float newInvites = Mathf.Clamp(invitedIDs.Count, 0, maxInvites - invites);
+		// Once the stored count passes the cap, the upper bound is held at 0, so nothing is paid.
+		float newInvites = Mathf.Clamp(invitedIDs.Count, 0, Mathf.Max(0, maxInvites - invites));
 		
 		Singleton<PYUIController>.instance.Show<FacebookRewardPopUp>().amount = newInvites * amount;
 		Singleton<GameValueManager>.instance.SetValue(GameValueManager.GameValueType.FACEBOOK_INVITES, invites + newInvites);

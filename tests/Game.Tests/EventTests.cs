@@ -338,6 +338,12 @@ public class EventTests : GameTest
 		Run("click Facebook", "wait 1", "click Invite", "wait 1", "invite ann bob", "wait 1", "click Collect", "wait 2");
 		Assert.Equal(gems + 3 * reward, Gems);
 		Assert.Equal(cap, Value(GameValueManager.GameValueType.FACEBOOK_INVITES));
+
+		// past the cap, as after the cap is lowered, invites pay nothing and the count stays
+		Singleton<GameValueManager>.instance.SetValue(GameValueManager.GameValueType.FACEBOOK_INVITES, cap + 2);
+		Run("click Facebook", "wait 1", "click Invite", "wait 1", "invite ann bob", "wait 1", "click Collect", "wait 2");
+		Assert.Equal(gems + 3 * reward, Gems);
+		Assert.Equal(cap + 2, Value(GameValueManager.GameValueType.FACEBOOK_INVITES));
 	}
 
 	[Fact]

@@ -204,7 +204,7 @@ public class ProfileManager : Singleton<ProfileManager>
                 NotificationItem item2 = inactiveItems[index2];
             
                 NativeToolkit.ScheduleLocalNotification(item1.title, item1.description, 1, timeInactiveMin, item1.sound);
-                NativeToolkit.ScheduleLocalNotification(item2.title, item2.description, 2, timeInactiveMax * 2, item2.sound);
+                NativeToolkit.ScheduleLocalNotification(item2.title, item2.description, 2, timeInactiveMax, item2.sound);
             }
         }
 

@@ -137,6 +137,8 @@ public class MenuTests : GameTest
 		Run("pause");
 		Assert.Equal(new[] { 1, 2 }, NativeToolkit.scheduledNotifications.Select(n => n.id).OrderBy(id => id));
 		Assert.All(NativeToolkit.scheduledNotifications, n => Assert.Equal("Your band misses you", n.title));
+		// the second after 14 days, moved into the day's hours
+		Assert.InRange(NativeToolkit.scheduledNotifications.Single(n => n.id == 2).delayInMinutes, 14 * 24 * 60, 15 * 24 * 60);
 		Run("resume");
 		Assert.Empty(NativeToolkit.scheduledNotifications);
 	}

@@ -31,7 +31,7 @@ public class CSVController : Singleton<CSVController> {
 
 		// PARSED OUR CSV FILE - START
 
-		string[] lines = fileContent.Split("\n"[0]);
+		string[] lines = fileContent.TrimEnd().Split("\n"[0]);
 		string[] keys = lines[0].Trim().Split(","[0]);
 
 		Dictionary<string, string>[] dictionaryArray = new Dictionary<string, string>[lines.Length-1];

@@ -290,8 +290,9 @@ public class MinigameTests : GameTest
 	void PlayAtChristmas()
 	{
 		Directory.CreateDirectory(saveFolder);
+		// saved as editors do, with a newline at its end
 		File.WriteAllText(Path.Combine(saveFolder, "GameValues.csv"), File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Files/GameValues.csv"))
-			.Replace("IS_XMAS_EVENT_UNLOCKED,0", "IS_XMAS_EVENT_UNLOCKED,1"));
+			.Replace("IS_XMAS_EVENT_UNLOCKED,0", "IS_XMAS_EVENT_UNLOCKED,1") + "\n");
 		Play();
 	}
 

@@ -40,7 +40,7 @@ public class GarneZoManager : MonoBehaviour
         #elif UNITY_ANDROID
         gameKit = new GarneZoGooglePlay();
         #else
-        gameKit = new GarneZoBase();
+        gameKit = new GarneZoiOS();
         #endif
 
         gameKit.OnAuthenticationFinished += OnLocalAuthenticationFinished;

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// iOS backend, created by GarneZoManager.Awake when built with UNITY_IPHONE.
+/// iOS backend, created by GarneZoManager.Awake when built with UNITY_IPHONE, and on platforms
+/// other than Android, where it serves as the no-op backend.
 /// </summary>
 public class GarneZoiOS : GarneZoBase
 {

@@ -81,9 +81,9 @@ public class MISARENAnalyticManager {
 
 		int roundedToTen = 10;
 
-		// Ceiling to a multiple of ten: 23 becomes 30, giving "30-39"; 20 gives "20-29"; 1 gives
-		// "10-19"; 0 gives "0-9".
-		int rangeBottom = ((int)Math.Ceiling((float)lv/roundedToTen)) * roundedToTen;
+		// Floor to a multiple of ten: 23 becomes 20, giving "20-29"; 20 gives "20-29"; 1 gives
+		// "0-9"; 0 gives "0-9".
+		int rangeBottom = ((int)Math.Floor((float)lv/roundedToTen)) * roundedToTen;
 		int rangeTop = rangeBottom + roundedToTen - 1;
 		string levelRange = string.Format("{0}-{1}", rangeBottom, rangeTop);
 
@@ -107,7 +107,7 @@ public class MISARENAnalyticManager {
 
 		flurry.LogEvent("Unlock_All_Merch", dict);
 		GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GA_Progression.GAProgressionStatus.GAProgressionStatusComplete, "Unlock_All_Merch", realTimeLength);
-		UnityEngine.Analytics.Analytics.CustomEvent("Unlock_All_Merch", new Dictionary<string, object>{{"in_game_length", inGameLength.ToString()}, {"real_time_length", realTimeLength.ToString()}, {"in_game_length_numerical", inGameLength}, {"rreal_time_length_numerical", realTimeLength}});
+		UnityEngine.Analytics.Analytics.CustomEvent("Unlock_All_Merch", new Dictionary<string, object>{{"in_game_length", inGameLength.ToString()}, {"real_time_length", realTimeLength.ToString()}, {"in_game_length_numerical", inGameLength}, {"real_time_length_numerical", realTimeLength}});
 	}
 	
 	public void LogTipEvent(string tipType){

@@ -123,8 +123,8 @@ public class GameEventManager : ItemManager<GameEventManager, GameEvent>
   }
 
   /// <summary>
-  /// Returns count + 1 events: the first is g, or a random pick, and the rest are all good or all
-  /// bad, whichever the first is not, each with a different icon.
+  /// Returns up to count + 1 events: the first is g, or a random pick, and the rest are all good or
+  /// all bad, whichever the first is not, each with a different icon, as long as any are left.
   /// </summary>
   public List<GameEvent> GetRandomGameEvents (GameEventType type, int count, GameEvent g = null)
   {
@@ -165,9 +165,12 @@ public class GameEventManager : ItemManager<GameEventManager, GameEvent>
     newItemlist = badEvent ? RemoveNegative(newItemlist) : RemovePositive(newItemlist);
 
     // avoid events sharing the same icon
-    RemoveDuplicates(newItemlist, ge0.icon);
+    if (newItemlist.Count > 0)
+    {
+      RemoveDuplicates(newItemlist, ge0.icon);
+    }
 
-    for (int i = 0; i < count; i ++)
+    for (int i = 0; i < count && newItemlist.Count > 0; i ++)
     {
       // Choose a game event.
       GameEvent ge = Macro.GetRandomRarityItem<GameEvent>(newItemlist);

@@ -19,7 +19,7 @@ public class EventTests : GameTest
 
 	// rows of the Tips, Events and Promo tables
 	const int TIP_COINS = 1, TIP_BAG = 3, TIP_GEM = 4;
-	const int EVENT_RADIO_HIT = 0, EVENT_BROKEN_STRING = 4;
+	const int EVENT_RADIO_HIT = 0, EVENT_BROKEN_STRING = 4, EVENT_RAIN = 5, EVENT_NOISE = 6;
 	const int PROMO_SPONSOR = 2;
 
 	static void Spawn(GameEventManager.GameEventType type, int row)
@@ -99,6 +99,17 @@ public class EventTests : GameTest
 
 		Run("wait 20");
 		Assert.Equal(tapValue, TapValue);
+
+		// with every bad event running, a good one's other cards have none left to show, and it is still dealt
+		foreach (int row in new int[] { EVENT_BROKEN_STRING, EVENT_RAIN, EVENT_NOISE })
+		{
+			Spawn(GameEventManager.GameEventType.GEEvent, row);
+			Run("click B_EVENT", "wait 0.2", "click button", "wait 1", "click btn_accept", "wait 0.5");
+		}
+		Spawn(GameEventManager.GameEventType.GEEvent, EVENT_RADIO_HIT);
+		Run("click B_EVENT", "wait 0.2", "click button", "wait 1", "click btn_accept", "wait 0.5");
+		Assert.False(Shown<UI_tarot_selection>());
+		Assert.True(Singleton<GameEventManager>.instance.GetGameEvent(GameEventManager.GameEventType.GEEvent, EVENT_RADIO_HIT).bonus.isActive);
 	}
 
 	[Fact]

@@ -407,9 +407,9 @@ public class GameEventController : Singleton<GameEventController>
         }
         else
         {
-          // A tip whose bonus is not valid right now is redrawn, recursively, until a valid one
-          // comes up, so this only ends once such a tip is drawn.
-          GetGameEvent(type, index, expire);
+          // A tip whose bonus is not valid right now is redrawn at random, recursively, until a
+          // valid one comes up, so this only ends once such a tip is drawn.
+          GetGameEvent(type, -1, expire);
           return;
         }
         break;

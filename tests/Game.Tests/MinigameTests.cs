@@ -352,6 +352,13 @@ public class MinigameTests : GameTest
 		Assert.Equal(before - 10, Singleton<CurrencyManager>.instance.GetCurrency(ready.item.currencyItem.type));
 		Assert.True(ready.item.isUnlocked);
 		Assert.True(Shown<XMASPrizePopUp>());
+
+		// its box no longer comes: asked for by its row of Tips_XMAS (red, green, gold, silver from 5), another tip is thrown
+		GameEvent thrown = null;
+		Singleton<GameEventController>.instance.OnGameEventSpawned += delegate (GameEvent ge) { thrown = ge; };
+		Singleton<GameEventController>.instance.GetGameEvent(GameEventManager.GameEventType.GETip, 5 + Array.IndexOf(xmasCurrencies, ready.item.currencyItem.type));
+		Assert.NotNull(thrown);
+		Assert.NotEqual(Singleton<CurrencyManager>.instance.GetBonusType(ready.item.currencyItem.type), thrown.bonus.type);
 	}
 
 	// 39. The compensation gift and data retrieval

@@ -98,8 +98,8 @@ public class MinigameResultPopUp : MinigameBasePopUp
                                                                          Singleton<GameAnimationController>.instance.DisplayVIPPassAnimation(amount, sprite.gameObject.transform.position));
                         yield return new WaitForSeconds(.3f);
                     }
-                } else {
-                    // Non-VIP bonuses are activated directly.
+                } else if (bonus != reward.bonus) {
+                    // Further non-VIP bonuses are activated directly; Back activates the main one.
                     bonus.Activate(1, 1, false);
                 }
             }

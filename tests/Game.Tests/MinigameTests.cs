@@ -76,6 +76,21 @@ public class MinigameTests : GameTest
 		Assert.True(passes > 0);
 		Assert.Equal(passes, Passes);
 		Assert.Contains(passes + " VIP pass", Get<MinigameResultPopUp>().labelDescription.text);
+
+		// a reward led by gems instead of passes (a table in the save folder) pays them once
+		File.WriteAllText(Path.Combine(saveFolder, "MiniGameRewards.csv"), File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Files/MiniGameRewards.csv"))
+			.Replace(",BONUS_VIP_PASS,", ",BONUS_PREMIUM,"));
+		Run("click VIPLoungeTutorial", "wait 1", "click Okay", "wait 2", "click Back", "wait 1");
+		Relaunch();
+		WaitForServerTime();
+		for (int i = 0; i < 70 && !IsShown("B_MG"); i++) Run("wait 1");
+		double gems = Gems;
+		PlayMinigame(true);
+		fraction = ResultScore / Singleton<MGController>.instance.minigameData.highscore;
+		int reward = fraction > 0.7f ? 3 : fraction > 0.4f ? 2 : fraction > 0.1f ? 1 : 0;
+		Assert.True(reward > 0);
+		Run("click Okay", "wait 3");
+		Assert.Equal(gems + reward, Gems);
 	}
 
 	[Fact]

@@ -64,6 +64,7 @@ public class MGSpawnerManager : ItemManager<MGSpawnerManager, MGSpawner> {
             if (!spawners.ContainsKey(type)) {
                 MGSpawner spawner = gameObject.AddComponent<MGSpawner>();
                 spawner.itemName = key;
+                spawner.type = type;
                 spawner.spawnTimes.Add(0);
                 spawners[type] = spawner;
                 spawner.OnSpawn += OnMinigameSpawned;

@@ -92,7 +92,7 @@ public class Merchandise : Item {
 
 
 	public int upgradeLevelsToMax
-	{	get { return upgradeMax - upgradeLevel; } }
+	{	get { return upgradeMax - 1 - upgradeLevel; } }
 
 	public double cpsTrue
 	{	get { return ( !isOutOfStock ? cps : 0 ); } }	// cps based on current out of stock state
@@ -362,7 +362,7 @@ public class Merchandise : Item {
 
 		bool success = true;
 		int upgrades = 0;
-		for ( int i = 0; i < times; i++ ) {
+		for ( int i = 0; i < times && !isUpgradeMaxed; i++ ) {
 			if ( Singleton<CurrencyManager>.instance.SpendCurrency( CurrencyManager.CurrencyType.CASH, upgradeCost, null ) ) {
 				// upgradeCost is read before UpgradeNormalHelper raises the level, so this adds
 				// the price just paid.

@@ -90,7 +90,7 @@ public class MerchandiseManager : ItemManager<MerchandiseManager, Merchandise> {
 	public Merchandise GetRandomAvailableMerchandise() {
 		int available_index = 0;
 		if(highestMerchandise != null) available_index = GetIndex(highestMerchandise);
-		int rand_index = UnityEngine.Random.Range(0, available_index);
+		int rand_index = UnityEngine.Random.Range(0, available_index + 1);
 		return merchandiseList[rand_index];
 	}
 	/// <summary>

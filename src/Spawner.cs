@@ -31,7 +31,7 @@ public class Spawner<T> : MonoBehaviour where T : MonoBehaviour {
 
 	private void flushRemovedSpawns() {
 		foreach( T spawn in spawnsToRemove ) {
-			spawnList.Remove(spawn);
+			if( !spawnList.Remove(spawn) ) { continue; }
 			spawn.gameObject.SetActive(false);
 			OnRemoveSpawn(spawn);
 		}

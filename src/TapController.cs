@@ -190,9 +190,10 @@ public class TapController : Singleton<TapController>
 		tpsHigh = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.TPS_HIGH);
 		tpsHighToLow = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.TPS_HIGH_TO_LOW);
 
-		// If the saved level is not above the current one, the setter does nothing and no timers
-		// are started here.
+		// If the saved level is not above the current one, the setter does nothing, so the timers
+		// are started here as well.
 		autotuneLevel = (int)Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.IS_AUTOTUNE_UNLOCKED);
+		UpdateAutotuneLevel();
 		// Sets the backing field directly so the loaded value is not written back to
 		// GameValueManager.
 		_isAutotuneDisabled = Singleton<GameValueManager>.instance.GetValue(GameValueManager.GameValueType.IS_AUTOTUNE_DISABLED) > 0;

@@ -140,7 +140,7 @@ public class TipObject : MISARENAnimation
 	}
 
 	protected virtual void AnimateHide(float dt) {
-		TweenAlpha.Begin(sprite.gameObject,dt,1f).method = UITweener.Method.EaseInOut;
+		TweenAlpha.Begin(sprite.gameObject,dt,0f).method = UITweener.Method.EaseInOut;
 	}
 
 	protected virtual void AnimateShow(float dt) {

@@ -206,9 +206,10 @@ public class GameUI : MonoBehaviour
 
 			// ShowTutorial(int) will show the next qualifying TutorialUI
 			Singleton<TutorialManager>.instance.ShowTutorial(tutorial.tutorialNumber);
-			// Promotes the queued tutorial. If none is queued, this becomes null.
+			// Promotes the queued tutorial and shows its button. If none is queued, this becomes null.
 			tutorial = nextTutorial;
 			nextTutorial = null;
+			if (tutorial != null) ShowButton(ButtonType.B_TUTORIAL);
 		}
 	}
 

@@ -30,8 +30,8 @@ public class TutorialForcedHand : MonoBehaviour
 
 	void Start()
 	{
-		// Starts hidden, so Show must be called to display it.
-		gameObject.SetActive(false);
+		// Starts hidden unless Show came first, so Show must be called to display it.
+		gameObject.SetActive(isShown);
 	}
 	
 	public void Show()

@@ -12,6 +12,7 @@ public class TutorialForcedInfo : MISARENPopUp
 
     public UILabel description;
     public bool isTutorialShown;
+    Coroutine hideRoutine;
 
     /// <summary>
     /// Indexed by the enum's integer value, so entries must stay in Bottom, Middle, Top order.
@@ -49,9 +50,14 @@ public class TutorialForcedInfo : MISARENPopUp
         this.description.GetComponent<PYLabel>().SetText(text, true);
         OnShow();
 
+        // An earlier timer would hide this text and run its own onFinish.
+        if (hideRoutine != null)
+        {
+            StopCoroutine(hideRoutine);
+        }
         if (duration > 0.0f)
         {
-            StartCoroutine(HideAfterTime(duration, onFinish));
+            hideRoutine = StartCoroutine(HideAfterTime(duration, onFinish));
         }
     }
 
@@ -74,7 +80,7 @@ public class TutorialForcedInfo : MISARENPopUp
     private IEnumerator HideAfterTime(float duration, System.Action onFinish)
     {
         yield return new WaitForSeconds(duration);
-        HideText();
+        HideTutorialText();
         if (onFinish != null)
         {
             onFinish();

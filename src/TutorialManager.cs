@@ -102,11 +102,11 @@ public class TutorialManager : ItemManager<TutorialManager, TutorialGroup>
 
 	/// <summary>
 	/// Takes the first incomplete group in list order, which is row order, and keeps it cached in
-	/// nextTutorial.
+	/// nextTutorial until it is complete.
 	/// </summary>
 	public void TryShowNextTutorial()
 	{
-		if(nextTutorial == null)
+		if(nextTutorial == null || nextTutorial.isTutorialComplete)
 		{
 			foreach(TutorialGroup group in tutorialList)
 			{

@@ -76,6 +76,21 @@ public class MinigameTests : GameTest
 		Assert.True(passes > 0);
 		Assert.Equal(passes, Passes);
 		Assert.Contains(passes + " VIP pass", Get<MinigameResultPopUp>().labelDescription.text);
+
+		// a reward led by gems instead of passes (a table in the save folder) pays them once
+		File.WriteAllText(Path.Combine(saveFolder, "MiniGameRewards.csv"), File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Files/MiniGameRewards.csv"))
+			.Replace(",BONUS_VIP_PASS,", ",BONUS_PREMIUM,"));
+		Run("click VIPLoungeTutorial", "wait 1", "click Okay", "wait 2", "click Back", "wait 1");
+		Relaunch();
+		WaitForServerTime();
+		for (int i = 0; i < 70 && !IsShown("B_MG"); i++) Run("wait 1");
+		double gems = Gems;
+		PlayMinigame(true);
+		fraction = ResultScore / Singleton<MGController>.instance.minigameData.highscore;
+		int reward = fraction > 0.7f ? 3 : fraction > 0.4f ? 2 : fraction > 0.1f ? 1 : 0;
+		Assert.True(reward > 0);
+		Run("click Okay", "wait 3");
+		Assert.Equal(gems + reward, Gems);
 	}
 
 	[Fact]
@@ -353,6 +368,13 @@ public class MinigameTests : GameTest
 		Assert.Equal(before - 10, Singleton<CurrencyManager>.instance.GetCurrency(ready.item.currencyItem.type));
 		Assert.True(ready.item.isUnlocked);
 		Assert.True(Shown<XMASPrizePopUp>());
+
+		// its box no longer comes: asked for by its row of Tips_XMAS (red, green, gold, silver from 5), another tip is thrown
+		GameEvent thrown = null;
+		Singleton<GameEventController>.instance.OnGameEventSpawned += delegate (GameEvent ge) { thrown = ge; };
+		Singleton<GameEventController>.instance.GetGameEvent(GameEventManager.GameEventType.GETip, 5 + Array.IndexOf(xmasCurrencies, ready.item.currencyItem.type));
+		Assert.NotNull(thrown);
+		Assert.NotEqual(Singleton<CurrencyManager>.instance.GetBonusType(ready.item.currencyItem.type), thrown.bonus.type);
 	}
 
 	// 39. The compensation gift and data retrieval

@@ -96,16 +96,16 @@ public class MISARENSelector<T> : MonoBehaviour where T: Item {
 		
 		// Refreshes the entry whenever the language changes, so its displayed contents follow the
 		// new language.
-		Localization.onLocalize += () => {
-			if (item != null) {
-				UpdateItem();
-			}
-		};
+		Localization.onLocalize += UpdateItem;
 	}
 	
 	private void OnDestroy()
 	{
-		item.OnClearNew -= OnClearNew;
+		Localization.onLocalize -= UpdateItem;
+		if (item != null)
+		{
+			item.OnClearNew -= OnClearNew;
+		}
 	}
 	/// <summary>
 	/// The event may come from any item, so the name is compared before the badge is changed.

@@ -44,9 +44,12 @@ public class PYLabel : MonoBehaviour
 		}
 		
 		// Reapplies the last localized key or format whenever the language changes.
-		Localization.onLocalize += () => {
-			Localize();
-		};
+		Localization.onLocalize += Localize;
+	}
+	
+	void OnDestroy ()
+	{
+		Localization.onLocalize -= Localize;
 	}
 	
 	void Update ()
@@ -103,7 +106,7 @@ public class PYLabel : MonoBehaviour
 					c = v;
 					SetText(((int)c).ToString(), false);
 				}
-				yield return new WaitForSeconds(df);
+				yield return null;
 			}
 		}
 		

@@ -21,11 +21,17 @@ public class UpgradePopUp : MISARENPopUp
 		base.OnPreload();
 
 		// Reapplies the item texts when the language changes.
-		Localization.onLocalize += () => {
-			if (item != null) {
-				UpdateItem();
-			}
-		};
+		Localization.onLocalize += OnLanguageChanged;
+	}
+
+	void OnLanguageChanged() {
+		if (item != null) {
+			UpdateItem();
+		}
+	}
+
+	void OnDestroy() {
+		Localization.onLocalize -= OnLanguageChanged;
 	}
 
 	protected virtual void UpdateItem()

@@ -84,10 +84,17 @@ public class MenuTests : GameTest
 		string screen = Run("wait 1", "screen");
 		Assert.Contains("label: Anglais | label: Français", screen);
 		Assert.Contains("txt_label: Tapez", screen);
+		PYLabel[] labels = Singleton<GameController>.instance.statusBar.GetComponentsInChildren<PYLabel>();
+		string[] texts = labels.Select(l => l.label.text).ToArray();
 
 		Relaunch();
 		Assert.Equal("French", Localization.language);
 		Assert.Contains("txt_label: Tapez", Run("wait 1", "screen"));
+		// the first run's labels and carousel entries, gone with it, are relabelled no more
+		OpenMainMenu();
+		Run("click Settings", "wait 1", "click English", "wait 1");
+		Assert.Equal(texts, labels.Select(l => l.label.text));
+		Assert.DoesNotContain(Localization.onLocalize.GetInvocationList(), d => (d.Target is PYLabel || d.Target is MISARENSelector<Collectable> || d.Target is MISARENSelector<IAPItem>) && (UnityEngine.Object)d.Target == null);
 	}
 
 	[Fact]

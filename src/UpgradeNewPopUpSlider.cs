@@ -60,7 +60,12 @@ public class UpgradeNewPopUpSlider : MonoBehaviour
 
     private void OnEnable()
     {
-        scrollView.CenterOnFirstItem();
+        // The first enable comes before Start has looked the scroll view up and built the items,
+        // so there is nothing to centre yet.
+        if(scrollView != null)
+        {
+            scrollView.CenterOnFirstItem();
+        }
     }
 
     private void onRecenter(GameObject centeredObject)

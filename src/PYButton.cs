@@ -134,16 +134,11 @@ public class PYButton : MonoBehaviour
 	public void SetButtonCurrency (CurrencyManager.CurrencyType type, double amount, PYLabel currencyLabel = null, int decimals = 1)
 	{
 		// The currency listener is added only on the first call. Later calls only change the type
-		// and amount, which the lambda reads from the fields.
+		// and amount, which the listener reads from the fields.
 		if (!isCurrencyButton)
 		{
 			isCurrencyButton = true;
-			Singleton<CurrencyManager>.instance.OnCurrencyChanged += (CurrencyManager.CurrencyType t, double v) => {
-				if (t == currencyType)
-				{
-					UpdateButtonCurrency();
-				}
-			};
+			Singleton<CurrencyManager>.instance.OnCurrencyChanged += OnCurrencyChanged;
 		}
 		
 		currencyType = type;
@@ -156,16 +151,33 @@ public class PYButton : MonoBehaviour
 		UpdateButtonCurrency();
 	}
 	
+	void OnCurrencyChanged (CurrencyManager.CurrencyType t, double v)
+	{
+		if (t == currencyType)
+		{
+			UpdateButtonCurrency();
+		}
+	}
+	
 	public void RemoveButtonCurrency ()
 	{
 		// Later currency changes no longer alter the enabled state. The current state is kept as
 		// it is.
+		if (isCurrencyButton)
+		{
+			Singleton<CurrencyManager>.instance.OnCurrencyChanged -= OnCurrencyChanged;
+		}
 		isCurrencyButton = false;
 	}
 	
 	void Start ()
 	{
 		UpdateButtonCurrency();
+	}
+	
+	void OnDestroy ()
+	{
+		RemoveButtonCurrency();
 	}
 	
 	void UpdateButtonCurrency ()

@@ -12,13 +12,24 @@ public class UI_upgrade_selection_item : UI_scrollview_item<PlayerItem> {
     }
 
     public override void SetItem(PlayerItem item) {
+        if (this.item != null) {
+            this.item.OnUnlock -= OnUnlock;
+        }
         base.SetItem(item);
-        item.OnUnlock += delegate(Item theItem) {
-            // Refreshes only when the unlocked item is this view's item.
-            if (item.itemName == theItem.itemName) {
-                UpdateItem();
-            }
-        };
+        item.OnUnlock += OnUnlock;
+    }
+
+    void OnUnlock(Item theItem) {
+        // Refreshes only when the unlocked item is this view's item.
+        if (item.itemName == theItem.itemName) {
+            UpdateItem();
+        }
+    }
+
+    void OnDestroy() {
+        if (item != null) {
+            item.OnUnlock -= OnUnlock;
+        }
     }
 
     protected override void UpdateItem() {

@@ -32,7 +32,7 @@ public class FPS : MonoBehaviour {
         timeleft -= Time.deltaTime;
         // Sums the per-frame rate, scaled by timeScale. For example, three frames at 0.02 s add
         // 150, and 150 / 3 frames gives 50 FPS.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.timeScale / Time.unscaledDeltaTime;
         ++frames;
         // The average is published every updateInterval (0.5 s), and then the sums restart.
         if (timeleft <= 0) {
@@ -46,7 +46,9 @@ public class FPS : MonoBehaviour {
     }
 
     public void Print(string text) {
-        label.text = text;
+        if (label != null) {
+            label.text = text;
+        }
     }
 
 }

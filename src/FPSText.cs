@@ -18,7 +18,7 @@ public class FPSText : MonoBehaviour
 			timeleft -= Time.deltaTime;
 			// Adds instantaneous frames per second scaled by timeScale, so the shown value drops
 			// when the game is slowed or paused.
-			accum    += Time.timeScale / Time.deltaTime;
+			accum    += Time.timeScale / Time.unscaledDeltaTime;
 			++frames;
 			
 			if (timeleft <= 0) {

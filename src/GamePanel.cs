@@ -49,8 +49,8 @@ public class GamePanel : PYUIObjectExtended
         
         PYUIController.instance.OnLayerUpdate += OnLayerStatusChanged;
 
-        // The cash pulse animation restores labelCPS to this color, so it is read from labelCPS,
-        // not labelCash.
+        // The cash pulse animation restores labelCPS to this color while there is no income (aqua
+        // while there is), so it is read from labelCPS, not labelCash.
         labelCashColor      = this.labelCPS.color;
         labelPremiumColor   = this.labelPremium.color;
 
@@ -201,8 +201,8 @@ public class GamePanel : PYUIObjectExtended
     }
 
     /// <summary>
-    /// Scales the coin and income label up for 0.2 s, then back to 1, and restores the income color
-    /// saved in Start.
+    /// Scales the coin and income label up for 0.2 s, then back to 1, and restores the income color:
+    /// aqua while there is income, else the one saved in Start.
     /// </summary>
     IEnumerator AnimateCoinMenuHelper ()
     {
@@ -218,7 +218,7 @@ public class GamePanel : PYUIObjectExtended
         TweenScale.Begin(this.spriteCoin.gameObject, dt, Vector3.one * 1.0f).method = UITweener.Method.EaseIn;
         TweenScale.Begin(this.labelCPS.gameObject, dt, Vector3.one * 1.0f).method = UITweener.Method.EaseIn;
 
-        TweenColor.Begin(this.labelCPS.gameObject, dt, this.labelCashColor).method = UITweener.Method.EaseIn;
+        TweenColor.Begin(this.labelCPS.gameObject, dt, (prevCPS > 0) ? Constants.UI_COLOR_AQUA : this.labelCashColor).method = UITweener.Method.EaseIn;
 
         yield return null;
     }

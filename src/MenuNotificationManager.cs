@@ -188,8 +188,8 @@ public class MenuNotificationManager : ItemManager<MenuNotificationManager, Menu
 	}
 
 	/// <summary>
-	/// A parent can itself be a child: UpgradePA and UpgradeBand sit under Upgrades, and Social, with
-	/// Rate, under MainMenu.
+	/// A parent can itself be a child: UpgradePA and UpgradeBand sit under Upgrades. Rate is listed
+	/// under both Social and MainMenu.
 	/// </summary>
 	void SetupSubMenus() {
 		MenuNotification upa = GetMenuNotification( MenuNotificationType.UpgradePA );
@@ -219,11 +219,13 @@ public class MenuNotificationManager : ItemManager<MenuNotificationManager, Menu
 		menu.Add( MenuNotificationType.Collections );
 		menu.Add( MenuNotificationType.Daily );
 		menu.Add( MenuNotificationType.Social );
+		menu.Add( MenuNotificationType.Rate );
 		menu.Add( MenuNotificationType.Settings );
 	}
 
 	/// <summary>
 	/// Matches on enum names, returns the first parent found and returns null for a top-level menu.
+	/// For Rate, the parent returned depends on dictionary enumeration order.
 	/// </summary>
 	public MenuNotification GetParentMenu( string typeString ) {
 		foreach ( MenuNotification mn in menuNotifications.Values ) {

@@ -26,11 +26,17 @@ public class UI_login_calendar : MISARENPopUp {
 		template.SetActive(false);
 		GetObject("grid").GetComponent<UIGrid>().Reposition();
 
-		Localization.onLocalize += delegate() {
-			if (isShown) {
-				UpdateDays();
-			}
-		};
+		Localization.onLocalize += OnLanguageChanged;
+	}
+
+	void OnLanguageChanged() {
+		if (isShown) {
+			UpdateDays();
+		}
+	}
+
+	void OnDestroy() {
+		Localization.onLocalize -= OnLanguageChanged;
 	}
 
 	public override void OnShow() {

@@ -26,6 +26,11 @@ public class UI_lower_bar : PYUIObjectExtended {
 		}
 	}
 
+	void OnDestroy()
+	{
+		Localization.onLocalize -= UpdateLabel;
+	}
+
 	void UpdateLabel()
 	{
 		StarPower sp = Singleton<StarPowerManager>.instance.currentStarPowerTask;

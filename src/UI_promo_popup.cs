@@ -9,11 +9,17 @@ public class UI_promo_popup : UI_popup_item<GameEvent> {
 		base.OnPreload();
 
 		// Re-applies all texts after a language change, but only once an item has been set.
-		Localization.onLocalize += delegate() {
-			if (item != null) {
-				UpdateItem();
-			}
-		};
+		Localization.onLocalize += OnLanguageChanged;
+	}
+
+	void OnLanguageChanged() {
+		if (item != null) {
+			UpdateItem();
+		}
+	}
+
+	void OnDestroy() {
+		Localization.onLocalize -= OnLanguageChanged;
 	}
 
 	protected override void UpdateItem() {

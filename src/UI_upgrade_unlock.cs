@@ -6,11 +6,17 @@ public class UI_upgrade_unlock : UI_popup_item<PlayerItem> {
 		base.OnPreload();
 
         // Re-applies all texts after a language change, but only once an item has been set.
-        Localization.onLocalize += delegate() {
-            if (item != null) {
-                UpdateItem();
-            }
-        };
+        Localization.onLocalize += OnLanguageChanged;
+    }
+
+    void OnLanguageChanged() {
+        if (item != null) {
+            UpdateItem();
+        }
+    }
+
+    void OnDestroy() {
+        Localization.onLocalize -= OnLanguageChanged;
     }
 
     public override void SetItem(PlayerItem item) {

@@ -5,23 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UI_promo_popup : UI_popup_item<GameEvent> {
 
-	public override void OnPreload() {
-		base.OnPreload();
-
-		// Re-applies all texts after a language change, but only once an item has been set.
-		Localization.onLocalize += OnLanguageChanged;
-	}
-
-	void OnLanguageChanged() {
-		if (item != null) {
-			UpdateItem();
-		}
-	}
-
-	void OnDestroy() {
-		Localization.onLocalize -= OnLanguageChanged;
-	}
-
 	protected override void UpdateItem() {
 		GetLabel("txt_title").SetText(item.title, true);
 		GetLabel("txt_description").SetText(item.description, true);

@@ -2,23 +2,6 @@ using UnityEngine;
 
 public class UI_upgrade_unlock : UI_popup_item<PlayerItem> {
 
-    public override void OnPreload() {
-		base.OnPreload();
-
-        // Re-applies all texts after a language change, but only once an item has been set.
-        Localization.onLocalize += OnLanguageChanged;
-    }
-
-    void OnLanguageChanged() {
-        if (item != null) {
-            UpdateItem();
-        }
-    }
-
-    void OnDestroy() {
-        Localization.onLocalize -= OnLanguageChanged;
-    }
-
     public override void SetItem(PlayerItem item) {
         base.SetItem(item);
         // Showing this popup is what unlocks the item; the check keeps Unlock from running on an

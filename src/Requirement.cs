@@ -72,13 +72,11 @@ public class Requirement : Item
             // The first assignment always notifies, even when it matches the serialized default,
             // because _isProgressEnabledSet starts false. Re-enabling does not re-check progress;
             // completion waits for the next progress write.
-            bool flag = this._isProgressEnabled != value || !this._isProgressEnabledSet;
-            if (flag)
+            if (this._isProgressEnabled != value || !this._isProgressEnabledSet)
             {
                 this._isProgressEnabledSet = true;
                 this._isProgressEnabled = value;
-                bool flag2 = this.OnProgressChanged != null;
-                if (flag2)
+                if (this.OnProgressChanged != null)
                 {
                     this.OnProgressChanged(this);
                 }
@@ -131,9 +129,8 @@ public class Requirement : Item
         // requirement.
         get
         {
-            bool flag = this.values.Count > 0;
             float result;
-            if (flag)
+            if (this.values.Count > 0)
             {
                 result = this.values[0];
             }
@@ -149,9 +146,8 @@ public class Requirement : Item
     {
         get
         {
-            bool flag = this.valueStrings.Count > 0;
             string result;
-            if (flag)
+            if (this.valueStrings.Count > 0)
             {
                 result = this.valueStrings[0];
             }
@@ -166,8 +162,7 @@ public class Requirement : Item
     public void AddValue(string value)
     {
         // Null or empty entries are dropped and are not added to either list.
-        bool flag = string.IsNullOrEmpty(value);
-        if (!flag)
+        if (!string.IsNullOrEmpty(value))
         {
             // If parsing fails, value2 stays 0 and the clamp raises it to 1. So every stored value
             // is at least 1, and non-numeric entries such as type or item names count as 1. The
@@ -193,8 +188,7 @@ public class Requirement : Item
             // Progress is frozen once complete or while disabled, so late events cannot push it
             // past the value it held at completion. Every handler in UpdateType goes through this
             // guard.
-            bool flag = !this.isProgressEnabled || this.isComplete;
-            if (flag)
+            if (!this.isProgressEnabled || this.isComplete)
             {
                 return;
             }
@@ -202,8 +196,7 @@ public class Requirement : Item
             this.updateProgress();
             // This fires after updateProgress, so listeners see isComplete already true, and
             // OnComplete has already run before them.
-            bool flag2 = this.OnProgressChanged != null;
-            if (flag2)
+            if (this.OnProgressChanged != null)
             {
                 this.OnProgressChanged(this);
             }
@@ -212,8 +205,7 @@ public class Requirement : Item
 
     private void updateProgress()
     {
-        bool flag = this.progress >= this.value;
-        if (flag)
+        if (this.progress >= this.value)
         {
             this.Complete();
         }
@@ -223,14 +215,12 @@ public class Requirement : Item
     {
         // A disabled requirement cannot complete, even through the direct Complete calls made by
         // the event handlers.
-        bool flag = this.isComplete || !this.isProgressEnabled;
-        if (!flag)
+        if (!this.isComplete && this.isProgressEnabled)
         {
             // The flag is set before the callback, so a listener that writes progress or calls
             // Complete again finds it complete and does nothing.
             this.isComplete = true;
-            bool flag2 = this.OnComplete != null;
-            if (flag2)
+            if (this.OnComplete != null)
             {
                 this.OnComplete(this);
             }
@@ -256,8 +246,7 @@ public class Requirement : Item
     {
         // Existing info is kept, so names restored with a save are not replaced by a new random
         // pick. ResetInfo clears it first to force a fresh choice.
-        bool flag = this.info.Count > 0;
-        if (!flag)
+        if (this.info.Count == 0)
         {
             switch (this.type)
             {
@@ -270,8 +259,7 @@ public class Requirement : Item
                 case RequirementManager.RequirementType.REQ_UPGRADES_MERCH_TO:
                 case RequirementManager.RequirementType.REQ_STOCK_MERCH:
                 case RequirementManager.RequirementType.REQ_UPGRADES_MERCH:
-                    bool flag2 = this.values.Count > 1;
-                    if (flag2)
+                    if (this.values.Count > 1)
                     {
                         // values[1] is a 1-based merchandise index. For example, 3 selects
                         // merchandiseList[2]. The clamp in AddValue keeps the index at 0 or above.
@@ -294,8 +282,7 @@ public class Requirement : Item
                         // If there is no highest merchandise yet, the first list entry is used
                         // instead.
                         Merchandise merchandise = Singleton<MerchandiseManager>.instance.highestMerchandise;
-                        bool flag3 = merchandise == null;
-                        if (flag3)
+                        if (merchandise == null)
                         {
                             merchandise = Singleton<MerchandiseManager>.instance.merchandiseList[0];
                         }
@@ -317,8 +304,7 @@ public class Requirement : Item
         {
             case RequirementManager.RequirementType.REQ_LEVEL:
                 {
-                    bool flag = Singleton<LessonManager>.instance.lessonLevel >= this.value;
-                    if (flag)
+                    if (Singleton<LessonManager>.instance.lessonLevel >= this.value)
                     {
                         this.Complete();
                     }
@@ -331,19 +317,16 @@ public class Requirement : Item
                     float value = Singleton<GameValueManager>.instance.GetValue((GameValueManager.GameValueType)((int)Enum.Parse(typeof(GameValueManager.GameValueType), this.valueString)));
                     // A second value is a minimum threshold. Without it, any positive game value
                     // completes the requirement.
-                    bool flag2 = this.values.Count > 1;
-                    if (flag2)
+                    if (this.values.Count > 1)
                     {
-                        bool flag3 = value >= this.values[1];
-                        if (flag3)
+                        if (value >= this.values[1])
                         {
                             this.Complete();
                         }
                     }
                     else
                     {
-                        bool flag4 = value > 0f;
-                        if (flag4)
+                        if (value > 0f)
                         {
                             this.Complete();
                         }
@@ -394,8 +377,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_PREMIUM:
                 Singleton<CurrencyManager>.instance.OnCurrencyChanged += delegate (CurrencyManager.CurrencyType c, double value)
                 {
-                    bool flag = c == CurrencyManager.CurrencyType.PREMIUM && value > 0.0;
-                    if (flag)
+                    if (c == CurrencyManager.CurrencyType.PREMIUM && value > 0.0)
                     {
                         // Only gains count here. Abs keeps the float positive.
                         this.progress += Mathf.Abs((float)value);
@@ -405,8 +387,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_PREMIUM_SPENT:
                 Singleton<CurrencyManager>.instance.OnCurrencyChanged += delegate (CurrencyManager.CurrencyType c, double value)
                 {
-                    bool flag = c == CurrencyManager.CurrencyType.PREMIUM && value < 0.0;
-                    if (flag)
+                    if (c == CurrencyManager.CurrencyType.PREMIUM && value < 0.0)
                     {
                         // Spending arrives as a negative change, and Abs turns it into a positive
                         // amount. For example, -50 adds 50 to progress.
@@ -417,8 +398,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_CASH:
                 Singleton<CurrencyManager>.instance.OnCurrencyChanged += delegate (CurrencyManager.CurrencyType c, double value)
                 {
-                    bool flag = c == CurrencyManager.CurrencyType.CASH && value > 0.0;
-                    if (flag)
+                    if (c == CurrencyManager.CurrencyType.CASH && value > 0.0)
                     {
                         this.progress += Mathf.Abs((float)value);
                     }
@@ -427,8 +407,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_CASH_SPENT:
                 Singleton<CurrencyManager>.instance.OnCurrencyChanged += delegate (CurrencyManager.CurrencyType c, double value)
                 {
-                    bool flag = c == CurrencyManager.CurrencyType.CASH && value < 0.0;
-                    if (flag)
+                    if (c == CurrencyManager.CurrencyType.CASH && value < 0.0)
                     {
                         this.progress += Mathf.Abs((float)value);
                     }
@@ -437,8 +416,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UNLOCK_BACKGROUND:
                 Singleton<PlayerItemManager>.instance.OnPlayerItemUnlocked += delegate (PlayerItem value)
                 {
-                    bool flag = value.type == PlayerItemManager.PlayerItemType.Background;
-                    if (flag)
+                    if (value.type == PlayerItemManager.PlayerItemType.Background)
                     {
                         this.progress += 1f;
                     }
@@ -447,8 +425,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UNLOCK_COSTUME:
                 Singleton<PlayerItemManager>.instance.OnPlayerItemUnlocked += delegate (PlayerItem value)
                 {
-                    bool flag = value.type == PlayerItemManager.PlayerItemType.Costume;
-                    if (flag)
+                    if (value.type == PlayerItemManager.PlayerItemType.Costume)
                     {
                         this.progress += 1f;
                     }
@@ -457,8 +434,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UNLOCK_MIC:
                 Singleton<PlayerItemManager>.instance.OnPlayerItemUnlocked += delegate (PlayerItem value)
                 {
-                    bool flag = value.type == PlayerItemManager.PlayerItemType.Mic;
-                    if (flag)
+                    if (value.type == PlayerItemManager.PlayerItemType.Mic)
                     {
                         this.progress += 1f;
                     }
@@ -467,8 +443,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UNLOCK_SPEAKER:
                 Singleton<PlayerItemManager>.instance.OnPlayerItemUnlocked += delegate (PlayerItem value)
                 {
-                    bool flag = value.type == PlayerItemManager.PlayerItemType.Speaker;
-                    if (flag)
+                    if (value.type == PlayerItemManager.PlayerItemType.Speaker)
                     {
                         this.progress += 1f;
                     }
@@ -477,8 +452,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UNLOCK_DRUMMER:
                 Singleton<PlayerItemManager>.instance.OnPlayerItemUnlocked += delegate (PlayerItem value)
                 {
-                    bool flag = value.type == PlayerItemManager.PlayerItemType.Drummer;
-                    if (flag)
+                    if (value.type == PlayerItemManager.PlayerItemType.Drummer)
                     {
                         this.progress += 1f;
                     }
@@ -487,8 +461,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UNLOCK_KEYBOARDIST:
                 Singleton<PlayerItemManager>.instance.OnPlayerItemUnlocked += delegate (PlayerItem value)
                 {
-                    bool flag = value.type == PlayerItemManager.PlayerItemType.Keyboardist;
-                    if (flag)
+                    if (value.type == PlayerItemManager.PlayerItemType.Keyboardist)
                     {
                         this.progress += 1f;
                     }
@@ -497,8 +470,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UNLOCK_GUITARIST:
                 Singleton<PlayerItemManager>.instance.OnPlayerItemUnlocked += delegate (PlayerItem value)
                 {
-                    bool flag = value.type == PlayerItemManager.PlayerItemType.Bassist;
-                    if (flag)
+                    if (value.type == PlayerItemManager.PlayerItemType.Bassist)
                     {
                         this.progress += 1f;
                     }
@@ -507,8 +479,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UNLOCK_GUITAR:
                 Singleton<PlayerItemManager>.instance.OnPlayerItemUnlocked += delegate (PlayerItem value)
                 {
-                    bool flag = value.type == PlayerItemManager.PlayerItemType.Guitar;
-                    if (flag)
+                    if (value.type == PlayerItemManager.PlayerItemType.Guitar)
                     {
                         this.progress += 1f;
                     }
@@ -530,8 +501,7 @@ public class Requirement : Item
                 Singleton<GameEventController>.instance.OnGameEventSpawned += delegate (GameEvent value)
                 {
                     // This counts every spawned event type except tips.
-                    bool flag = value.type != GameEventManager.GameEventType.GETip;
-                    if (flag)
+                    if (value.type != GameEventManager.GameEventType.GETip)
                     {
                         this.progress += 1f;
                     }
@@ -540,8 +510,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_EVENT_SPAWNED:
                 Singleton<GameEventController>.instance.OnGameEventSpawned += delegate (GameEvent value)
                 {
-                    bool flag = value.type == GameEventManager.GameEventType.GEEvent;
-                    if (flag)
+                    if (value.type == GameEventManager.GameEventType.GEEvent)
                     {
                         this.progress += 1f;
                     }
@@ -550,8 +519,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_TIP_SPAWNED:
                 Singleton<GameEventController>.instance.OnGameEventSpawned += delegate (GameEvent value)
                 {
-                    bool flag = value.type == GameEventManager.GameEventType.GETip;
-                    if (flag)
+                    if (value.type == GameEventManager.GameEventType.GETip)
                     {
                         this.progress += 1f;
                     }
@@ -560,8 +528,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_PROMO_SPAWNED:
                 Singleton<GameEventController>.instance.OnGameEventSpawned += delegate (GameEvent value)
                 {
-                    bool flag = value.type == GameEventManager.GameEventType.GEPromotion;
-                    if (flag)
+                    if (value.type == GameEventManager.GameEventType.GEPromotion)
                     {
                         this.progress += 1f;
                     }
@@ -572,16 +539,14 @@ public class Requirement : Item
                 // subscribed.
                 Singleton<GameEventManager>.instance.OnGameEventActivate += delegate (GameEvent ge, float m)
                 {
-                    bool flag = ge.type == GameEventManager.GameEventType.GEEvent;
-                    if (flag)
+                    if (ge.type == GameEventManager.GameEventType.GEEvent)
                     {
                         this.progress += 1f;
                     }
                 };
                 Singleton<GameEventManager>.instance.OnGameEventSkip += delegate (GameEvent ge)
                 {
-                    bool flag = ge.type == GameEventManager.GameEventType.GEEvent;
-                    if (flag)
+                    if (ge.type == GameEventManager.GameEventType.GEEvent)
                     {
                         this.progress += 1f;
                     }
@@ -590,12 +555,10 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_GOOD_EVENT_RECEIVED:
                 Singleton<GameEventManager>.instance.OnGameEventActivate += delegate (GameEvent ge, float m)
                 {
-                    bool flag = ge.type == GameEventManager.GameEventType.GEEvent;
-                    if (flag)
+                    if (ge.type == GameEventManager.GameEventType.GEEvent)
                     {
                         // A bonus of exactly zero counts as good, not bad.
-                        bool flag2 = ge.bonus.value >= 0f;
-                        if (flag2)
+                        if (ge.bonus.value >= 0f)
                         {
                             this.progress += 1f;
                         }
@@ -603,11 +566,9 @@ public class Requirement : Item
                 };
                 Singleton<GameEventManager>.instance.OnGameEventSkip += delegate (GameEvent ge)
                 {
-                    bool flag = ge.type == GameEventManager.GameEventType.GEEvent;
-                    if (flag)
+                    if (ge.type == GameEventManager.GameEventType.GEEvent)
                     {
-                        bool flag2 = ge.bonus.value >= 0f;
-                        if (flag2)
+                        if (ge.bonus.value >= 0f)
                         {
                             this.progress += 1f;
                         }
@@ -617,11 +578,9 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_BAD_EVENT_RECEIVED:
                 Singleton<GameEventManager>.instance.OnGameEventActivate += delegate (GameEvent ge, float m)
                 {
-                    bool flag = ge.type == GameEventManager.GameEventType.GEEvent;
-                    if (flag)
+                    if (ge.type == GameEventManager.GameEventType.GEEvent)
                     {
-                        bool flag2 = ge.bonus.value >= 0f;
-                        if (!flag2)
+                        if (!(ge.bonus.value >= 0f))
                         {
                             this.progress += 1f;
                         }
@@ -629,11 +588,9 @@ public class Requirement : Item
                 };
                 Singleton<GameEventManager>.instance.OnGameEventSkip += delegate (GameEvent ge)
                 {
-                    bool flag = ge.type == GameEventManager.GameEventType.GEEvent;
-                    if (flag)
+                    if (ge.type == GameEventManager.GameEventType.GEEvent)
                     {
-                        bool flag2 = ge.bonus.value >= 0f;
-                        if (!flag2)
+                        if (!(ge.bonus.value >= 0f))
                         {
                             this.progress += 1f;
                         }
@@ -649,8 +606,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_PROMO_RECEIVED:
                 Singleton<GameEventManager>.instance.OnGameEventActivate += delegate (GameEvent ge, float m)
                 {
-                    bool flag = ge.type == GameEventManager.GameEventType.GEPromotion;
-                    if (flag)
+                    if (ge.type == GameEventManager.GameEventType.GEPromotion)
                     {
                         this.progress += 1f;
                     }
@@ -659,8 +615,7 @@ public class Requirement : Item
                 // IS_RATE_CLAIMED changing to a positive value.
                 Singleton<GameValueManager>.instance.OnValueChanged += delegate (GameValueManager.GameValueType t, float v)
                 {
-                    bool flag = v > 0f;
-                    if (flag)
+                    if (v > 0f)
                     {
                         GameValueManager.GameValueType gameValueType = t;
                         if (gameValueType != GameValueManager.GameValueType.IS_FACEBOOK_CLAIMED)
@@ -681,8 +636,7 @@ public class Requirement : Item
                 Singleton<GameController>.instance.statusBar.boostBar.OnBoostStatusChanged += delegate (bool value)
                 {
                     // Only the switch into boost counts, not the switch out of it.
-                    bool flag = value;
-                    if (flag)
+                    if (value)
                     {
                         this.progress += 1f;
                     }
@@ -699,8 +653,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_STOCK_MERCH:
                 Singleton<MerchandiseManager>.instance.OnMerchAdvertised += delegate (Merchandise value)
                 {
-                    bool flag = this.CompareInfo(0, value.itemName);
-                    if (flag)
+                    if (this.CompareInfo(0, value.itemName))
                     {
                         this.progress += 1f;
                     }
@@ -716,8 +669,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UPGRADES_MERCH:
                 Singleton<MerchandiseManager>.instance.OnMerchUpgraded += delegate (Merchandise value, int times)
                 {
-                    bool flag = this.CompareInfo(0, value.itemName);
-                    if (flag)
+                    if (this.CompareInfo(0, value.itemName))
                     {
                         this.progress += (float)times;
                     }
@@ -726,8 +678,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UPGRADES_MERCH_TO:
                 Singleton<MerchandiseManager>.instance.OnMerchUpgraded += delegate (Merchandise value, int times)
                 {
-                    bool flag = this.CompareInfo(0, value.itemName);
-                    if (flag)
+                    if (this.CompareInfo(0, value.itemName))
                     {
                         // This converts the 0-based upgradeLevel into the 1-based level compared
                         // with value. For example, upgradeLevel 4 gives progress 5.
@@ -738,8 +689,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_UPGRADES_HIGHEST_MERCH:
                 Singleton<MerchandiseManager>.instance.OnMerchUpgraded += delegate (Merchandise value, int times)
                 {
-                    bool flag = this.CompareInfo(0, value.itemName);
-                    if (flag)
+                    if (this.CompareInfo(0, value.itemName))
                     {
                         this.progress += (float)times;
                     }
@@ -748,8 +698,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_PURCHASE_NEXT_MERCH:
                 Singleton<MerchandiseManager>.instance.OnMerchPurchased += delegate (Merchandise value)
                 {
-                    bool flag = this.CompareInfo(0, value.itemName);
-                    if (flag)
+                    if (this.CompareInfo(0, value.itemName))
                     {
                         this.progress += 1f;
                     }
@@ -762,8 +711,7 @@ public class Requirement : Item
                     // Type.ToString returns the namespace-qualified name, so valueString must
                     // match that full name. A match completes the requirement directly and ignores
                     // the value.
-                    bool flag = obj.GetType().ToString() == this.valueString;
-                    if (flag)
+                    if (obj.GetType().ToString() == this.valueString)
                     {
                         this.Complete();
                     }
@@ -778,8 +726,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_TPS:
                 Singleton<StatisticsManager>.instance.OnStatChanged += delegate (StatisticsManager.StatisticType stat, double value)
                 {
-                    bool flag = stat == StatisticsManager.StatisticType.HIGHEST_TPS_ALLTIME;
-                    if (flag)
+                    if (stat == StatisticsManager.StatisticType.HIGHEST_TPS_ALLTIME)
                     {
                         // Progress mirrors the all-time highest TPS, so it only climbs as that
                         // record rises.
@@ -792,8 +739,7 @@ public class Requirement : Item
                 {
                     // This is checked only when a tap happens, so reaching a full band completes
                     // the requirement on the next tap.
-                    bool isFullBand = Singleton<PlayerManager>.instance.isFullBand;
-                    if (isFullBand)
+                    if (Singleton<PlayerManager>.instance.isFullBand)
                     {
                         this.Complete();
                     }
@@ -802,13 +748,11 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_FULL_BAND_IN_BG:
                 Singleton<TapController>.instance.OnTap += delegate ()
                 {
-                    bool isFullBand = Singleton<PlayerManager>.instance.isFullBand;
-                    if (isFullBand)
+                    if (Singleton<PlayerManager>.instance.isFullBand)
                     {
                         // The current background index is compared against the target value for an
                         // exact match.
-                        bool flag = Singleton<BackgroundManager>.instance.currentBackground.backgroundIndex == this.value;
-                        if (flag)
+                        if (Singleton<BackgroundManager>.instance.currentBackground.backgroundIndex == this.value)
                         {
                             this.Complete();
                         }
@@ -818,8 +762,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_NO_BAND:
                 Singleton<TapController>.instance.OnTap += delegate ()
                 {
-                    bool isNoBand = Singleton<PlayerManager>.instance.isNoBand;
-                    if (isNoBand)
+                    if (Singleton<PlayerManager>.instance.isNoBand)
                     {
                         this.Complete();
                     }
@@ -828,11 +771,9 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_NO_BAND_IN_BG:
                 Singleton<TapController>.instance.OnTap += delegate ()
                 {
-                    bool isNoBand = Singleton<PlayerManager>.instance.isNoBand;
-                    if (isNoBand)
+                    if (Singleton<PlayerManager>.instance.isNoBand)
                     {
-                        bool flag = Singleton<BackgroundManager>.instance.currentBackground.backgroundIndex == this.value;
-                        if (flag)
+                        if (Singleton<BackgroundManager>.instance.currentBackground.backgroundIndex == this.value)
                         {
                             this.Complete();
                         }
@@ -854,8 +795,7 @@ public class Requirement : Item
                 {
                     // The time limit is values[1], so this type needs at least two values. A
                     // level-up after the limit leaves progress unchanged.
-                    bool flag = Singleton<StatisticsManager>.instance.GetValue(StatisticsManager.StatisticType.REALTIME) < this.values[1];
-                    if (flag)
+                    if (Singleton<StatisticsManager>.instance.GetValue(StatisticsManager.StatisticType.REALTIME) < this.values[1])
                     {
                         // Progress becomes the new level, so it completes when the level reaches
                         // value in time.
@@ -866,7 +806,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_LIST_MERCH_LEVEL:
                 Singleton<MerchandiseManager>.instance.OnMerchUpgraded += delegate (Merchandise item, int times)
                 {
-                    bool flag = true;
+                    bool allAtLevel = true;
                     // values[0] is the target level and values[1..] are 1-based merchandise
                     // indices. Every listed item must reach it. For example, target 10 is met by
                     // upgradeLevel 9, because 9 + 1 = 10.
@@ -875,15 +815,13 @@ public class Requirement : Item
                         int index = (int)this.values[i];
                         Merchandise merchandise = Singleton<MerchandiseManager>.instance.merchandiseList[index - 1];
                         // Null list entries are skipped and do not block completion.
-                        bool flag2 = merchandise != null && (float)merchandise.upgradeLevel + 1f < this.value;
-                        if (flag2)
+                        if (merchandise != null && (float)merchandise.upgradeLevel + 1f < this.value)
                         {
-                            flag = false;
+                            allAtLevel = false;
                             break;
                         }
                     }
-                    bool flag3 = flag;
-                    if (flag3)
+                    if (allAtLevel)
                     {
                         this.Complete();
                     }
@@ -914,22 +852,18 @@ public class Requirement : Item
                 {
                     // The changed type's name is compared with valueString, using the same
                     // threshold rule as PostLoad.
-                    bool flag = gameValueType.ToString() == this.valueString;
-                    if (flag)
+                    if (gameValueType.ToString() == this.valueString)
                     {
-                        bool flag2 = this.values.Count > 1;
-                        if (flag2)
+                        if (this.values.Count > 1)
                         {
-                            bool flag3 = value >= this.values[1];
-                            if (flag3)
+                            if (value >= this.values[1])
                             {
                                 this.Complete();
                             }
                         }
                         else
                         {
-                            bool flag4 = value > 0f;
-                            if (flag4)
+                            if (value > 0f)
                             {
                                 this.Complete();
                             }
@@ -940,8 +874,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_RESTOCK_MERCH:
                 Singleton<MerchandiseManager>.instance.OnMerchRestocked += delegate (Merchandise merch)
                 {
-                    bool flag = this.CompareInfo(0, merch.itemName);
-                    if (flag)
+                    if (this.CompareInfo(0, merch.itemName))
                     {
                         this.progress += 1f;
                     }
@@ -950,8 +883,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_RESTOCK_HIGHEST_MERCH:
                 Singleton<MerchandiseManager>.instance.OnMerchRestocked += delegate (Merchandise merch)
                 {
-                    bool flag = this.CompareInfo(0, merch.itemName);
-                    if (flag)
+                    if (this.CompareInfo(0, merch.itemName))
                     {
                         this.progress += 1f;
                     }
@@ -960,8 +892,7 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_RESET:
                 Singleton<StatisticsManager>.instance.OnStatChanged += delegate (StatisticsManager.StatisticType t, double v)
                 {
-                    bool flag = t == StatisticsManager.StatisticType.RESETS_ALLTIME;
-                    if (flag)
+                    if (t == StatisticsManager.StatisticType.RESETS_ALLTIME)
                     {
                         // The all-time reset count replaces progress after being truncated to a
                         // whole number.
@@ -978,9 +909,8 @@ public class Requirement : Item
     /// </summary>
     private bool CompareInfo(int infoIndex, string infoValue)
     {
-        bool flag = infoIndex < this.info.Count;
         bool result;
-        if (flag)
+        if (infoIndex < this.info.Count)
         {
             result = (this.info[infoIndex] == infoValue);
         }

@@ -356,10 +356,10 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_LEVEL:
                 // This seeds progress with the current level so that levels reached before
                 // subscribing still count.
-                this.progress = (float)Singleton<LessonManager>.instance.lessonLevel;
+                this.progress = Singleton<LessonManager>.instance.lessonLevel;
                 Singleton<LessonManager>.instance.OnLevelUp += delegate (float value)
                 {
-                    this.progress = (float)Singleton<LessonManager>.instance.lessonLevel;
+                    this.progress = Singleton<LessonManager>.instance.lessonLevel;
                 };
                 break;
             case RequirementManager.RequirementType.REQ_TAPS:
@@ -663,7 +663,7 @@ public class Requirement : Item
                 Singleton<MerchandiseManager>.instance.OnGlobalStockPurchased += delegate (int value)
                 {
                     // This overwrites progress with the reported total instead of adding to it.
-                    this.progress = (float)value;
+                    this.progress = value;
                 };
                 break;
             case RequirementManager.RequirementType.REQ_UPGRADES_MERCH:
@@ -671,7 +671,7 @@ public class Requirement : Item
                 {
                     if (this.CompareInfo(0, value.itemName))
                     {
-                        this.progress += (float)times;
+                        this.progress += times;
                     }
                 };
                 break;
@@ -682,7 +682,7 @@ public class Requirement : Item
                     {
                         // This converts the 0-based upgradeLevel into the 1-based level compared
                         // with value. For example, upgradeLevel 4 gives progress 5.
-                        this.progress = (float)(value.upgradeLevel + 1);
+                        this.progress = value.upgradeLevel + 1;
                     }
                 };
                 break;
@@ -691,7 +691,7 @@ public class Requirement : Item
                 {
                     if (this.CompareInfo(0, value.itemName))
                     {
-                        this.progress += (float)times;
+                        this.progress += times;
                     }
                 };
                 break;
@@ -783,11 +783,11 @@ public class Requirement : Item
             case RequirementManager.RequirementType.REQ_ALL_MERCH_LEVEL:
                 Singleton<MerchandiseManager>.instance.OnMerchUpgraded += delegate (Merchandise item, int times)
                 {
-                    this.progress = (float)Singleton<MerchandiseManager>.instance.TotalMerchandiseLevels;
+                    this.progress = Singleton<MerchandiseManager>.instance.TotalMerchandiseLevels;
                 };
                 Singleton<MerchandiseManager>.instance.OnMerchPurchased += delegate (Merchandise item)
                 {
-                    this.progress = (float)Singleton<MerchandiseManager>.instance.TotalMerchandiseLevels;
+                    this.progress = Singleton<MerchandiseManager>.instance.TotalMerchandiseLevels;
                 };
                 break;
             case RequirementManager.RequirementType.REQ_LEVEL_IN_SECONDS:
@@ -815,7 +815,7 @@ public class Requirement : Item
                         int index = (int)this.values[i];
                         Merchandise merchandise = Singleton<MerchandiseManager>.instance.merchandiseList[index - 1];
                         // Null list entries are skipped and do not block completion.
-                        if (merchandise != null && (float)merchandise.upgradeLevel + 1f < this.value)
+                        if (merchandise != null && merchandise.upgradeLevel + 1f < this.value)
                         {
                             allAtLevel = false;
                             break;

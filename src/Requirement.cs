@@ -164,16 +164,16 @@ public class Requirement : Item
         // Null or empty entries are dropped and are not added to either list.
         if (!string.IsNullOrEmpty(value))
         {
-            // If parsing fails, value2 stays 0 and the clamp raises it to 1. So every stored value
+            // If parsing fails, parsed stays 0 and the clamp raises it to 1. So every stored value
             // is at least 1, and non-numeric entries such as type or item names count as 1. The
             // string is still kept.
-            float value2;
-            float.TryParse(value, out value2);
-            value2 = Mathf.Clamp(value2, 1f, 3.40282347E+38f);
+            float parsed;
+            float.TryParse(value, out parsed);
+            parsed = Mathf.Clamp(parsed, 1f, float.MaxValue);
             // Both lists grow together, so index i in valueStrings and values refers to the same
             // entry.
             this.valueStrings.Add(value);
-            this.values.Add(value2);
+            this.values.Add(parsed);
         }
     }
 

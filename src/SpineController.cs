@@ -16,20 +16,20 @@ public class SpineController : MonoBehaviour {
 
 	public int sortingOrder {
 		get {
-			return ((MeshRenderer) skeletonAnimation.GetComponent<MeshRenderer>()).sortingOrder;
+			return skeletonAnimation.GetComponent<MeshRenderer>().sortingOrder;
 		}
 		set {
-			((MeshRenderer) skeletonAnimation.GetComponent<MeshRenderer>()).sortingOrder = value;
+			skeletonAnimation.GetComponent<MeshRenderer>().sortingOrder = value;
 		}
 	}
 
 	public string sortingLayer
 	{
 		get {
-			return ((MeshRenderer) skeletonAnimation.GetComponent<MeshRenderer>()).sortingLayerName;
+			return skeletonAnimation.GetComponent<MeshRenderer>().sortingLayerName;
 		}
 		set {
-			((MeshRenderer) skeletonAnimation.GetComponent<MeshRenderer>()).sortingLayerName = value;
+			skeletonAnimation.GetComponent<MeshRenderer>().sortingLayerName = value;
 		}
 	}
 

@@ -53,9 +53,9 @@ public class RateUsPopUp : MISARENPopUp {
 		RateType currentType;
 		float isRated = Singleton<GameValueManager>.instance.GetValue (GameValueManager.GameValueType.IS_RATE_CLAIMED);
 		float lastRateVersion = Singleton<GameValueManager>.instance.GetValue (GameValueManager.GameValueType.LAST_RATED_VERSION);
-		// 3008 is the version mark written on rating; a stored value below it (including zero when
-		// never rated) makes an earlier rater eligible again.
-		bool isNewVersion = lastRateVersion < 3008f;
+		// The bundle number is the version mark written on rating; a stored value below it
+		// (including zero when never rated) makes an earlier rater eligible again.
+		bool isNewVersion = lastRateVersion < TrackedAppVersion.BundleNumber;
 		// Not yet rated takes priority over the version check, so a first-time rater always gets
 		// the NeverRate title.
 		if (isRated <= 0)
@@ -81,7 +81,7 @@ public class RateUsPopUp : MISARENPopUp {
 		// Marks both flags so that a second tap, or a later show, falls into Claimed and grants no
 		// reward.
 		Singleton<GameValueManager>.instance.SetValue (GameValueManager.GameValueType.IS_RATE_CLAIMED, 1);
-		Singleton<GameValueManager>.instance.SetValue (GameValueManager.GameValueType.LAST_RATED_VERSION, 3008f);
+		Singleton<GameValueManager>.instance.SetValue (GameValueManager.GameValueType.LAST_RATED_VERSION, TrackedAppVersion.BundleNumber);
 		Singleton<PYUIController>.instance.Hide (gameObject);
 
 		// The store page is still opened for Claimed players, only the reward is skipped.

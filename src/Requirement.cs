@@ -314,7 +314,7 @@ public class Requirement : Item
                 {
                     // valueString must be a GameValueType name; Enum.Parse throws on any other
                     // text.
-                    float value = Singleton<GameValueManager>.instance.GetValue((GameValueManager.GameValueType)((int)Enum.Parse(typeof(GameValueManager.GameValueType), this.valueString)));
+                    float value = Singleton<GameValueManager>.instance.GetValue((GameValueManager.GameValueType)Enum.Parse(typeof(GameValueManager.GameValueType), this.valueString));
                     // A second value is a minimum threshold. Without it, any positive game value
                     // completes the requirement.
                     if (this.values.Count > 1)

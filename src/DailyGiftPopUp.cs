@@ -281,7 +281,7 @@ public class DailyGiftPopUp : MISARENPopUp {
 		
 		Singleton<PYUIController>.instance.Hide(gameObject);
 		if( gift != null ){
-			UI_scratch_card_popup dialog = Singleton<PYUIController>.instance.Show<UI_scratch_card_popup>((string)null);
+			UI_scratch_card_popup dialog = Singleton<PYUIController>.instance.Show<UI_scratch_card_popup>();
             dialog.SetItem(gift);
 		}
 		yield return null;

@@ -90,17 +90,15 @@ public class BonusTimerIcon : MonoBehaviour {
         // One cycle per second, half towards orange and half back.
         float dt = 1f;
         while (true) {
-            TweenColor t2 = TweenColor.Begin(spriteTimer.gameObject, dt / 2f, new Color(
+            TweenColor.Begin(spriteTimer.gameObject, dt / 2f, new Color(
                 1f,
                 0.42352942f,
                 0.011764706f
-                ));
-            t2.method = UITweener.Method.EaseInOut;
+                )).method = UITweener.Method.EaseInOut;
 
             yield return new WaitForSeconds(dt / 2f);
 
-            TweenColor t3 = TweenColor.Begin(spriteTimer.gameObject, dt / 2f, defaultColor);
-            t3.method = UITweener.Method.EaseInOut;
+            TweenColor.Begin(spriteTimer.gameObject, dt / 2f, defaultColor).method = UITweener.Method.EaseInOut;
 
             yield return new WaitForSeconds(dt / 2f);
         }
@@ -139,13 +137,11 @@ public class BonusTimerIcon : MonoBehaviour {
         while (true) {
             Color color = Constants.UI_COLOR_RED;
             color.a = 0.8f;
-            TweenColor t2 = TweenColor.Begin(gameObject, dt / 2f, color);
-            t2.method = UITweener.Method.EaseInOut;
+            TweenColor.Begin(gameObject, dt / 2f, color).method = UITweener.Method.EaseInOut;
 
             yield return new WaitForSeconds(dt / 2f);
 
-            TweenColor t3 = TweenColor.Begin(gameObject, dt / 2f, Constants.UI_COLOR_WHITE);
-            t3.method = UITweener.Method.EaseInOut;
+            TweenColor.Begin(gameObject, dt / 2f, Constants.UI_COLOR_WHITE).method = UITweener.Method.EaseInOut;
 
             yield return new WaitForSeconds(dt / 2f);
         }
@@ -155,13 +151,11 @@ public class BonusTimerIcon : MonoBehaviour {
         float dt = 1f;
         while (true) {
 
-            TweenScale t2 = TweenScale.Begin(gameObject, dt / 2f, Vector3.one * 1.1f);
-            t2.method = UITweener.Method.EaseInOut;
+            TweenScale.Begin(gameObject, dt / 2f, Vector3.one * 1.1f).method = UITweener.Method.EaseInOut;
 
             yield return new WaitForSeconds(dt / 2f);
 
-            TweenScale t3 = TweenScale.Begin(gameObject, dt / 2f, Vector3.one * 1);
-            t3.method = UITweener.Method.EaseInOut;
+            TweenScale.Begin(gameObject, dt / 2f, Vector3.one * 1).method = UITweener.Method.EaseInOut;
 
             yield return new WaitForSeconds(dt / 2f);
         }

@@ -257,8 +257,7 @@ public class DailyGiftPopUp : MISARENPopUp {
 	}
 	
 	IEnumerator RevealSequence(){
-		TweenAlpha t = TweenAlpha.Begin(foil.gameObject, 0.3f, 0f);
-		t.method = UITweener.Method.EaseInOut;
+		TweenAlpha.Begin(foil.gameObject, 0.3f, 0f).method = UITweener.Method.EaseInOut;
 		yield return new WaitForSeconds(0.3f);
 		
 		int glow = 0;

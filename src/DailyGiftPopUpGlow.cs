@@ -8,11 +8,11 @@ public class DailyGiftPopUpGlow : MonoBehaviour {
 	}
 	
 	public void Show(){
-		TweenAlpha t = TweenAlpha.Begin(gameObject, 0.3f, 1f);
+		TweenAlpha.Begin(gameObject, 0.3f, 1f);
 	}
 	
 	public void Hide(){
 		// A zero duration snaps alpha to 0 immediately.
-		TweenAlpha t = TweenAlpha.Begin(gameObject, 0f, 0f);
+		TweenAlpha.Begin(gameObject, 0f, 0f);
 	}
 }

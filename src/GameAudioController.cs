@@ -393,8 +393,7 @@ public class GameAudioController : Singleton<GameAudioController>
 				PlayOne(p, bandMember.state);
 			}
 			else {
-				Dictionary<BandMember.CharacterState, PYAudioPlayer>.ValueCollection values = trackDictionary[p].Values;
-				foreach (PYAudioPlayer t in values) {
+				foreach (PYAudioPlayer t in trackDictionary[p].Values) {
 					t.FadeOut(this.fadeTime);	
 				}
 			}

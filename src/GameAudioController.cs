@@ -77,7 +77,7 @@ public class GameAudioController : Singleton<GameAudioController>
 	public void ToggleType () {
 		musicType = (musicImplType)(((int)musicType)+1);
 		// The cast goes past type5 (4) to 5, which wraps back to type1.
-		if ((int)musicType > 4) {
+		if (musicType > musicImplType.type5) {
 			musicType = musicImplType.type1;
 		}
 		// Reloads for the current background. bgIndex is -1 until the first preload.

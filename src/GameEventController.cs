@@ -204,7 +204,7 @@ public class GameEventController : Singleton<GameEventController>
 
     anim.transform.localPosition = Macro.WorldToLocalPosition(anim.gameObject, start);
 
-    var aal = SingletonPersistant<PYAnimationFramework>.instance.Leap(
+    var leap = SingletonPersistant<PYAnimationFramework>.instance.Leap(
       anim.gameObject,
       0.5f,
       Macro.WorldToLocalPosition(anim.gameObject, end),
@@ -220,7 +220,7 @@ public class GameEventController : Singleton<GameEventController>
 
     // Sorting orders are refreshed when the leap finishes, once the tip has its final height on
     // screen.
-    aal.onFinish += delegate {
+    leap.onFinish += delegate {
       UpdateTipSortingOrders();
     };
   }

@@ -19,8 +19,8 @@ public class BarChairController : MonoBehaviour
 	void OnRandomiseFinished()
 	{
 		// Re-sorted after every randomise because the audience sorting orders change.
-		BarChair[] charts = GetComponentsInChildren<BarChair>();
-		foreach (BarChair element in charts)
+		BarChair[] chairs = GetComponentsInChildren<BarChair>();
+		foreach (BarChair element in chairs)
         {
             element.UpdateSortingOrder();
         }

@@ -150,12 +150,12 @@ public class GamePanel : PYUIObjectExtended
 
         MenuNotificationManager.MenuNotificationType menuType = MenuNotificationManager.MenuNotificationType.MainMenu;
 
-        GameObject currentNightGO = PYUIController.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
+        GameObject currentOverlayGO = PYUIController.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
         PYUILayer uiLayer = PYUIController.instance.GetLayer(Constants.UI_LAYER_OVERLAY);
 
         // A hidden or empty overlay gets the main menu built fresh; an open one is toggled
         // instead, whichever menu it holds.
-        if (!uiLayer.isEnabled || currentNightGO == null) 
+        if (!uiLayer.isEnabled || currentOverlayGO == null) 
         {
             PYUIController.instance.Clear(Constants.UI_LAYER_OVERLAY);
             MenuNotificationManager.instance.ShowMenu(menuType, false);
@@ -172,10 +172,10 @@ public class GamePanel : PYUIObjectExtended
     /// </summary>
     void ShowOrToggle (MenuNotificationManager.MenuNotificationType type)
     {
-        GameObject currentNightGO = PYUIController.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
+        GameObject currentOverlayGO = PYUIController.instance.GetCurrent(Constants.UI_LAYER_OVERLAY);
         string goName     = MenuNotificationManager.instance.GetMenuPath(type);
 
-        if (currentNightGO != null && currentNightGO.name == goName)
+        if (currentOverlayGO != null && currentOverlayGO.name == goName)
         {
             PYUIController.instance.ToggleEnabled (Constants.UI_LAYER_OVERLAY);
         }

@@ -116,6 +116,4 @@ public class DailyOverlay : MISARENOverlay {
         Singleton<GameValueManager>.instance.AddValue(GameValueManager.GameValueType.DAILY_GIFTS_TODAY, 1);
     }
 
-    private static System.Action ari;
-
 }

@@ -118,7 +118,7 @@ public class GameEventManager : ItemManager<GameEventManager, GameEvent>
 
       string description = Macro.RandomFromList<string>(descriptionList);
 
-      theEvent.description = description.ToString();
+      theEvent.description = description;
     }
   }
 

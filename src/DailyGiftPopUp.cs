@@ -257,8 +257,7 @@ public class DailyGiftPopUp : MISARENPopUp {
 	}
 	
 	IEnumerator RevealSequence(){
-		TweenAlpha t = TweenAlpha.Begin(foil.gameObject, 0.3f, 0f);
-		t.method = UITweener.Method.EaseInOut;
+		TweenAlpha.Begin(foil.gameObject, 0.3f, 0f).method = UITweener.Method.EaseInOut;
 		yield return new WaitForSeconds(0.3f);
 		
 		int glow = 0;
@@ -281,7 +280,7 @@ public class DailyGiftPopUp : MISARENPopUp {
 		
 		Singleton<PYUIController>.instance.Hide(gameObject);
 		if( gift != null ){
-			UI_scratch_card_popup dialog = Singleton<PYUIController>.instance.Show<UI_scratch_card_popup>((string)null);
+			UI_scratch_card_popup dialog = Singleton<PYUIController>.instance.Show<UI_scratch_card_popup>();
             dialog.SetItem(gift);
 		}
 		yield return null;

@@ -1,4 +1,4 @@
-// Stand-in for the Extensions.JSON helpers: PlayerItemManager.2.cs and ProfileManager.cs import the
+// Stand-in for the Extensions.JSON helpers: PlayerItemManager.cs and ProfileManager.cs import the
 // namespace and use nothing from it.
 namespace Extensions.JSON
 {

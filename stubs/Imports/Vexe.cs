@@ -1,4 +1,4 @@
-// Stand-in for Vexe's VFW editor framework (Vexe.Runtime.Types): MISARENScrollingOverlay.2.cs and
+// Stand-in for Vexe's VFW editor framework (Vexe.Runtime.Types): MISARENScrollingOverlay.cs and
 // UpgradeSlider.cs import the namespace and use nothing from it.
 namespace Vexe.Runtime.Types
 {

@@ -33,7 +33,7 @@ public class MerchandiseOverlayHorizontal : MISARENOverlay
         {
             Merchandise merch = MerchandiseManager.instance.merchandiseList[i];
 
-            GameObject selector = (GameObject) Macro.InstantiatePrefab("UI/Merchandise/MerchandiseSelectorHorizontal");
+            GameObject selector = Macro.InstantiatePrefab("UI/Merchandise/MerchandiseSelectorHorizontal");
             MerchandiseSelectorHorizontal selectorScripts = selector.GetComponent<MerchandiseSelectorHorizontal>();
 
             selectorScripts.merch = merch;
@@ -80,7 +80,7 @@ public class MerchandiseOverlayHorizontal : MISARENOverlay
             // Adds only missing items, so repeated purchases never duplicate selectors.
             if (!this.dictionary.ContainsKey(nextMerch.itemName))
             {
-                GameObject selector = (GameObject) Macro.InstantiatePrefab("UI/Merchandise/MerchandiseSelectorHorizontal");
+                GameObject selector = Macro.InstantiatePrefab("UI/Merchandise/MerchandiseSelectorHorizontal");
                 MerchandiseSelectorHorizontal selectorScripts = selector.GetComponent<MerchandiseSelectorHorizontal>();
 
                 selectorScripts.merch = nextMerch;

@@ -134,20 +134,20 @@ public class MGSpawnerManager : ItemManager<MGSpawnerManager, MGSpawner> {
     }
 
     protected override void SaveItem(MGSpawner item, ItemSavingWrapper itemWrapper) {
-		Dictionary<string, string> item1 = new Dictionary<string, string>();
-		item1["INDEX"] = item.spawnIndex.ToString();
-		item1["COUNTER"] = item.counter.ToString();
-		item1["SPAWNING"] = item.isSpawning ? bool.TrueString : bool.FalseString;
-		item1["DIDSPAWN"] = item.didSpawn ? bool.TrueString : bool.FalseString;
-		itemWrapper.items = item1;
+		Dictionary<string, string> data = new Dictionary<string, string>();
+		data["INDEX"] = item.spawnIndex.ToString();
+		data["COUNTER"] = item.counter.ToString();
+		data["SPAWNING"] = item.isSpawning ? bool.TrueString : bool.FalseString;
+		data["DIDSPAWN"] = item.didSpawn ? bool.TrueString : bool.FalseString;
+		itemWrapper.items = data;
     }
 
     protected override void RestoreItem(MGSpawner item, ItemSavingWrapper itemWrapper) {
-		Dictionary<string, string> item1 = itemWrapper.items;
-		item.spawnIndex = int.Parse(item1["INDEX"]);
-		item.counter = float.Parse(item1["COUNTER"]);
-		item.isSpawning = Convert.ToBoolean(item1["SPAWNING"]);
-		item.didSpawn = Convert.ToBoolean(item1["DIDSPAWN"]);
+		Dictionary<string, string> data = itemWrapper.items;
+		item.spawnIndex = int.Parse(data["INDEX"]);
+		item.counter = float.Parse(data["COUNTER"]);
+		item.isSpawning = Convert.ToBoolean(data["SPAWNING"]);
+		item.didSpawn = Convert.ToBoolean(data["DIDSPAWN"]);
     }
     #endregion Minigames
 }

@@ -60,13 +60,11 @@ public class MISARENSelector<T> : MonoBehaviour where T: Item {
 	{
 		if (item != null)
 		{
-			// Despite its name, locked holds isUnlocked: true gives a white icon with no question
-			// mark.
-			bool locked = item.isUnlocked;
-			icon.color = locked ? Color.white : Color.black;
+			bool unlocked = item.isUnlocked;
+			icon.color = unlocked ? Color.white : Color.black;
 			
 			ShowNew(item.isNew);
-			ShowQuestionMark(!locked);
+			ShowQuestionMark(!unlocked);
 			
 			OnUpdateItem();
 		}

@@ -147,8 +147,7 @@ public class PYUIObjectExtended : PYUIObject
 		{
 			// Only labels with no children are rescaled, since the container would scale the
 			// children too.
-			bool isScaled = label.transform.childCount == 0;
-			if (isScaled)
+			if (label.transform.childCount == 0)
 			{
 				int newFontSize = Singleton<PYUIController>.instance.fontLoader.fontSizeMax;
 				// The label is drawn at the largest font size and shrunk back; e.g. size 20 with a

@@ -40,9 +40,8 @@ public class LevelPanelUI : MonoBehaviour
 
     void OnLevelUpAvailable (bool available)
     {
-        UIButton button = this.buttonLevelUp;
         // The disabled state uses a fixed dark blue in place of the stored color.
-        Macro.ButtonSetEnabled(button, available, available ? LabelUpgradeCostColor : new Color(0.07843137f, 0.1568628f, 0.2352941f));
+        Macro.ButtonSetEnabled(this.buttonLevelUp, available, available ? LabelUpgradeCostColor : new Color(0.07843137f, 0.1568628f, 0.2352941f));
     }
 
     /// <summary>

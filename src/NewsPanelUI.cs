@@ -97,7 +97,7 @@ public class NewsPanelUI : PYUIObjectExtended {
 
 		TweenAlpha.Begin(this.labelUrgent.gameObject, 0.2f, 1f).method = UITweener.Method.EaseInOut;
 		TweenAlpha.Begin(this.label.gameObject, 0.2f, 0f).method = UITweener.Method.EaseInOut;
-		TweenColor.Begin(base.gameObject, 0.2f, Constants.UI_COLOR_WHITE).method = UITweener.Method.EaseInOut;
+		TweenColor.Begin(this.gameObject, 0.2f, Constants.UI_COLOR_WHITE).method = UITweener.Method.EaseInOut;
 
 		// Each cycle takes dt, so five flashes last about 5 seconds, plus 0.2 seconds of fade-out.
 		for (int i = 0; i < times; i++) {

@@ -28,7 +28,7 @@ public static class Program
 	/// </summary>
 	static void SampleScene(string scene)
 	{
-		GameObject root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/" + scene));
+		GameObject root = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/" + scene));
 		root.name = scene;
 		MonoBehaviour script = root.GetComponent<MonoBehaviour>();
 		foreach (UIButton button in root.GetComponentsInChildren<UIButton>(true))

@@ -203,7 +203,7 @@ namespace UnityEngine
 			{
 				// a child of the prefab listed above, by its path
 				Transform part = building.transform.Find(text);
-				return type == typeof(GameObject) ? (object)part.gameObject : part.GetComponent(type);
+				return type == typeof(GameObject) ? part.gameObject : part.GetComponent(type);
 			}
 			if (type.IsEnum) return Enum.Parse(type, text);
 			if (type == typeof(Color))

@@ -43,7 +43,6 @@ namespace UnityEngine
 		public static bool runInBackground;
 		public static int targetFrameRate = 30;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static bool internetReachabilityOn = true;
 
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get { return Math.Max(0, Array.IndexOf(levels, loadedLevelName)); } }

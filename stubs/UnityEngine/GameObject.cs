@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool activeSelfValue = true;
 		internal bool isAsset;                 // a loaded prefab: never part of the scene
 		internal bool dontDestroyOnLoad;
-		internal bool awakeStarted;            // first activation done
 
 		public string tag = "Untagged";
 		public int layer;

@@ -72,7 +72,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			object result = Engine.Call(this, methodName, value, true);
+			object result = Engine.Call(this, methodName, value);
 			IEnumerator routine = result as IEnumerator;
 			if (routine == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			return Engine.StartCoroutine(this, routine, methodName);

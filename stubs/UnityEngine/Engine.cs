@@ -49,14 +49,14 @@ namespace UnityEngine
 		{
 			if (mb.awoken) return;
 			mb.awoken = true;
-			Call(mb, "Awake", null, false);
+			Call(mb, "Awake", null);
 		}
 
 		static void Enable(MonoBehaviour mb)
 		{
 			if (mb.onEnableCalled) return;
 			mb.onEnableCalled = true;
-			Call(mb, "OnEnable", null, false);
+			Call(mb, "OnEnable", null);
 			if (!mb.started && !pendingStarts.Contains(mb)) pendingStarts.Add(mb);
 		}
 
@@ -64,7 +64,7 @@ namespace UnityEngine
 		{
 			if (!mb.onEnableCalled) return;
 			mb.onEnableCalled = false;
-			Call(mb, "OnDisable", null, false);
+			Call(mb, "OnDisable", null);
 		}
 
 		internal static void EnabledChanged(Behaviour b)
@@ -111,7 +111,7 @@ namespace UnityEngine
 		internal static void ParentChanged(GameObject go)
 		{
 			foreach (Component c in go.GetComponentsInChildren(typeof(MonoBehaviour), true))
-				Call(c, "OnTransformParentChanged", null, false);
+				Call(c, "OnTransformParentChanged", null);
 		}
 
 		// messages by name
@@ -138,7 +138,7 @@ namespace UnityEngine
 
 		/// <summary>Calls the method of that name on the component (any visibility, base classes
 		/// included), with the value when it takes one. Returns its result.</summary>
-		internal static object Call(Component c, string name, object value, bool wantResult)
+		internal static object Call(Component c, string name, object value)
 		{
 			MethodInfo m = Pick(Methods(c.GetType(), name), value);
 			if (m == null) return null;
@@ -286,7 +286,7 @@ namespace UnityEngine
 				if (e.target == null) { invokes.Remove(e); continue; }
 				if (e.time > Time.time + 1e-5f || !e.target.gameObject.activeInHierarchy) continue;
 				if (e.rate > 0f) e.time += e.rate; else invokes.Remove(e);
-				Call(e.target, e.method, null, false);
+				Call(e.target, e.method, null);
 			}
 		}
 
@@ -326,7 +326,7 @@ namespace UnityEngine
 			if (mb != null)
 			{
 				Disable(mb);
-				if (mb.awoken) Call(mb, "OnDestroy", null, false);
+				if (mb.awoken) Call(mb, "OnDestroy", null);
 				StopCoroutines(mb, x => true);
 				CancelInvoke(mb, null);
 				pendingStarts.Remove(mb);
@@ -357,7 +357,7 @@ namespace UnityEngine
 					if (mb.destroyed || mb.started) continue;
 					if (!mb.enabledValue || !mb.gameObject.activeInHierarchy) continue;
 					mb.started = true;
-					object r = Call(mb, "Start", null, true);
+					object r = Call(mb, "Start", null);
 					if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r, "Start");
 				}
 			}
@@ -372,7 +372,7 @@ namespace UnityEngine
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null || mb.destroyed || !mb.started || !mb.enabledValue || !go.activeInHierarchy) continue;
-					if (Methods(mb.GetType(), name).Length > 0) Call(mb, name, null, false);
+					if (Methods(mb.GetType(), name).Length > 0) Call(mb, name, null);
 				}
 			}
 		}

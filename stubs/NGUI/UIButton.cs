@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIButton and UIPlaySound. A button runs its onClick EventDelegates when it
-// receives the OnClick message (see UICamera.Click) while it is enabled: the component enabled and
+// receives the OnClick message (see UICamera) while it is enabled: the component enabled and
 // its collider enabled (a button that wakes without a collider gets a BoxCollider fitting its
 // widget, as NGUI buttons carry one). Setting isEnabled switches the collider and tints the
 // button's widget with disabledColor (showing disabledSprite, when set) or back to its own colour

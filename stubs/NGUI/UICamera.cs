@@ -4,9 +4,8 @@
 // Host entry points (called by the host program, as NGUI's touch processing would):
 //   UICamera.Press(GameObject target, bool pressed)
 //       target.SendMessage("OnPress", pressed) (DontRequireReceiver).
-//   UICamera.Click(GameObject target)
-//       one tap: Press(target, true), Press(target, false), then the static UICamera.onClick
-//       delegate with the target, then target.SendMessage("OnClick") (DontRequireReceiver).
+//   a tap: Press(target, true), Press(target, false), then the host calls the static
+//       UICamera.onClick delegate with the target and sends it OnClick (DontRequireReceiver).
 //   UICamera.Notify(GameObject target, "OnDrag", Vector2 delta)
 //       between the press and the release of a drag: each frame's move of the finger.
 // A null target means nothing was hit: the messages go to UICamera.fallThrough (if set).
@@ -40,16 +39,5 @@ public class UICamera : MonoBehaviour
 		if (target == null) target = fallThrough;
 		if (target == null) return;
 		Notify(target, "OnPress", pressed);
-	}
-
-	/// <summary>Host entry: a tap on the target (null: nothing hit): press, release, onClick, OnClick.</summary>
-	public static void Click(GameObject target)
-	{
-		if (target == null) target = fallThrough;
-		if (target == null) return;
-		Press(target, true);
-		Press(target, false);
-		if (onClick != null) onClick(target);
-		Notify(target, "OnClick", null);
 	}
 }

@@ -29,7 +29,7 @@ public class EventTests : GameTest
 
 	static double TapValue { get { return Singleton<TapController>.instance.tapValue; } }
 
-	// --- 10: tips, events and promos ---
+	// --- tips, events and promos ---
 
 	[Fact]
 	public void TheSpawnersThrowTipsAndOfferEventsAndPromos()
@@ -160,7 +160,7 @@ public class EventTests : GameTest
 		Assert.True(ButtonShown(GameUI.ButtonType.B_EVENT));
 	}
 
-	// --- 11: the menu button and its badge ---
+	// --- the menu button and its badge ---
 
 	[Fact]
 	public void TheMenuButtonOpensAndClosesTheMainMenu()
@@ -198,7 +198,7 @@ public class EventTests : GameTest
 		Assert.Equal(Singleton<MenuNotificationManager>.instance.TotalNotificationCount().ToString(), badge.label.text);
 	}
 
-	// --- 14 and 21: the daily scratch card, and the video card ---
+	// --- the daily scratch card, and the video card ---
 
 	/// <summary>Strokes out from the middle of the card, round it, until it is off the screen: once
 	/// the foil is scratched off (it is a unit wide), the card shows its gift by itself.</summary>
@@ -323,7 +323,7 @@ public class EventTests : GameTest
 		Assert.True(ButtonShown(GameUI.ButtonType.B_DAILY));
 	}
 
-	// --- 22 and 23: the Facebook invite and rating ---
+	// --- the Facebook invite and rating ---
 
 	[Fact]
 	public void InvitedFacebookFriendsPayGemsUpToTheCapAlsoAfterAnEncore()
@@ -381,7 +381,7 @@ public class EventTests : GameTest
 		Assert.Equal(gems + Value(GameValueManager.GameValueType.RATE_REWARD), Gems);
 	}
 
-	// --- 15: the login calendar ---
+	// --- the login calendar ---
 
 	[Fact]
 	public void TheLoginCalendarShowsOnANewDayByTheServersClockAndPaysTheDaysBonus()
@@ -441,7 +441,7 @@ public class EventTests : GameTest
 		Engine.Frame();
 	}
 
-	// --- 24: the news ticker ---
+	// --- the news ticker ---
 
 	[Fact]
 	public void TheTickerScrollsHeadlinesAndFlashesAnOutOfStockAlert()

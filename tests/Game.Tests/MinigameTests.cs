@@ -61,7 +61,7 @@ public class MinigameTests : GameTest
 		Run("click Skip", "wait 1", "tap 20", "wait 1", "click tab_upgrade", "wait 1", "click UpgradeLesson", "wait 1", "click btn_pull_down", "wait 5");
 	}
 
-	// 12. The tap-speed minigame
+	// The tap-speed minigame
 
 	[Fact]
 	public void TheMinigamePaysTheRewardOfTheRankItsScoreReaches()
@@ -150,7 +150,7 @@ public class MinigameTests : GameTest
 		Assert.True(IsShown("B_MG"));
 	}
 
-	// 13. The VIP lounge
+	// The VIP lounge
 
 	[Fact]
 	public void VipPassesAreExchangedInTheLoungeForAnItem()
@@ -224,7 +224,7 @@ public class MinigameTests : GameTest
 		Assert.Equal(drewGems ? cash : cash + 100 * Singleton<TapController>.instance.baseTapValue, Cash);
 	}
 
-	// 19. The shop
+	// The shop
 
 	[Fact]
 	public void GemsBuyAShopItemWhoseBonusShowsInTheRibbonUntilItEnds()
@@ -295,7 +295,7 @@ public class MinigameTests : GameTest
 		Assert.Equal(gems + 50, Gems);
 	}
 
-	// 32. The Christmas season
+	// The Christmas season
 
 	static readonly CurrencyManager.CurrencyType[] xmasCurrencies = {
 		CurrencyManager.CurrencyType.XMAS_1, CurrencyManager.CurrencyType.XMAS_2, CurrencyManager.CurrencyType.XMAS_3, CurrencyManager.CurrencyType.XMAS_4
@@ -377,7 +377,7 @@ public class MinigameTests : GameTest
 		Assert.NotEqual(Singleton<CurrencyManager>.instance.GetBonusType(ready.item.currencyItem.type), thrown.bonus.type);
 	}
 
-	// 39. The compensation gift and data retrieval
+	// The compensation gift and data retrieval
 
 	[Fact]
 	public void TheCompensationGiftIsGivenOnce()
@@ -405,7 +405,7 @@ public class MinigameTests : GameTest
 		Assert.Equal(1, Value(GameValueManager.GameValueType.IS_DATA_RETRIEVED));
 	}
 
-	// 40. The debug test UI
+	// The debug test UI
 
 	[Fact]
 	public void TheTestUIShowsAButtonPerActionAndHides()

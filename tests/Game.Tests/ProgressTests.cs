@@ -71,7 +71,7 @@ public class ProgressTests : GameTest
 		return badge.gameObject.activeInHierarchy ? badge.GetComponentInChildren<UILabel>().text : "";
 	}
 
-	// 8: a lesson reaches the level of an item; its pop-up equips it and closes the menus
+	// a lesson reaches the level of an item; its pop-up equips it and closes the menus
 	[Fact]
 	public void ALevelUnlocksAnItemThatItsPopUpEquips()
 	{
@@ -89,7 +89,7 @@ public class ProgressTests : GameTest
 		Assert.True(Playing("music_theme_2_lead_idle"));
 	}
 
-	// 8: the selection screen equips the centred item only when it is unlocked
+	// the selection screen equips the centred item only when it is unlocked
 	[Fact]
 	public void TheSelectionEquipsOnlyAnUnlockedItem()
 	{
@@ -119,7 +119,7 @@ public class ProgressTests : GameTest
 		Assert.True(Playing("music_theme_2_lead_hi"));
 	}
 
-	// 9: now and then a band member, and someone in the audience, says a line in a bubble
+	// now and then a band member, and someone in the audience, says a line in a bubble
 	[Fact]
 	public void TheBandAndTheAudienceSpeakInTurn()
 	{
@@ -135,7 +135,7 @@ public class ProgressTests : GameTest
 		Assert.NotEqual("", bubble.label.text);
 	}
 
-	// 9: a hired drummer joins the stage in his outfit and plays along with the tapping
+	// a hired drummer joins the stage in his outfit and plays along with the tapping
 	[Fact]
 	public void AHiredDrummerPlaysWithTheTapping()
 	{
@@ -164,7 +164,7 @@ public class ProgressTests : GameTest
 		Assert.False(Emitting(game.player, "Guitar1_Idle(Clone)"));
 	}
 
-	// 16: tips unlock a collectable; the overlay collects its reward once
+	// tips unlock a collectable; the overlay collects its reward once
 	[Fact]
 	public void TipsUnlockACollectableWhoseRewardTheOverlayCollects()
 	{
@@ -202,7 +202,7 @@ public class ProgressTests : GameTest
 		Assert.Equal("", overlay.labelReq.text);
 	}
 
-	// 17: the goal's reward can be collected once it is met; the next goal follows
+	// the goal's reward can be collected once it is met; the next goal follows
 	[Fact]
 	public void AMetCareerGoalPaysItsRewardAndTheNextOneStarts()
 	{
@@ -225,7 +225,7 @@ public class ProgressTests : GameTest
 		return Singleton<BonusManager>.instance.GetPassiveValue(type);
 	}
 
-	// 18: the encore starts the run over for encore points and boosts; gems stay; the boosts add up
+	// the encore starts the run over for encore points and boosts; gems stay; the boosts add up
 	[Fact]
 	public void TheEncoreStartsOverForEncorePointsAndBoostsKeepingGems()
 	{
@@ -251,7 +251,7 @@ public class ProgressTests : GameTest
 		Assert.Equal(0.2f, Passive(BonusManager.BonusType.BONUS_MERCH_SALE_RATE_PASSIVE), 4);
 	}
 
-	// 18: below the encore level the retire button only explains the encore
+	// below the encore level the retire button only explains the encore
 	[Fact]
 	public void RetiringBelowTheEncoreLevelOnlyExplains()
 	{
@@ -261,7 +261,7 @@ public class ProgressTests : GameTest
 		Assert.False(Shown<ResetPopUp>());
 	}
 
-	// 30: statistics count this run and all time; the encore clears this run's
+	// statistics count this run and all time; the encore clears this run's
 	[Fact]
 	public void StatisticsKeepTheirAllTimeCountsThroughAnEncore()
 	{
@@ -275,7 +275,7 @@ public class ProgressTests : GameTest
 		Assert.Equal(1, Stat(StatisticsManager.StatisticType.RESETS_ALLTIME));
 	}
 
-	// 31: quitting and starting again keeps cash, level, items and equipment
+	// quitting and starting again keeps cash, level, items and equipment
 	[Fact]
 	public void ARelaunchKeepsCashLevelItemsAndEquipment()
 	{
@@ -291,7 +291,7 @@ public class ProgressTests : GameTest
 		Assert.Equal("BACKGROUND_2", Stage());
 	}
 
-	// 31: going to the background saves; what comes after is lost if the app is then killed
+	// going to the background saves; what comes after is lost if the app is then killed
 	[Fact]
 	public void PausingSavesWhatAKillWouldLose()
 	{
@@ -305,7 +305,7 @@ public class ProgressTests : GameTest
 		Assert.Equal(cash, Cash);
 	}
 
-	// 33: a fresh profile opens with the comic; Skip starts the tutorial; the next launch has none
+	// a fresh profile opens with the comic; Skip starts the tutorial; the next launch has none
 	[Fact]
 	public void TheIntroComicShowsOnlyOnTheFirstLaunch()
 	{
@@ -320,7 +320,7 @@ public class ProgressTests : GameTest
 		Assert.False(Shown<IntroComic>());
 	}
 
-	// 29: the README's first run: the tutorial locks the other buttons and rewards its end
+	// the README's first run: the tutorial locks the other buttons and rewards its end
 	[Fact]
 	public void TheForcedTutorialLeadsThroughTheFirstLesson()
 	{
@@ -335,7 +335,7 @@ public class ProgressTests : GameTest
 		Assert.Equal(gems + 5, Gems);
 	}
 
-	// 29: a player who leaves mid-tutorial is pointed at the same step on return
+	// a player who leaves mid-tutorial is pointed at the same step on return
 	[Fact]
 	public void ARelaunchMidTutorialPointsAtTheStepAgain()
 	{

@@ -63,14 +63,12 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		/// <summary>Set false to keep Debug.Log quiet (errors are still printed).</summary>
-		public static bool logEnabled = true;
 		public static bool isDebugBuild = true;
 
-		public static void Log(object message) { if (logEnabled) Console.WriteLine(message); }
+		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { if (logEnabled) Console.WriteLine("Warning: " + message); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }

@@ -220,6 +220,7 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
 		readonly System.Collections.Generic.Dictionary<string, object> parameters = new System.Collections.Generic.Dictionary<string, object>();
+		public string currentState { get; private set; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
 		public void SetTrigger(string name) { parameters[name] = true; }
@@ -228,9 +229,9 @@ namespace UnityEngine
 		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0f; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
-		public void Play(string stateName) { }
-		public void Play(string stateName, int layer) { }
-		public void Play(string stateName, int layer, float normalizedTime) { }
+		public void Play(string stateName) { currentState = stateName; }
+		public void Play(string stateName, int layer) { currentState = stateName; }
+		public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
 		public void Rebind() { }
 	}
 

@@ -43,7 +43,6 @@ namespace UnityEngine
 		public static bool runInBackground;
 		public static int targetFrameRate = 30;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static bool internetReachabilityOn = true;
 
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get { return Math.Max(0, Array.IndexOf(levels, loadedLevelName)); } }
@@ -64,14 +63,12 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		/// <summary>Set false to keep Debug.Log quiet (errors are still printed).</summary>
-		public static bool logEnabled = true;
 		public static bool isDebugBuild = true;
 
-		public static void Log(object message) { if (logEnabled) Console.WriteLine(message); }
+		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { if (logEnabled) Console.WriteLine("Warning: " + message); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
